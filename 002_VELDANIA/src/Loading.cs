@@ -2,7 +2,7 @@ using VELDANIA;
 using VELDANIA.Api.LeaderBoard;
 using VELDANIA.Common.Utils;
 using FenriVex.Realtime.Client;
-using FenriVex.Realtime.Client.PhotonClient;
+using static FenriVex.Realtime.Client.PhotonClient;
 using Photon.Pun;
 using Photon.Realtime;
 using System.Collections;

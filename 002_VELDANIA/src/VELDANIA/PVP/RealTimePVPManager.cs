@@ -1,4 +1,4 @@
-using Admob;
+using static Admob;
 using DG.Tweening;
 using System;
 using System.Collections;
@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using FenriVex.Realtime.Client;
-using FenriVex.Realtime.Client.PhotonClient;
+using static FenriVex.Realtime.Client.PhotonClient;
 using Photon.Pun;
 using Photon.Realtime;
 using Hashtable = ExitGames.Client.Photon.Hashtable;

@@ -2,13 +2,13 @@ using UnityEngine;
 
 namespace VELDANIA.Common.Utils
 {
-    public class TransformUtils
+    public static class TransformUtils
     {
         /// <summary>
         /// Searches the direct path, then each child, then recurses into grandchildren; returns the
         /// first match or null.
         /// </summary>
-        public static Transform GetTransformRecursive(Transform parent, string name)
+        public static Transform GetTransformRecursive(this Transform parent, string name)
         {
             // Transform.Find also accepts a slash-separated path relative to parent.
             Transform tran_result = parent.Find(name);

@@ -1,4 +1,4 @@
-using VELDANIA.DataXMl;
+using DataXMl;
 using DG.Tweening;
 using System.Collections;
 using UnityEngine;

@@ -1,4 +1,4 @@
-using VELDANIA.DataXMl;
+using DataXMl;
 using UnityEngine;
 
 namespace VELDANIA.Ship.TinyShip
