@@ -27,6 +27,19 @@ public class GeneralData : MonoBehaviour
 
     public static int BaseHealthEnemy;
 
+    /// <summary>
+    /// The current main ship's base damage, as its weapon computes it.
+    /// </summary>
+    public static int BaseDamageGeneral
+    {
+        get { return VELDANIA.Ship.MainShip.BaseMainShip.instance != null ? VELDANIA.Ship.MainShip.BaseMainShip.instance.baseDamageShip : 0; }
+    }
+
+    /// <summary>
+    /// Per-bullet damage of the older main-ship weapons: set by each weapon, read by its bullets.
+    /// </summary>
+    public static int BaseBulletDamageMainShip1, BaseBulletDamageMainShip2, BaseBulletDamageMainShip3, BaseBulletDamageMainShip5;
+
     //Screen range
     public static float ScreenRangeX;
     public static float ScreenRangeY;
@@ -188,6 +201,11 @@ public class GeneralData : MonoBehaviour
         }
 
     }
+    public void SpawnGolds(Vector3 spawnPos)
+    {
+        SpawnGolds(spawnPos, 0, 1, 2);
+    }
+
     public void SpawnGems(Vector3 spawnPos, int gemType, int amount)
     {
         for (int i = 0; i < amount; i++)

@@ -80,4 +80,29 @@ public class StaticVariable {
 	public static bool restartCurrentLevel = false;
 	public static bool playNextLevel = false;
     public static bool isLosePvP = false;
+
+	public const int VALUE_ZERO = 0, VALUE_ONE = 1, VALUE_TWO = 2, VALUE_THREE = 3;
+
+	/// <summary>
+	/// Debug counter of bullets fired, reset by the weapons that count it.
+	/// </summary>
+	public static int TotalBullet;
+
+	/// <summary>
+	/// The values of Choose_difficultly.
+	/// </summary>
+	public static class DifficultlyType
+	{
+		public const int Normal = 0, Hard = 1, Crazy = 2;
+	}
+
+	/// <summary>
+	/// Drops: the items are Enemy.SpawnItemType's values (0 none, 1 to 7 an item); the coins are
+	/// indexes into GeneralData.GoldPrefabs, from the smallest.
+	/// </summary>
+	public enum Typeof_item
+	{
+		none = 0, laser_main_ship_5s = 1, main_ship = 2, small_ship = 3, gold_bar = 4, power_up = 5, power_ripple = 6, temp_mega_plasma = 7,
+		small_copper_coin = 0, medium_copper_coin = 1, large_copper_coin = 2
+	}
 }

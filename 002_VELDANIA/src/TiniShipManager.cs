@@ -56,7 +56,7 @@ public class TiniShipManager : MonoBehaviour
     {
         TextAsset textAsset = (TextAsset)Resources.Load("TiniShip/tiniship" + currentship.ToString(), typeof(TextAsset));
         ListTiniShip[currentship] = XMLManager.GetInstance().LoadDataTinyShip(textAsset.text);
-        ListTiniShip[currentship].description = LocalizeString.GetLocalizeStringByKey(ListTiniShip[currentship].key_Localize, ListTiniShip[currentship].def_Description);
+        ListTiniShip[currentship].description = LocalizeString.GetLocalizeStringByKey(ListTiniShip[currentship].shipInfo.key_Localize, ListTiniShip[currentship].shipInfo.def_Description);
 
 
         for (int i = 1; i < ListTiniShip[currentship].upgrades.Length; i++)
@@ -292,7 +292,7 @@ public class TiniShipManager : MonoBehaviour
         int levelOfShip = status - levelOfNation * 10;
 
 
-        ListTiniShipUI[currentship].txt_name.text = ListTiniShip[currentship].name;
+        ListTiniShipUI[currentship].txt_name.text = ListTiniShip[currentship].shipInfo.Name;
         ListTiniShipUI[currentship].txt_Description.text = ListTiniShip[currentship].description;
 
         int requireStar = 0;
@@ -399,7 +399,7 @@ public class TiniShipManager : MonoBehaviour
     public void ShowDescription(int index)
     {
         DialogShowDescription.SetActive(true);
-        DialogShowDescription.transform.GetChild(1).GetChild(1).GetComponent<Text>().text = ListTiniShip[index].name;
+        DialogShowDescription.transform.GetChild(1).GetChild(1).GetComponent<Text>().text = ListTiniShip[index].shipInfo.Name;
         DialogShowDescription.transform.GetChild(1).GetChild(2).GetComponent<Text>().text = ListTiniShip[index].description;
     }
 

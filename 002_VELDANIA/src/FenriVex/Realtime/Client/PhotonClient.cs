@@ -888,7 +888,7 @@ namespace FenriVex.Realtime.Client
             }
         }
 
-        public void SendBattleFinishedConfirmation(object dict)
+        public void SendBattleFinishedConfirmation(object dict = null)
         {
             if (VELDANIAPlayer.PlayerData.Battle.state != 0)
             {

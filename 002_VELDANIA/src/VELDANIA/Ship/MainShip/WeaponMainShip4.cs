@@ -5,8 +5,8 @@ using UnityEngine;
 
 namespace VELDANIA.Ship.MainShip{
 	/// <summary>
-	/// Ship weapon that uses pooled spread bullets below rank SS and lightning lines for upgrades
-	/// at rank SS.
+	/// Ship weapon that uses pooled spread bullets below rank S and lightning lines for upgrades
+	/// at rank S, the top rank.
 	/// </summary>
 	public class WeaponMainShip4 : BaseShipWeapon {
 		public List<GameObject> lineThunders;
@@ -39,7 +39,7 @@ namespace VELDANIA.Ship.MainShip{
 				corouWeaponAddition = StartCoroutine(ieSkillRankB());
 				corouWeaponFire = StartCoroutine(ieOnFireNormal());
 			}
-			else  if (currentrankShip >= RankShip.B) 
+			else  if (currentrankShip >= rankMainShip.B) 
 			{
 				corouWeaponAddition = StartCoroutine(ieSkillRankB());
 				corouWeaponFire = StartCoroutine(ieOnFireNormal());
@@ -62,7 +62,7 @@ namespace VELDANIA.Ship.MainShip{
 
 		/// <summary>
 		/// Below rank B nothing repeats here: after the ready delay it only applies the upgrade
-		/// once, which shows lines at rank SS.
+		/// once, which shows lines at rank S.
 		/// </summary>
 		protected override IEnumerator ieWeaponFire ()
 		{
@@ -99,8 +99,8 @@ namespace VELDANIA.Ship.MainShip{
 			lineThunders[4].SetActive(false);
 			lineThunders[0].SetActive(true);
 			lineThunders[1].SetActive(true);
-			lineThunders[0].GetComponent<weaponlightning>().ResetThunderRankB();
-			lineThunders[1].GetComponent<weaponlightning>().ResetThunderRankB();
+			lineThunders[0].GetComponent<weaponlightning>().ResetThunder();
+			lineThunders[1].GetComponent<weaponlightning>().ResetThunder();
 		}
 		
 		#endregion
@@ -219,29 +219,29 @@ namespace VELDANIA.Ship.MainShip{
 			switch (currentUpgrade)
 			{
 				case 0 :
-					// Rank SS changes the lines; other ranks split damage by bullet count: 2, 4 or
+					// Rank S changes the lines; other ranks split damage by bullet count: 2, 4 or
 					// 6 bullets per shot.
-					if (currentrankShip == RankShip.SS) NoUpgrade() ;
+					if (currentrankShip == rankMainShip.S) NoUpgrade() ;
 					else damage1Bullet = baseDamageShip / 2 ;
 					break;
 				case 1 :
-					if (currentrankShip == RankShip.SS) Upgrade1() ;
+					if (currentrankShip == rankMainShip.S) Upgrade1() ;
 					else damage1Bullet = baseDamageShip / 2 ;
 					break;
 				case 2 :
-					if (currentrankShip == RankShip.SS) Upgrade2() ;
+					if (currentrankShip == rankMainShip.S) Upgrade2() ;
 					else damage1Bullet = baseDamageShip / 4 ;
 					break;
 				case 3 :
-					if (currentrankShip == RankShip.SS) Upgrade3() ;
+					if (currentrankShip == rankMainShip.S) Upgrade3() ;
 					else damage1Bullet = baseDamageShip / 4 ;
 					break;
 				case 4 :
-					if (currentrankShip == RankShip.SS) Upgrade4() ;
+					if (currentrankShip == rankMainShip.S) Upgrade4() ;
 					else damage1Bullet = baseDamageShip / 6 ;
 					break;
 				case 5 :
-					if (currentrankShip == RankShip.SS) Upgrade5() ;
+					if (currentrankShip == rankMainShip.S) Upgrade5() ;
 					else damage1Bullet = baseDamageShip / 6 ;
 					break;
 			}

@@ -64,7 +64,7 @@ namespace VELDANIA.Ship.MainShip{
 				corouWeaponAddition = StartCoroutine(ieSkillRankB());
 				corouWeaponFire = StartCoroutine(ieOnFireNormal());
 			}
-			else  if (currentrankShip >= RankShip.B) 
+			else  if (currentrankShip >= rankMainShip.B) 
 			{
 				corouWeaponAddition = StartCoroutine(ieSkillRankB());
 				corouWeaponFire = StartCoroutine(ieOnFireNormal());
@@ -243,12 +243,12 @@ namespace VELDANIA.Ship.MainShip{
 		public override void UpgradeWeapon ( int currentUpgrade )
 		{
 			base.UpgradeWeapon (currentUpgrade);
-			if (currentrankShip == RankShip.SS) 
+			if (currentrankShip == rankMainShip.S) 
 			{
 				switch (currentUpgrade)
 				{
 					case 0 :
-						// At rank SS the multiplier rises and falls between levels; RoundToInt
+						// At rank S the multiplier rises and falls between levels; RoundToInt
 						// rounds halves to even, so 10 * 1.5 gives 15, while 5 * 1.5 = 7.5 gives
 						// 8.
 						damage1Bullet = Mathf.RoundToInt(baseDamageShip * 2);
@@ -275,7 +275,7 @@ namespace VELDANIA.Ship.MainShip{
 				switch (currentUpgrade)
 				{
 					case 0 :
-						// Below rank SS damage is split by the number of bullets per volley: 2, 3
+						// Below rank S damage is split by the number of bullets per volley: 2, 3
 						// or 5.
 						damage1Bullet = baseDamageShip / 2;
 						break;
