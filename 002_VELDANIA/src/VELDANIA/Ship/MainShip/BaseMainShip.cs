@@ -119,7 +119,7 @@ namespace VELDANIA.Ship.MainShip
                         break;
                     case MainShipSkillRankS.skillType.increaseHealth:
                         maxHealth += Mathf.RoundToInt(DataXMl.SkillMainShipData.getData()
-                            .S_Skills[(int) skillRankS.type].increaseDamage);
+                            .S_Skills[(int) skillRankS.type].increaseHealth);
                         break;
                     case MainShipSkillRankS.skillType.increaseDamageAndHealth:
                         break;
