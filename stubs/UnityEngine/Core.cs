@@ -88,6 +88,7 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true;
         internal bool m_IsAsset;
         internal bool m_DontDestroy;
+        internal bool m_Placeholder;
         string m_Tag = "Untagged";
 
         public GameObject() : this("New Game Object") { }
@@ -156,6 +157,7 @@ namespace UnityEngine
         {
             foreach (Component c in m_Components)
                 if (type.IsInstanceOfType(c)) return c;
+            if (m_Placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) return AddComponent(type);
             return null;
         }
 
@@ -376,7 +378,11 @@ namespace UnityEngine
 
         public int childCount { get { return m_Children.Count; } }
 
-        public Transform GetChild(int index) { return m_Children[index]; }
+        public Transform GetChild(int index)
+        {
+            while (m_GameObject.m_Placeholder && index >= m_Children.Count) Engine.NewPlaceholder("child" + m_Children.Count, this);
+            return m_Children[index];
+        }
 
         public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
 
@@ -502,6 +508,7 @@ namespace UnityEngine
                 Transform next = null;
                 foreach (Transform c in t.m_Children)
                     if (c.m_GameObject.m_Name == part) { next = c; break; }
+                if (next == null && t.m_GameObject.m_Placeholder) next = Engine.NewPlaceholder(part, t).transform;
                 if (next == null) return null;
                 t = next;
             }

@@ -33,12 +33,30 @@ namespace UnityEngine
         /// <summary>A GameObject that is an asset, like a prefab: it never runs, Instantiate copies it into the scene.</summary>
         public static GameObject NewPrefab(string name) { return new GameObject(name, true); }
 
+        /// <summary>
+        /// A blank object standing where a scene would hold one the host does not build: asked for a
+        /// child it lacks (by index or name) or a component it lacks, it grows one.
+        /// </summary>
+        public static GameObject NewPlaceholder(string name, Transform parent)
+        {
+            GameObject go = new GameObject(name);
+            go.m_Placeholder = true;
+            if (parent != null) go.transform.SetParent(parent, false);
+            return go;
+        }
+
+        /// <summary>Called with each component added to an object before it wakes (the host fills its fields).</summary>
+        public static Action<Component> ComponentAdded;
+
         /// <summary>The blank placeholder prefab for a resource path nothing supplies.</summary>
         public static GameObject BlankPrefab(string path)
         {
             GameObject go;
             if (!s_BlankPrefabs.TryGetValue(path, out go) || go == null)
+            {
                 s_BlankPrefabs[path] = go = NewPrefab(path);
+                go.m_Placeholder = true;
+            }
             return go;
         }
 
@@ -158,6 +176,7 @@ namespace UnityEngine
 
         internal static void OnComponentAdded(Component c)
         {
+            ComponentAdded?.Invoke(c);
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb == null) return;
             s_Behaviours.Add(mb);
@@ -427,6 +446,7 @@ namespace UnityEngine
         {
             GameObject copy = new GameObject(source.m_Name, false);
             copy.m_ActiveSelf = source.m_ActiveSelf;
+            copy.m_Placeholder = source.m_Placeholder;
             copy.tag = source.tag;
             copy.layer = source.layer;
             map[source] = copy;
