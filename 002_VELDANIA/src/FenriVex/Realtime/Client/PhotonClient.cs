@@ -323,6 +323,7 @@ namespace FenriVex.Realtime.Client
                 {
                     return false;
                 }
+                player.PvPInfo.seqNo = sequenceNumber;
             }
             player.PvPInfo.health = int.Parse(data[(byte)6].ToString());
             player.PvPInfo.booster = int.Parse(data[(byte)7].ToString());
