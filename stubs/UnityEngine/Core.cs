@@ -68,6 +68,21 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 
+        public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType<T>(false); }
+
+        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
+        {
+            List<T> found = new List<T>();
+            foreach (GameObject go in Engine.AllGameObjects())
+            {
+                if (go.m_IsAsset || go.InAsset || (!includeInactive && !go.activeInHierarchy)) continue;
+                if (go is T g) found.Add(g);
+                foreach (Component c in go.m_Components)
+                    if (c is T t) found.Add(t);
+            }
+            return found.ToArray();
+        }
+
         public static Object FindObjectOfType(Type type)
         {
             foreach (GameObject go in Engine.AllGameObjects())
