@@ -1,5 +1,4 @@
 using UnityEngine;
-using VELDANIA.App.Base;
 using VELDANIA.App.Enemys;
 using VELDANIA.App.Enemys.Base;
 

@@ -7,7 +7,6 @@ using static FenriVex.Realtime.Client.PhotonClient;
 using Assets.Scripts.Database.Model;
 using DataXMl;
 using static DataXMl.DataLevel;
-using DataXMl.Mission;
 using DG.Tweening;
 using GameMissions;
 using System;

@@ -7,7 +7,6 @@ using DataXMl;
 using PackOne_part_1;
 using UnityEngine.Networking;
 using Facebook.Unity;
-using Assets.Scripts.MasterServer.DbModel;
 using Assets.Scripts.Database.Model;
 using System.Threading.Tasks;
 using VELDANIA.Common;

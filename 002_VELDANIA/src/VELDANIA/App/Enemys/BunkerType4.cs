@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using VELDANIA.App.Base;
 using VELDANIA.App.Enemys;
 using VELDANIA.App.Enemys.Base;
 

@@ -1,5 +1,4 @@
 using VELDANIA.Constant;
-using VELDANIA.Ship.MainShip.Skill;
 using System.Collections.Generic;
 using UnityEngine;
 
