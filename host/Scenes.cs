@@ -1,0 +1,252 @@
+// The host's part of Unity's scene files: for each scene name the game loads, the objects that
+// scene holds, made of the game's own components. Serialized fields that the scene would have
+// filled with a label, image, button or panel get a blank placeholder named after the field.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    static readonly Assembly Game = typeof(Loading).Assembly;
+
+    public static void Install()
+    {
+        Engine.SceneBuilder = Build;
+        Engine.ComponentAdded = Fill;
+    }
+
+    static void Build(string name)
+    {
+        Camera();
+        if (name == "Loading" || name == "LoadingPVP" || name == "LoadingARENA") BuildLoading(name);
+        else if (name == "Home" || name == "home") BuildHome();
+        else if (!BuildLevel(name)) Debug.LogError("The host has no scene " + name);
+        Link();
+    }
+
+    static void Camera()
+    {
+        GameObject camera = new GameObject("Main Camera");
+        camera.tag = "MainCamera";
+        camera.transform.position = new Vector3(0f, 0f, -10f);
+        camera.AddComponent<Camera>().orthographicSize = 5f;
+    }
+
+    /// <summary>A scene object holding the given game components, their fields filled with placeholders.</summary>
+    static GameObject Make(string name, params Type[] components)
+    {
+        GameObject go = new GameObject(name);
+        foreach (Type t in components) go.AddComponent(t);
+        return go;
+    }
+
+    static T Make<T>(string name) where T : Component { return Make(name, typeof(T)).GetComponent<T>(); }
+
+    static Sprite Blank() { return Sprite.Create(new Texture2D(100, 100), new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f)); }
+
+    /// <summary>Blank sprites standing for the art a sprite list holds.</summary>
+    static Sprite[] Sprites(string name, int count)
+    {
+        Sprite[] sprites = new Sprite[count];
+        for (int i = 0; i < count; i++)
+        {
+            sprites[i] = Blank();
+            sprites[i].name = name + i;
+        }
+        return sprites;
+    }
+
+    static TextAsset Data(string path) { return (TextAsset)Resources.Load(path, typeof(TextAsset)); }
+
+    /// <summary>A field of a game component, private ones included.</summary>
+    static T Get<T>(object component, string field)
+    {
+        return (T)component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(component);
+    }
+
+    /// <summary>Gives a placeholder the number of children the scene's list holds (a panel per quest, a button per level...).</summary>
+    static Transform Rows(Transform list, int count)
+    {
+        if (count > 0) list.GetChild(count - 1);
+        return list;
+    }
+
+    /// <summary>
+    /// Points the scene's game components' empty fields that name another game component at the
+    /// one the scene holds, as the scene file's references would.
+    /// </summary>
+    static void Link()
+    {
+        foreach (MonoBehaviour c in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>(true))
+        {
+            for (Type t = c.GetType(); t != null && t.Assembly == Game; t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!typeof(MonoBehaviour).IsAssignableFrom(f.FieldType) || f.FieldType.Assembly != Game) continue;
+                    if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
+                    if (f.GetValue(c) is UnityEngine.Object current && current != null) continue;
+                    UnityEngine.Object found = UnityEngine.Object.FindObjectOfType(f.FieldType);
+                    if (found != null) f.SetValue(c, found);
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Fills a game component's empty serialized fields of engine types with blank placeholders, as
+    /// the scene's objects would: a child named after the field holding what the field asks for.
+    /// </summary>
+    static void Fill(Component c)
+    {
+        if (c is SpriteRenderer renderer && renderer.sprite == null) renderer.sprite = Blank();
+        if (c is Image image && image.sprite == null) image.sprite = Blank();
+        if (c.GetType().Assembly != Game) return;
+        for (Type t = c.GetType(); t != null && t.Assembly == Game; t = t.BaseType)
+        {
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
+                if (f.GetValue(c) is UnityEngine.Object current && current != null) continue;
+                object value = Placeholder(c.transform, f.Name, f.FieldType);
+                if (value != null) f.SetValue(c, value);
+            }
+        }
+    }
+
+    static object Placeholder(Transform owner, string name, Type type)
+    {
+        if (type == typeof(GameObject)) return Engine.NewPlaceholder(name, owner);
+        if (type == typeof(Sprite)) return Blank();
+        if (type == typeof(Transform)) return Engine.NewPlaceholder(name, owner).transform;
+        if (typeof(Component).IsAssignableFrom(type) && type.Assembly != Game && !type.IsAbstract)
+            return Engine.NewPlaceholder(name, owner).GetComponent(type);
+        return null;
+    }
+
+    // ---- Loading ----
+
+    static void BuildLoading(string name)
+    {
+        GameObject loading = Make("Loading", typeof(Animator), typeof(Loading), typeof(LoadingAnimation));
+        loading.GetComponent<Loading>().tips_sprite = new List<Sprite>(Sprites("tip", 7));
+        PreloadPrefabs preload = Make<PreloadPrefabs>("PreloadPrefabs");
+        typeof(PreloadPrefabs).GetField("DontDestroyPrefabs", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(preload, new[] { Managers() });
+        if (name != "Loading") Wallet();
+    }
+
+    /// <summary>The wallet labels (StaticFuntion) and the guide tour its Start begins (GuideLine).</summary>
+    static void Wallet()
+    {
+        GuideLine guide = Make<GuideLine>("GuideLine");
+        guide.Guideline1 = Steps(guide.transform, 12);
+        guide.Guideline10 = Steps(guide.transform, 4);
+        Make<StaticFuntion>("StaticFuntion");
+    }
+
+    /// <summary>A guide tour's steps, each pointing at a blank spot of the screen.</summary>
+    static List<GuideLine.GuideData> Steps(Transform guides, int count)
+    {
+        List<GuideLine.GuideData> steps = new List<GuideLine.GuideData>();
+        for (int i = 0; i < count; i++)
+        {
+            GameObject target = Engine.NewPlaceholder("guide_target" + i, guides);
+            steps.Add(new GuideLine.GuideData { targetObject = target.AddComponent<RectTransform>(), guide_pos = target.transform, sizeMask = Vector3.one });
+        }
+        return steps;
+    }
+
+    /// <summary>The prefab of the managers that live through every scene (Loading's DontDestroyPrefabs).</summary>
+    static GameObject Managers()
+    {
+        GameObject managers = Engine.NewPrefab("Managers");
+        managers.AddComponent<DontDestroy>();
+        managers.AddComponent<AudioManager>();
+        managers.AddComponent<Admob>();
+        managers.AddComponent<InAppPurchase>();
+        VELDANIA.SpriteVELDANIAManager sprites = managers.AddComponent<VELDANIA.SpriteVELDANIAManager>();
+        sprites.spriteAvatar = Sprites("avatar", 9);
+        sprites.spriteMainShip = Sprites("mainship", 10);
+        sprites.spriteTinyShip = Sprites("tinyship", 4);
+        sprites.spriteCardMainShip = Sprites("cardmainship", 10);
+        sprites.spriteSkillRankAInGame = Sprites("skillrankA", 4);
+        sprites.spriteSupportItem = Sprites("supportitem", 6);
+        return managers;
+    }
+
+    // ---- Home ----
+
+    static void BuildHome()
+    {
+        Make<Notify>("Notify");
+        Wallet();
+        Make<ClickEvents>("ClickEvents");
+        // Two decorations, then a planet per level of the map.
+        Rows(Make<SelectedLevelManager>("SelectedLevelManager").ContentAllLevel, 2 + DataXMl.XMLManager.GetInstance().LoadDataLevelMap(DataXMl.XMLManager.GetLevelData().text, "leveldata").levels.Length);
+        Make<ProfileManager>("ProfileManager");
+        Make<VELDANIA.UIHome.MainShipUI>("MainShipUI");
+        Make<VELDANIA.UIHome.TinyShipUI>("TinyShipUI");
+        Make<VELDANIA.Ship.CardShipManager>("CardShipManager");
+        Make<MainShipManager>("MainShipManager");
+        DailyQuestManager quests = Make<DailyQuestManager>("DailyQuestManager");
+        quests.m_textAsset = Data("Achievement/daily_quests");
+        Rows(Get<Transform>(quests, "_containPanels"), 5);
+        AchievementManager achievements = Make<AchievementManager>("AchievementManager");
+        achievements.textAsset = Data("Achievement/achievements");
+        Rows(Get<Transform>(achievements, "_containPanels"), 7);
+        Make<EventBossFighting.EvBossData>("EvBossData");
+        Make<BlackFridayEvent>("BlackFridayEvent");
+        Make<NotificationManager>("NotificationManager");
+        Make<VELDANIA.App.PvP.PVPManager>("PVPManager");
+        VELDANIA.UIHome.ArenaManager arena = Make<VELDANIA.UIHome.ArenaManager>("ArenaManager");
+        int arenas = DataXMl.GladiatorData.GetData().arenas.Length;
+        Rows(arena.tr_containScrollView, arenas);
+        Rows(arena.screenLevelArena.transform, arenas);
+        for (int i = 0; i < arenas; i++)
+        {
+            // The reward strip: a title, then a box per round.
+            Rows(arena.screenLevelArena.transform.GetChild(i).Find("Reward"), 1 + DataXMl.GladiatorData.GetData().arenas[i].levels.Length);
+            Rows(arena.screenLevelArena.transform.GetChild(i).Find("ContainLevel"), DataXMl.GladiatorData.GetData().arenas[i].levels.Length);
+        }
+        // The arena's three reels (main ship 5 to 9, tiny ship, support item), each with three
+        // more entries than it can land on, a hundred units apart.
+        int[] reelItems = { 5, 4, 6 };
+        arena.listItemSpins = new VELDANIA.UIHome.ArenaManager.ListItemSpin[reelItems.Length];
+        for (int i = 0; i < reelItems.Length; i++)
+        {
+            RectTransform reel = Engine.NewPlaceholder("reel" + i, arena.transform).AddComponent<RectTransform>();
+            for (int k = 0; k < reelItems[i] + 3; k++) reel.GetChild(k).GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, -100f * k);
+            arena.listItemSpins[i] = new VELDANIA.UIHome.ArenaManager.ListItemSpin { rect_contain = reel };
+        }
+        Make<VELDANIA.Api.LeaderBoard.LeaderBoard>("LeaderBoard");
+        Make<LuckyBox>("LuckyBox");
+        Make<OnlineReward>("OnlineReward");
+        Make<LoginManager>("LoginManager");
+        Make<VelleRen.UI.TipDisplayer>("TipDisplayer");
+    }
+
+    // ---- levels ----
+
+    static bool BuildLevel(string name)
+    {
+        return name == "Onboarding";
+    }
+}
+
+/// <summary>
+/// Stands in for the loading screen's animation clip, whose Animation Event calls
+/// Loading.EventTriggerLoading when it has played once (a second at the animator's speed).
+/// </summary>
+public class LoadingAnimation : MonoBehaviour
+{
+    IEnumerator Start()
+    {
+        yield return null;
+        Animator animator = GetComponent<Animator>();
+        yield return new WaitForSeconds(1f / Mathf.Max(animator.speed, 0.01f));
+        SendMessage("EventTriggerLoading");
+    }
+}
