@@ -111,7 +111,11 @@ namespace UnityEngine
         /// <summary>Forgets every object and resets time, for a fresh start in the same process (tests).</summary>
         public static void Reset()
         {
-            foreach (GameObject go in s_All.ToArray()) go.m_Destroyed = true;
+            foreach (GameObject go in s_All.ToArray())
+            {
+                foreach (Component c in go.m_Components) c.m_Destroyed = true;
+                go.m_Destroyed = true;
+            }
             s_All.Clear();
             s_Roots.Clear();
             s_Behaviours.Clear();
