@@ -144,7 +144,28 @@ public static partial class Scenes
         GuideLine guide = Make<GuideLine>("GuideLine");
         guide.Guideline1 = Steps(guide.transform, 12);
         guide.Guideline10 = Steps(guide.transform, 4);
-        Make<StaticFuntion>("StaticFuntion");
+        StaticFuntion wallet = Make<StaticFuntion>("StaticFuntion");
+        wallet.gold_effect = RewardEffect("gold_effect");
+        wallet.gem_effect = RewardEffect("gem_effect");
+    }
+
+    /// <summary>
+    /// The prefab of the icons that fly to the wallet when a reward is paid (GoldGemEffect): six
+    /// flying icons, each on a short path, and one that stays.
+    /// </summary>
+    static GameObject RewardEffect(string name)
+    {
+        GameObject effect = Engine.NewPrefab(name);
+        effect.AddComponent<GoldGemEffect>()._cuver = new AnimationCurve();
+        // The destination is the wallet's icon, given when the effect is spawned.
+        UnityEngine.Object.DestroyImmediate(effect.transform.Find("destination").gameObject);
+        for (int i = 0; i < 7; i++)
+        {
+            GameObject icon = new GameObject("icon" + i);
+            icon.transform.SetParent(effect.transform, false);
+            if (i < 6) icon.AddComponent<DG.Tweening.DOTweenPath>().wps = new List<Vector3> { Vector3.zero, new Vector3(i - 2.5f, 1f, 0f), new Vector3(i - 2.5f, 2f, 0f) };
+        }
+        return effect;
     }
 
     /// <summary>A guide tour's steps, each pointing at a blank spot of the screen.</summary>
