@@ -247,13 +247,7 @@ public static partial class Scenes
         Make<OnlineReward>("OnlineReward");
         Make<LoginManager>("LoginManager");
         Make<VelleRen.UI.TipDisplayer>("TipDisplayer");
-    }
-
-    // ---- levels ----
-
-    static bool BuildLevel(string name)
-    {
-        return name == "Onboarding";
+        HomeOpensOnCampaign();
     }
 }
 

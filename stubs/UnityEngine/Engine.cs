@@ -286,8 +286,16 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                Debug.LogError(e.InnerException);
+                LogException(e.InnerException);
             }
+        }
+
+        static readonly HashSet<string> s_LoggedErrors = new HashSet<string>();
+
+        /// <summary>An exception a script throws is logged and the game goes on, as in Unity; one that recurs (each frame, say) is logged once, as the console collapses it.</summary>
+        static void LogException(Exception e)
+        {
+            if (s_LoggedErrors.Add(e.GetType().Name + e.Message + e.StackTrace)) Debug.LogError(e);
         }
 
         // ---- coroutines ----
@@ -330,7 +338,7 @@ namespace UnityEngine
             catch (Exception e)
             {
                 co.Stop();
-                Debug.LogError(e);
+                LogException(e);
             }
         }
 

@@ -1,0 +1,110 @@
+using System;
+using System.Linq;
+using System.Xml;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// A campaign level played from Home: the level's planet, the difficulty and the play button load
+/// Loading, then level{N} (host/LevelScenes.cs). The ship fires by itself; a held finger steers it.
+/// Every enemy path crosses (0, 2): a finger at (540, 480) keeps the ship below that point, in
+/// the line of fire, and one at (540, 1248) puts it on that point, in the enemies' way.
+/// </summary>
+public class LevelTests
+{
+    static string[] Play(int levelIndex, params string[] then)
+    {
+        return new[] { "wait 3", "call SelectedLevelManager.LevelNumber " + levelIndex, "call ClickEvents.ChooseDifficultly normal", "call SelectedLevelManager.StartBattle" }.Concat(then).ToArray();
+    }
+
+    /// <summary>What one typed line printed: from its echo to the next line's.</summary>
+    static string After(string output, string line)
+    {
+        int start = output.IndexOf("> " + line + "\n", StringComparison.Ordinal);
+        Assert.True(start >= 0, "no line " + line);
+        int end = output.IndexOf("\n> ", start + 1, StringComparison.Ordinal);
+        return end < 0 ? output.Substring(start) : output.Substring(start, end - start);
+    }
+
+    static XmlDocument LevelProgress(JObject prefs)
+    {
+        XmlDocument levels = new XmlDocument();
+        levels.LoadXml((string)prefs["leveldata"]);
+        return levels;
+    }
+
+    [Fact]
+    public void LevelOneIsWonAndItsStarsGoldAndUnlockAreSavedForHome()
+    {
+        using (HostRun run = new HostRun("{\"OnboardingComplete\": 1}"))
+        {
+            string output = run.Run(Play(0, "touch 540 480", "wait 40", "show DialogEndGame", "call DialogEndGame/bt_home:Button.onClick", "wait 4", "show Canvas"));
+            Assert.DoesNotContain("\nError: ", output);
+            string summary = After(output, "show DialogEndGame");
+            Assert.Contains("scene level1", summary);
+            Assert.Contains("btnNextLevel", summary);
+            Assert.Contains("scene Home", After(output, "show Canvas"));
+            JObject prefs = JObject.Parse(run.Prefs);
+            Assert.InRange((int)prefs["star"], 1, 3);
+            // The first star pays 200 gold, on top of the coins picked up.
+            Assert.True((int)prefs["gold"] >= 20200);
+            XmlDocument levels = LevelProgress(prefs);
+            Assert.Equal("1", levels.SelectSingleNode("/AllLevel/level[1]/Normal/Star1").InnerText);
+            Assert.Equal("1", levels.SelectSingleNode("/AllLevel/level[2]/unlock").InnerText);
+        }
+    }
+
+    [Fact]
+    public void ALevelIsLostWhenTheShipDiesAndNoReviveIsTaken()
+    {
+        using (HostRun run = new HostRun("{\"OnboardingComplete\": 1}"))
+        {
+            string output = run.Run(Play(0, "touch 540 1248", "wait 25", "show MenuRevive",
+                "call EndGameManager.StartWatchVideoRevive", "wait 1", "call MenuRevive/Panel/bt_cancel:Button.onClick", "wait 2", "show Canvas"));
+            Assert.DoesNotContain("\nError: ", output);
+            Assert.Contains("bt_reviveGold", After(output, "show MenuRevive"));
+            Assert.Contains("no rewarded video", After(output, "call EndGameManager.StartWatchVideoRevive"));
+            string screen = After(output, "show Canvas");
+            Assert.Contains("DialogEndGame", screen);
+            Assert.Contains("ArrowUpgrade", screen);
+            Assert.DoesNotContain("MenuRevive", screen);
+            Assert.DoesNotContain("btnNextLevel", screen);
+            JObject prefs = JObject.Parse(run.Prefs);
+            Assert.Equal(1, (int)prefs["count_failed_level_1"]);
+            Assert.Equal(0, (int)prefs["star"]);
+            XmlDocument levels = LevelProgress(prefs);
+            Assert.Equal("0", levels.SelectSingleNode("/AllLevel/level[1]/Normal/Star1").InnerText);
+            Assert.Equal("0", levels.SelectSingleNode("/AllLevel/level[2]/unlock").InnerText);
+        }
+    }
+
+    [Fact]
+    public void TheFifthLevelEndsWithItsBoss()
+    {
+        // A save with levels 1 to 4 passed on normal, so level 5 is open.
+        XmlDocument map = new XmlDocument();
+        map.LoadXml(((TextAsset)Resources.Load("AllLevel/LevelMap", typeof(TextAsset))).text);
+        XmlNodeList levels = map.SelectNodes("/AllLevel/level");
+        for (int i = 0; i < 5; i++)
+        {
+            levels[i].SelectSingleNode("unlock").InnerText = "1";
+            if (i < 4) levels[i].SelectSingleNode("Normal/Star1").InnerText = "1";
+        }
+        JObject save = new JObject { ["OnboardingComplete"] = 1, ["leveldata"] = map.OuterXml };
+        using (HostRun run = new HostRun(save.ToString()))
+        {
+            string output = run.Run(Play(4, "touch 540 480", "wait 8", "show BOSS_Boss4", "wait 25", "show BOSS_Boss4"));
+            Assert.DoesNotContain("\nError: ", output);
+            // Hidden during the waves, then shown with its guns, missile pods and laser arms.
+            string waves = After(output, "show BOSS_Boss4");
+            Assert.Contains("scene level5", waves);
+            Assert.DoesNotContain("\nBOSS_Boss4", waves);
+            string boss = output.Substring(output.LastIndexOf("> show BOSS_Boss4", StringComparison.Ordinal));
+            Assert.Contains("\nBOSS_Boss4", boss);
+            Assert.Contains("Gun_1_center", boss);
+            Assert.Contains("TomahawkLeft", boss);
+            Assert.Contains("LaserHandRight", boss);
+        }
+    }
+}
