@@ -131,7 +131,9 @@ public static partial class Scenes
 
     static void BuildLoading(string name)
     {
-        GameObject loading = Make("Loading", typeof(Animator), typeof(Loading), typeof(LoadingAnimation));
+        GameObject loading = Make("Loading", typeof(Animator), typeof(Loading));
+        // The PvP and arena loading screens start the load from their own (faked) progress.
+        if (name == "Loading") loading.AddComponent<LoadingAnimation>();
         loading.GetComponent<Loading>().tips_sprite = new List<Sprite>(Sprites("tip", 7));
         PreloadPrefabs preload = Make<PreloadPrefabs>("PreloadPrefabs");
         typeof(PreloadPrefabs).GetField("DontDestroyPrefabs", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(preload, new[] { Managers() });
@@ -218,7 +220,14 @@ public static partial class Scenes
         AchievementManager achievements = Make<AchievementManager>("AchievementManager");
         achievements.textAsset = Data("Achievement/achievements");
         Rows(Get<Transform>(achievements, "_containPanels"), 7);
-        Make<EventBossFighting.EvBossData>("EvBossData");
+        EventBossFighting.EvBossData bossEvent = Make<EventBossFighting.EvBossData>("EvBossData");
+        // The event's summary art: a ship ticket per reward type, a rating icon per prize.
+        bossEvent.spriteShipTickets = Sprites("shipticket", 3);
+        bossEvent.iconRatingCollection = Sprites("rating", 4);
+        // The countdown to the next event sits in a panel of its own, hidden during an event; the
+        // popup, its test button and the boss previews wait hidden for a tap.
+        Put(bossEvent, "txtWait4EventCountdown", Label(Panel(bossEvent.transform, "Wait4Event").transform, "txtWait4EventCountdown"));
+        foreach (GameObject hidden in new[] { bossEvent.PopUpBossEvent, bossEvent.btnTestBoss, bossEvent.BossOfEvent_Weekdays, bossEvent.BossOfEvent_Weekend }) hidden.SetActive(false);
         Make<BlackFridayEvent>("BlackFridayEvent");
         Make<NotificationManager>("NotificationManager");
         Make<VELDANIA.App.PvP.PVPManager>("PVPManager");

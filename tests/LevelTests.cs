@@ -37,7 +37,7 @@ public class LevelTests
     [Fact]
     public void LevelOneIsWonAndItsStarsGoldAndUnlockAreSavedForHome()
     {
-        using (HostRun run = new HostRun("{\"OnboardingComplete\": 1}"))
+        using (HostRun run = new HostRun("{\"OnboardingComplete\": 1, \"traindone\": 1}"))
         {
             string output = run.Run(Play(0, "touch 540 480", "wait 40", "show DialogEndGame", "call DialogEndGame/bt_home:Button.onClick", "wait 4", "show Canvas"));
             Assert.DoesNotContain("\nError: ", output);
@@ -58,7 +58,7 @@ public class LevelTests
     [Fact]
     public void ALevelIsLostWhenTheShipDiesAndNoReviveIsTaken()
     {
-        using (HostRun run = new HostRun("{\"OnboardingComplete\": 1}"))
+        using (HostRun run = new HostRun("{\"OnboardingComplete\": 1, \"traindone\": 1}"))
         {
             string output = run.Run(Play(0, "touch 540 1248", "wait 25", "show MenuRevive",
                 "call EndGameManager.StartWatchVideoRevive", "wait 1", "call MenuRevive/Panel/bt_cancel:Button.onClick", "wait 2", "show Canvas"));
@@ -91,7 +91,7 @@ public class LevelTests
             levels[i].SelectSingleNode("unlock").InnerText = "1";
             if (i < 4) levels[i].SelectSingleNode("Normal/Star1").InnerText = "1";
         }
-        JObject save = new JObject { ["OnboardingComplete"] = 1, ["leveldata"] = map.OuterXml };
+        JObject save = new JObject { ["OnboardingComplete"] = 1, ["traindone"] = 1, ["leveldata"] = map.OuterXml };
         using (HostRun run = new HostRun(save.ToString()))
         {
             string output = run.Run(Play(4, "touch 540 480", "wait 8", "show BOSS_Boss4", "wait 25", "show BOSS_Boss4"));

@@ -717,7 +717,7 @@ namespace EventBossFighting
             //popup
             PopUpBossEvent.SetActive(false);
             //reward
-            StaticFuntion._instance.InstanceGemEffect(btnFight.transform.position, goldReward);
+            StaticFuntion._instance.InstanceGoldEffect(btnFight.transform.position, goldReward);
             StaticFuntion.SetItemPrefs("bomb",bombReward);
             StaticFuntion.SetItemPrefs("shield",shieldReward);
             

@@ -1,0 +1,146 @@
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Xml;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+/// <summary>
+/// The other single-player modes, each started from Home by the game's own buttons and played in
+/// the scene the host builds for it (host/ModeScenes.cs): endless, the boss event, a ship's trial.
+/// A finger at (540, 480) keeps the ship in the line of fire, one at (540, 1248) puts it in the
+/// enemies' way (see LevelTests).
+/// </summary>
+public class ModeTests
+{
+    /// <summary>What one typed line printed: from its echo to the next line's.</summary>
+    static string After(string output, string line)
+    {
+        int start = output.IndexOf("> " + line + "\n", StringComparison.Ordinal);
+        Assert.True(start >= 0, "no line " + line);
+        int end = output.IndexOf("\n> ", start + 1, StringComparison.Ordinal);
+        return end < 0 ? output.Substring(start) : output.Substring(start, end - start);
+    }
+
+    static int Label(string shown, string name)
+    {
+        Match m = Regex.Match(shown, name + "  \"(\\d+)\"");
+        Assert.True(m.Success, "no label " + name);
+        return int.Parse(m.Groups[1].Value);
+    }
+
+    [Fact]
+    public void EndlessPlaysItsShuffledSegmentsAndKeepsTheKillsForTheMissionsAndTheScoreForTheWeek()
+    {
+        // A returning player (no starter pack) whose first ship is at level 40, strong enough to
+        // kill endless enemies and weak enough to die in their way.
+        using (HostRun run = new HostRun("{\"OnboardingComplete\": 1, \"traindone\": 1, \"First_play\": 1, \"StatusUpgradeMainShip0\": 40}"))
+        {
+            string output = run.Run("wait 3", "call ClickEvents.PlayModeClickEvent endless", "call SelectedLevelManager.StartBattle",
+                "touch 540 480", "wait 6", "touch 540 1248", "wait 20", "show MenuRevive",
+                "call MenuRevive/Panel/bt_cancel:Button.onClick", "wait 2", "show DialogEndGame");
+            Assert.DoesNotContain("\nError: ", output);
+            // LevelEndless's waves make four segments, each ending with its boss: two on maps 0-2,
+            // one on map 3 and map 4's with boss 4.
+            Assert.Equal(4, Regex.Matches(output, "(?m)^bosstype [0-4]$").Count);
+            Assert.Contains("\nbosstype 4\n", output);
+            Assert.Contains("bt_cancel", After(output, "show MenuRevive"));
+
+            string summary = After(output, "show DialogEndGame");
+            Assert.Contains("scene levelEndless", summary);
+            Assert.Contains("\"Endless\"", summary);
+            int kills = Label(summary, "txtSumaryDestroyEnemies");
+            int score = Label(summary, "txtSumaryScore");
+            Assert.True(kills > 0);
+            Assert.Contains("\"" + kills + " / 200\"", summary);
+
+            JObject prefs = JObject.Parse(run.Prefs);
+            Assert.Equal(score, (int)prefs["SCORE_ENDLESS"]);
+            XmlDocument missions = new XmlDocument();
+            missions.LoadXml((string)prefs["endless_missions_xml"]);
+            int[] progress = missions.SelectNodes("//Conquest/progress").Cast<XmlNode>().Select(n => int.Parse(n.InnerText)).ToArray();
+            // Destroy enemies, destroy bosses, destroy more enemies.
+            Assert.Equal(new[] { kills, 0, kills }, progress);
+        }
+    }
+
+    /// <summary>
+    /// A time zone where the device's clock reads about 3 a.m., hours from the boss event's
+    /// windows (10:30, 15:30, 20:30), so Home treats the fight's result as one to claim.
+    /// </summary>
+    static string ZoneAtThreeInTheMorning()
+    {
+        int offset = ((3 - DateTime.UtcNow.Hour) % 24 + 24) % 24;
+        if (offset > 14) offset -= 24;
+        // The Etc zones count the other way: Etc/GMT-5 is five hours ahead of UTC.
+        return "Etc/GMT" + (offset > 0 ? "-" : "+") + Math.Abs(offset);
+    }
+
+    [Fact]
+    public void TheBossEventFightCarriesTheBossHealthOnAndItsRatingPaysTheWeekdayPrize()
+    {
+        string zone = Environment.GetEnvironmentVariable("TZ");
+        Environment.SetEnvironmentVariable("TZ", ZoneAtThreeInTheMorning());
+        // The boss left at 30 % by an earlier fight on a weekday, its prize not yet claimed.
+        try
+        {
+            using (HostRun run = new HostRun("{\"OnboardingComplete\": 1, \"traindone\": 1, \"key_dev_display_name\": \"Pilot\", \"health_boss_event\": 0.3, \"tag_rewards_days\": \"weekdays\"}"))
+            {
+                // The event's test button opens the fight outside the event's hours.
+                string output = run.Run("wait 3", "call EvBossData.ShowPopUpTestBoss", "call EvBossData.BeginFightingBoss",
+                    "touch 540 1248", "wait 30", "show MenuRevive", "call MenuRevive/Panel/bt_cancel:Button.onClick", "wait 1",
+                    "show SumaryTrial", "prefs", "wait 5", "call EvBossData.ShowPopUp", "wait 1", "show EvBossData",
+                    "call EvBossData.ClaimReward", "wait 5");
+                Assert.DoesNotContain("\nError: ", output);
+                Assert.Contains("scene levelBossEvent", After(output, "show MenuRevive"));
+                Assert.Contains("bt_cancel", After(output, "show MenuRevive"));
+                Assert.Contains("lost", After(output, "show SumaryTrial"));
+
+                // The fight began at the saved 30 % and took some off; the rest is saved for Home.
+                string saved = After(output, "prefs");
+                JObject before = JObject.Parse(saved.Substring(saved.IndexOf('{')));
+                Assert.InRange((double)before["health_boss_event"], 0.2, 0.2999);
+
+                // Above 20 % left is a silver rating: on a weekday 10 Saber cards, 100 gold, 2 bombs, 2 shields.
+                string popup = After(output, "show EvBossData");
+                Assert.Contains("scene Home", popup);
+                Assert.Contains("\"SILVER PRIZE\"", popup);
+                Assert.Equal(100, Label(popup, "amoundGold"));
+                JObject after = JObject.Parse(run.Prefs);
+                Assert.Equal((int)before["gold"] + 100, (int)after["gold"]);
+                Assert.Equal((int)before["bomb"] + 2, (int)after["bomb"]);
+                Assert.Equal((int)before["shield"] + 2, (int)after["shield"]);
+                Assert.Equal(10, (int)after["cardmainship7"]);
+                // Claimed: the next fight starts the boss afresh.
+                Assert.Equal(1.0, (double)after["health_boss_event"]);
+            }
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("TZ", zone);
+        }
+    }
+
+    [Fact]
+    public void ATrialFliesTheLockedShipAndReturnsHomeWithoutUnlockingIt()
+    {
+        using (HostRun run = new HostRun("{\"OnboardingComplete\": 1, \"traindone\": 1}"))
+        {
+            // The trial ends won or lost, its summary shown for three seconds, then Home.
+            string[] summaries = Enumerable.Range(0, 25).SelectMany(i => new[] { "wait 2", "show SumaryTrial" }).ToArray();
+            string output = run.Run(new[] { "wait 3", "call MainShipUI.SelectShipClickEvent 2",
+                "call MainShipUI/tr_shipContain/child2/LockShipContain/bt_trial:Button.onClick", "touch 540 480", "wait 6", "show ContentMainShip" }
+                .Concat(summaries).Concat(new[] { "show Canvas" }).ToArray());
+            Assert.DoesNotContain("\nError: ", output);
+            string ships = After(output, "show ContentMainShip");
+            Assert.Contains("scene leveltrial1", ships);
+            Assert.Contains("MainShip2", ships);
+            Assert.DoesNotContain("MainShip0", ships);
+            Assert.Matches("\n    (won|lost)\n", output);
+            Assert.Contains("scene Home", After(output, "show Canvas"));
+            JObject prefs = JObject.Parse(run.Prefs);
+            Assert.Null(prefs["StatusUpgradeMainShip2"]);
+            Assert.Equal(0, (int?)prefs["SelectedMainShip"] ?? 0);
+        }
+    }
+}

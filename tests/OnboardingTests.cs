@@ -1,0 +1,57 @@
+using System;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+/// <summary>
+/// The first run: the onboarding mission (host/OnboardingScene.cs) that a fresh data folder starts
+/// with, and the tutorial of the first normal-difficulty level (Training). A held finger at
+/// (540, 480) keeps the ship at (0, -2).
+/// </summary>
+public class OnboardingTests
+{
+    /// <summary>What one typed line printed: from its echo to the next line's.</summary>
+    static string After(string output, string line)
+    {
+        int start = output.IndexOf("> " + line + "\n", StringComparison.Ordinal);
+        Assert.True(start >= 0, "no line " + line);
+        int end = output.IndexOf("\n> ", start + 1, StringComparison.Ordinal);
+        return end < 0 ? output.Substring(start) : output.Substring(start, end - start);
+    }
+
+    [Fact]
+    public void AFirstRunPlaysTheOnboardingMissionUntilItsBossLasersTheShipThenGoesHome()
+    {
+        using (HostRun run = new HostRun())
+        {
+            string output = run.Run("wait 3", "touch 540 480", "wait 60", "show BOSS_Onboarding", "wait 120", "show");
+            Assert.DoesNotContain("\nError: ", output);
+            string boss = After(output, "show BOSS_Onboarding");
+            Assert.Contains("scene Onboarding", boss);
+            Assert.Contains("MainCannon", boss);
+            Assert.Contains("scene home", After(output, "show"));
+            Assert.Equal(1, (int)JObject.Parse(run.Prefs)["OnboardingComplete"]);
+        }
+    }
+
+    [Fact]
+    public void TheFirstNormalLevelTeachesMovingThenAFreeShieldThenAFreeBomb()
+    {
+        using (HostRun run = new HostRun("{\"OnboardingComplete\": 1}"))
+        {
+            string output = run.Run("wait 3", "call SelectedLevelManager.LevelNumber 0", "call ClickEvents.ChooseDifficultly normal", "call SelectedLevelManager.StartBattle",
+                "touch 540 480", "wait 6", "show LockCanvas", "release", "touch 540 480", "wait 6", "show btn_Shield",
+                "call btn_Shield:Button.onClick", "wait 6", "show btn_Bomb", "call btn_Bomb:Button.onClick", "wait 4", "show Canvas");
+            Assert.DoesNotContain("\nError: ", output);
+            // The hand shows the move with the touch locked; the tap frees a shield, the shield a bomb.
+            Assert.Contains("\nLockCanvas", After(output, "show LockCanvas"));
+            Assert.Contains("txt_count  \"1\"", After(output, "show btn_Shield"));
+            Assert.Contains("txt_count  \"1\"", After(output, "show btn_Bomb"));
+            Assert.DoesNotContain("LockCanvas", After(output, "show Canvas"));
+            JObject prefs = JObject.Parse(run.Prefs);
+            Assert.Equal(1, (int)prefs["traindone"]);
+            // The tutorial's shield and bomb are free: the saved stock is untouched.
+            Assert.Equal(1, (int)prefs["shield"]);
+            Assert.Equal(1, (int)prefs["bomb"]);
+        }
+    }
+}
