@@ -23,6 +23,17 @@ public static partial class Scenes
         return true;
     }
 
+    /// <summary>
+    /// Home's PvP and arena dialogs closed as the scene opens: an invitation is shown only while
+    /// its dialog is closed, and a request's failure opens its message.
+    /// </summary>
+    static void HomeOnlineDialogsClosed()
+    {
+        VELDANIA.App.PvP.PVPManager pvp = Object.FindObjectOfType<VELDANIA.App.PvP.PVPManager>();
+        VELDANIA.UIHome.ArenaManager arena = Object.FindObjectOfType<VELDANIA.UIHome.ArenaManager>();
+        foreach (GameObject dialog in new[] { pvp.DialogInvitation, pvp.m_dialog_overlap_request, arena.DialogInviteArena, arena.dialogMessagePopup }) dialog.SetActive(false);
+    }
+
     /// <summary>GeneralData's battle screens for a PvP match and an arena match.</summary>
     static void OnlinePrefabs(GeneralData general)
     {

@@ -228,7 +228,9 @@ public static partial class Scenes
         // popup, its test button and the boss previews wait hidden for a tap.
         Put(bossEvent, "txtWait4EventCountdown", Label(Panel(bossEvent.transform, "Wait4Event").transform, "txtWait4EventCountdown"));
         foreach (GameObject hidden in new[] { bossEvent.PopUpBossEvent, bossEvent.btnTestBoss, bossEvent.BossOfEvent_Weekdays, bossEvent.BossOfEvent_Weekend }) hidden.SetActive(false);
-        Make<BlackFridayEvent>("BlackFridayEvent");
+        BlackFridayEvent blackFriday = Make<BlackFridayEvent>("BlackFridayEvent");
+        // The reward dialog of each of its three combos, closed.
+        blackFriday.dialog_Reward = new[] { Panel(blackFriday.transform, "dialog_Reward0", false), Panel(blackFriday.transform, "dialog_Reward1", false), Panel(blackFriday.transform, "dialog_Reward2", false) };
         Make<NotificationManager>("NotificationManager");
         Make<VELDANIA.App.PvP.PVPManager>("PVPManager");
         VELDANIA.UIHome.ArenaManager arena = Make<VELDANIA.UIHome.ArenaManager>("ArenaManager");
@@ -257,6 +259,7 @@ public static partial class Scenes
         Make<LoginManager>("LoginManager");
         Make<VelleRen.UI.TipDisplayer>("TipDisplayer");
         HomeOpensOnCampaign();
+        HomeOnlineDialogsClosed();
     }
 }
 
