@@ -37,6 +37,15 @@ public sealed class HostRun : IDisposable
         }
     }
 
+    /// <summary>What one typed line printed: from its echo to the next line's.</summary>
+    public static string After(string output, string line)
+    {
+        int start = output.IndexOf("> " + line + "\n", StringComparison.Ordinal);
+        Assert.True(start >= 0, "no line " + line);
+        int end = output.IndexOf("\n> ", start + 1, StringComparison.Ordinal);
+        return end < 0 ? output.Substring(start) : output.Substring(start, end - start);
+    }
+
     public string Prefs { get { return File.ReadAllText(Path.Combine(DataFolder, "PlayerPrefs.json")); } }
 
     public void Dispose()

@@ -18,15 +18,6 @@ public class LevelTests
         return new[] { "wait 3", "call SelectedLevelManager.LevelNumber " + levelIndex, "call ClickEvents.ChooseDifficultly normal", "call SelectedLevelManager.StartBattle" }.Concat(then).ToArray();
     }
 
-    /// <summary>What one typed line printed: from its echo to the next line's.</summary>
-    static string After(string output, string line)
-    {
-        int start = output.IndexOf("> " + line + "\n", StringComparison.Ordinal);
-        Assert.True(start >= 0, "no line " + line);
-        int end = output.IndexOf("\n> ", start + 1, StringComparison.Ordinal);
-        return end < 0 ? output.Substring(start) : output.Substring(start, end - start);
-    }
-
     static XmlDocument LevelProgress(JObject prefs)
     {
         XmlDocument levels = new XmlDocument();
@@ -41,10 +32,10 @@ public class LevelTests
         {
             string output = run.Run(Play(0, "touch 540 480", "wait 40", "show DialogEndGame", "call DialogEndGame/bt_home:Button.onClick", "wait 4", "show Canvas"));
             Assert.DoesNotContain("\nError: ", output);
-            string summary = After(output, "show DialogEndGame");
+            string summary = HostRun.After(output, "show DialogEndGame");
             Assert.Contains("scene level1", summary);
             Assert.Contains("btnNextLevel", summary);
-            Assert.Contains("scene Home", After(output, "show Canvas"));
+            Assert.Contains("scene Home", HostRun.After(output, "show Canvas"));
             JObject prefs = JObject.Parse(run.Prefs);
             Assert.InRange((int)prefs["star"], 1, 3);
             // The first star pays 200 gold, on top of the coins picked up.
@@ -63,9 +54,9 @@ public class LevelTests
             string output = run.Run(Play(0, "touch 540 1248", "wait 25", "show MenuRevive",
                 "call EndGameManager.StartWatchVideoRevive", "wait 1", "call MenuRevive/Panel/bt_cancel:Button.onClick", "wait 2", "show Canvas"));
             Assert.DoesNotContain("\nError: ", output);
-            Assert.Contains("bt_reviveGold", After(output, "show MenuRevive"));
-            Assert.Contains("no rewarded video", After(output, "call EndGameManager.StartWatchVideoRevive"));
-            string screen = After(output, "show Canvas");
+            Assert.Contains("bt_reviveGold", HostRun.After(output, "show MenuRevive"));
+            Assert.Contains("no rewarded video", HostRun.After(output, "call EndGameManager.StartWatchVideoRevive"));
+            string screen = HostRun.After(output, "show Canvas");
             Assert.Contains("DialogEndGame", screen);
             Assert.Contains("ArrowUpgrade", screen);
             Assert.DoesNotContain("MenuRevive", screen);
@@ -97,7 +88,7 @@ public class LevelTests
             string output = run.Run(Play(4, "touch 540 480", "wait 8", "show BOSS_Boss4", "wait 25", "show BOSS_Boss4"));
             Assert.DoesNotContain("\nError: ", output);
             // Hidden during the waves, then shown with its guns, missile pods and laser arms.
-            string waves = After(output, "show BOSS_Boss4");
+            string waves = HostRun.After(output, "show BOSS_Boss4");
             Assert.Contains("scene level5", waves);
             Assert.DoesNotContain("\nBOSS_Boss4", waves);
             string boss = output.Substring(output.LastIndexOf("> show BOSS_Boss4", StringComparison.Ordinal));

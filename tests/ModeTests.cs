@@ -13,15 +13,6 @@ using Xunit;
 /// </summary>
 public class ModeTests
 {
-    /// <summary>What one typed line printed: from its echo to the next line's.</summary>
-    static string After(string output, string line)
-    {
-        int start = output.IndexOf("> " + line + "\n", StringComparison.Ordinal);
-        Assert.True(start >= 0, "no line " + line);
-        int end = output.IndexOf("\n> ", start + 1, StringComparison.Ordinal);
-        return end < 0 ? output.Substring(start) : output.Substring(start, end - start);
-    }
-
     static int Label(string shown, string name)
     {
         Match m = Regex.Match(shown, name + "  \"(\\d+)\"");
@@ -44,9 +35,9 @@ public class ModeTests
             // one on map 3 and map 4's with boss 4.
             Assert.Equal(4, Regex.Matches(output, "(?m)^bosstype [0-4]$").Count);
             Assert.Contains("\nbosstype 4\n", output);
-            Assert.Contains("bt_cancel", After(output, "show MenuRevive"));
+            Assert.Contains("bt_cancel", HostRun.After(output, "show MenuRevive"));
 
-            string summary = After(output, "show DialogEndGame");
+            string summary = HostRun.After(output, "show DialogEndGame");
             Assert.Contains("scene levelEndless", summary);
             Assert.Contains("\"Endless\"", summary);
             int kills = Label(summary, "txtSumaryDestroyEnemies");
@@ -92,17 +83,17 @@ public class ModeTests
                     "show SumaryTrial", "prefs", "wait 5", "call EvBossData.ShowPopUp", "wait 1", "show EvBossData",
                     "call EvBossData.ClaimReward", "wait 5");
                 Assert.DoesNotContain("\nError: ", output);
-                Assert.Contains("scene levelBossEvent", After(output, "show MenuRevive"));
-                Assert.Contains("bt_cancel", After(output, "show MenuRevive"));
-                Assert.Contains("lost", After(output, "show SumaryTrial"));
+                Assert.Contains("scene levelBossEvent", HostRun.After(output, "show MenuRevive"));
+                Assert.Contains("bt_cancel", HostRun.After(output, "show MenuRevive"));
+                Assert.Contains("lost", HostRun.After(output, "show SumaryTrial"));
 
                 // The fight began at the saved 30 % and took some off; the rest is saved for Home.
-                string saved = After(output, "prefs");
+                string saved = HostRun.After(output, "prefs");
                 JObject before = JObject.Parse(saved.Substring(saved.IndexOf('{')));
                 Assert.InRange((double)before["health_boss_event"], 0.2, 0.2999);
 
                 // Above 20 % left is a silver rating: on a weekday 10 Saber cards, 100 gold, 2 bombs, 2 shields.
-                string popup = After(output, "show EvBossData");
+                string popup = HostRun.After(output, "show EvBossData");
                 Assert.Contains("scene Home", popup);
                 Assert.Contains("\"SILVER PRIZE\"", popup);
                 Assert.Equal(100, Label(popup, "amoundGold"));
@@ -132,12 +123,12 @@ public class ModeTests
                 "call MainShipUI/tr_shipContain/child2/LockShipContain/bt_trial:Button.onClick", "touch 540 480", "wait 6", "show ContentMainShip" }
                 .Concat(summaries).Concat(new[] { "show Canvas" }).ToArray());
             Assert.DoesNotContain("\nError: ", output);
-            string ships = After(output, "show ContentMainShip");
+            string ships = HostRun.After(output, "show ContentMainShip");
             Assert.Contains("scene leveltrial1", ships);
             Assert.Contains("MainShip2", ships);
             Assert.DoesNotContain("MainShip0", ships);
             Assert.Matches("\n    (won|lost)\n", output);
-            Assert.Contains("scene Home", After(output, "show Canvas"));
+            Assert.Contains("scene Home", HostRun.After(output, "show Canvas"));
             JObject prefs = JObject.Parse(run.Prefs);
             Assert.Null(prefs["StatusUpgradeMainShip2"]);
             Assert.Equal(0, (int?)prefs["SelectedMainShip"] ?? 0);

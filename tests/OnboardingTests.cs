@@ -9,15 +9,6 @@ using Xunit;
 /// </summary>
 public class OnboardingTests
 {
-    /// <summary>What one typed line printed: from its echo to the next line's.</summary>
-    static string After(string output, string line)
-    {
-        int start = output.IndexOf("> " + line + "\n", StringComparison.Ordinal);
-        Assert.True(start >= 0, "no line " + line);
-        int end = output.IndexOf("\n> ", start + 1, StringComparison.Ordinal);
-        return end < 0 ? output.Substring(start) : output.Substring(start, end - start);
-    }
-
     [Fact]
     public void AFirstRunPlaysTheOnboardingMissionUntilItsBossLasersTheShipThenGoesHome()
     {
@@ -25,10 +16,10 @@ public class OnboardingTests
         {
             string output = run.Run("wait 3", "touch 540 480", "wait 60", "show BOSS_Onboarding", "wait 120", "show");
             Assert.DoesNotContain("\nError: ", output);
-            string boss = After(output, "show BOSS_Onboarding");
+            string boss = HostRun.After(output, "show BOSS_Onboarding");
             Assert.Contains("scene Onboarding", boss);
             Assert.Contains("MainCannon", boss);
-            Assert.Contains("scene home", After(output, "show"));
+            Assert.Contains("scene home", HostRun.After(output, "show"));
             Assert.Equal(1, (int)JObject.Parse(run.Prefs)["OnboardingComplete"]);
         }
     }
@@ -43,10 +34,10 @@ public class OnboardingTests
                 "call btn_Shield:Button.onClick", "wait 6", "show btn_Bomb", "call btn_Bomb:Button.onClick", "wait 4", "show Canvas");
             Assert.DoesNotContain("\nError: ", output);
             // The hand shows the move with the touch locked; the tap frees a shield, the shield a bomb.
-            Assert.Contains("\nLockCanvas", After(output, "show LockCanvas"));
-            Assert.Contains("txt_count  \"1\"", After(output, "show btn_Shield"));
-            Assert.Contains("txt_count  \"1\"", After(output, "show btn_Bomb"));
-            Assert.DoesNotContain("LockCanvas", After(output, "show Canvas"));
+            Assert.Contains("\nLockCanvas", HostRun.After(output, "show LockCanvas"));
+            Assert.Contains("txt_count  \"1\"", HostRun.After(output, "show btn_Shield"));
+            Assert.Contains("txt_count  \"1\"", HostRun.After(output, "show btn_Bomb"));
+            Assert.DoesNotContain("LockCanvas", HostRun.After(output, "show Canvas"));
             JObject prefs = JObject.Parse(run.Prefs);
             Assert.Equal(1, (int)prefs["traindone"]);
             // The tutorial's shield and bomb are free: the saved stock is untouched.
