@@ -77,7 +77,7 @@ public static class Program
         {
             Console.WriteLine("error: " + (e is TargetInvocationException && e.InnerException != null ? e.InnerException : e));
         }
-        return !Application.quitRequested;
+        return true;
     }
 
     static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }

@@ -105,7 +105,6 @@ namespace UnityEngine
     public sealed class AudioListener : Behaviour
     {
         public static bool pause { get; set; }
-        public static float volume { get; set; } = 1f;
     }
 
     public sealed class AudioSource : Behaviour
@@ -114,19 +113,16 @@ namespace UnityEngine
         float m_Volume = 1f;
         float m_Pitch = 1f;
         bool m_Loop;
-        bool m_Mute;
 
         bool m_Playing;
         bool m_Paused;
         float m_StartTime;     // unscaled time at which the clip (re)started from its beginning
         float m_PausedAt;
-        float m_OneShotEnd = -1f;
 
         public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
         public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
         public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
-        public bool mute { get { return m_Mute; } set { m_Mute = value; } }
 
         /// <summary>True from Play until Stop/Pause, or until the clip has run its length when that is known and it does not loop.</summary>
         public bool isPlaying
@@ -134,7 +130,6 @@ namespace UnityEngine
             get
             {
                 float now = Time.unscaledTime;
-                if (m_OneShotEnd >= 0f && now < m_OneShotEnd) return true;
                 if (!m_Playing || m_Paused) return false;
                 if (m_Loop || m_Clip == null || m_Clip.length <= 0f) return true;
                 float pitchAbs = Math.Abs(m_Pitch);
@@ -156,19 +151,10 @@ namespace UnityEngine
             m_StartTime = Time.unscaledTime + delay;
         }
 
-        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            if (clip == null || !isActiveAndEnabled) return;
-            if (clip.length > 0f) m_OneShotEnd = Math.Max(m_OneShotEnd, Time.unscaledTime + clip.length);
-        }
-
         public void Stop()
         {
             m_Playing = false;
             m_Paused = false;
-            m_OneShotEnd = -1f;
         }
 
         public void Pause()
@@ -203,7 +189,6 @@ namespace UnityEngine
             return dot >= 0 && Animator.StringToHash(name.Substring(dot + 1)) == m_ShortNameHash;
         }
 
-        public int shortNameHash { get { return m_ShortNameHash; } }
 
         /// <summary>Seconds one pass of the state takes at the animator's current speed.</summary>
         public float length { get { return m_Length; } }
@@ -300,10 +285,6 @@ namespace UnityEngine
         public void SetTrigger(int id) { m_Parameters[id] = true; }
         public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
         public void SetBool(int id, bool value) { m_Parameters[id] = value; }
-        public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
-        public void SetInteger(int id, int value) { m_Parameters[id] = value; }
-        public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
-        public void SetFloat(int id, float value) { m_Parameters[id] = value; }
     }
 
     // ---- particles ----
@@ -515,15 +496,6 @@ namespace UnityEngine
             float sx = Screen.width > 0 ? position.x / Screen.width : 0.5f;
             float sy = Screen.height > 0 ? position.y / Screen.height : 0.5f;
             return new Vector3(c.x + (sx - 0.5f) * w, c.y + (sy - 0.5f) * h, c.z + position.z);
-        }
-
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            Vector3 c = transform.position;
-            float h = 2f * m_OrthographicSize, w = h * aspect;
-            float sx = w != 0f ? (position.x - c.x) / w + 0.5f : 0.5f;
-            float sy = h != 0f ? (position.y - c.y) / h + 0.5f : 0.5f;
-            return new Vector3(sx * Screen.width, sy * Screen.height, position.z - c.z);
         }
     }
 }

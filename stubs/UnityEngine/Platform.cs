@@ -224,15 +224,6 @@ namespace UnityEngine
             }
         }
 
-        public static void DeleteAll()
-        {
-            lock (s_Lock)
-            {
-                Values.Clear();
-                s_Dirty = true;
-            }
-        }
-
         /// <summary>Writes the values to the file now.</summary>
         public static void Save()
         {
@@ -293,21 +284,9 @@ namespace UnityEngine
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
         public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
         public static int targetFrameRate { get; set; } = -1;
-
-        /// <summary>Stand-in only: set once the game has asked to quit.</summary>
-        public static bool quitRequested { get; set; }
-
-        public static void Quit()
-        {
-            quitRequested = true;
-            Debug.Log("[Application] Quit");
-        }
-
-        public static void OpenURL(string url) { Debug.Log("[Application] OpenURL " + url); }
     }
 
     public static class Screen
@@ -620,7 +599,6 @@ namespace UnityEngine
 
         public int fingerId { get { return m_FingerId; } set { m_FingerId = value; } }
         public Vector2 position { get { return m_Position; } set { m_Position = value; } }
-        public Vector2 deltaPosition { get { return m_PositionDelta; } set { m_PositionDelta = value; } }
         public TouchPhase phase { get { return m_Phase; } set { m_Phase = value; } }
     }
 
@@ -734,11 +712,6 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) { lock (s_Lock) return button == 0 && s_UpThisFrame; }
 
         public static bool GetKeyDown(KeyCode key) { lock (s_Lock) return s_KeysDown.Contains(key); }
-
-        public static int touchCount
-        {
-            get { lock (s_Lock) return s_Held || s_UpThisFrame ? 1 : 0; }
-        }
 
         /// <summary>The touch at index; as in Unity, an index past touchCount throws.</summary>
         public static Touch GetTouch(int index)
