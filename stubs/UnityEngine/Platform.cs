@@ -448,21 +448,9 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly object s_Lock = new object();
-        static readonly Dictionary<string, Object> s_Registered = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
         static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
         static readonly string[] s_TextExtensions = { ".txt", ".xml", ".json", ".bytes", ".csv", ".html", ".htm", ".yaml", ".fnt" };
         static string s_Root;
-
-        /// <summary>Stand-in only: makes path load the given object (a prefab, sprite, ...).</summary>
-        public static void Register(string path, Object asset)
-        {
-            lock (s_Lock)
-            {
-                string key = Normalize(path);
-                if (asset == null) s_Registered.Remove(key);
-                else s_Registered[key] = asset;
-            }
-        }
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
 
@@ -475,18 +463,6 @@ namespace UnityEngine
             string key = Normalize(path);
             lock (s_Lock)
             {
-                Object registered;
-                if (s_Registered.TryGetValue(key, out registered) && registered != null)
-                {
-                    if (type.IsInstanceOfType(registered)) return registered;
-                    GameObject go = registered as GameObject;
-                    if (go != null && typeof(Component).IsAssignableFrom(type))
-                    {
-                        Component c = go.GetComponent(type);
-                        if (c != null) return c;
-                    }
-                }
-
                 string cacheKey = key + "|" + type.FullName;
                 Object cached;
                 if (s_Cache.TryGetValue(cacheKey, out cached) && cached != null) return cached;
@@ -604,7 +580,7 @@ namespace UnityEngine
 
     /// <summary>
     /// One pointer (mouse button 0 and touch 0 at once) and keys, fed by the host between frames:
-    /// SetPointer/ReleasePointer/PressKey queue what happens, and NextFrame, which the engine calls
+    /// SetPointer/ReleasePointer queue what happens, and NextFrame, which the engine calls
     /// at the start of each frame, applies at most one press or release per frame. So a press is
     /// "down" (GetMouseButtonDown, TouchPhase.Began) in exactly one frame, held in the frames after
     /// (Moved or Stationary), and a release is "up" (TouchPhase.Ended) in one frame.
@@ -658,12 +634,6 @@ namespace UnityEngine
                 s_Events.Enqueue(new PointerEvent { press = false, position = s_PendingPosition });
                 s_LogicalHeld = false;
             }
-        }
-
-        /// <summary>Stand-in only: the key is down in the next frame.</summary>
-        public static void PressKey(KeyCode key)
-        {
-            lock (s_Lock) s_QueuedKeys.Add(key);
         }
 
         /// <summary>Stand-in only: the engine calls this at the start of each frame to apply what was queued.</summary>
