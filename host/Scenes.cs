@@ -256,7 +256,11 @@ public static partial class Scenes
         Make<VELDANIA.Api.LeaderBoard.LeaderBoard>("LeaderBoard");
         Make<LuckyBox>("LuckyBox");
         Make<OnlineReward>("OnlineReward");
-        Make<LoginManager>("LoginManager");
+        // The login popup, closed until a screen asks for it: the quick (guest) and Google buttons.
+        LoginManager login = Make<LoginManager>("LoginManager");
+        Tap(login.loginPanel.transform, "bt_quickLogin", login.QuickLogin);
+        Tap(login.loginPanel.transform, "bt_googleLogin", login.GoogleLogin);
+        login.loginPanel.SetActive(false);
         Make<VelleRen.UI.TipDisplayer>("TipDisplayer");
         HomeOpensOnCampaign();
         HomeOnlineDialogsClosed();

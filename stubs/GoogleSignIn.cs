@@ -81,6 +81,9 @@ namespace Google.Impl
     /// </summary>
     public static class GoogleSignInImpl
     {
+        /// <summary>Starts a sign-in and gives its future; no native object, so no handle.</summary>
+        public static IntPtr GoogleSignIn_SignIn() { return IntPtr.Zero; }
+
         public static void GoogleSignIn_DisposeFuture(HandleRef self) { }
 
         public static bool GoogleSignIn_Pending(HandleRef self) { return false; }

@@ -71,6 +71,23 @@ public class LevelTests
     }
 
     [Fact]
+    public void NextLevelStartsTheFollowingLevelAndRestartTheSameLevelAgain()
+    {
+        using (HostRun run = new HostRun("{\"OnboardingComplete\": 1, \"traindone\": 1}"))
+        {
+            // Level 1 won, then level 2 lost; each end screen's button goes through Home.
+            string output = run.Run(Play(0, "touch 540 480", "wait 40", "call btnNextLevel:Button.onClick", "wait 6", "show Canvas",
+                "touch 540 1248", "wait 25", "call MenuRevive/Panel/bt_cancel:Button.onClick", "wait 2", "call btnRestart:Button.onClick", "wait 6", "show DialogEndGame"));
+            Assert.DoesNotContain("\nError: ", output);
+            Assert.Contains("scene level2", HostRun.After(output, "show Canvas"));
+            // Level 2 afresh, its end screen closed.
+            string again = HostRun.After(output, "show DialogEndGame");
+            Assert.Contains("scene level2", again);
+            Assert.DoesNotContain("\nDialogEndGame", again);
+        }
+    }
+
+    [Fact]
     public void TheFifthLevelEndsWithItsBoss()
     {
         // A save with levels 1 to 4 passed on normal, so level 5 is open.

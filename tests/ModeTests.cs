@@ -121,7 +121,7 @@ public class ModeTests
             string[] summaries = Enumerable.Range(0, 25).SelectMany(i => new[] { "wait 2", "show SumaryTrial" }).ToArray();
             string output = run.Run(new[] { "wait 3", "call MainShipUI.SelectShipClickEvent 2",
                 "call MainShipUI/tr_shipContain/child2/LockShipContain/bt_trial:Button.onClick", "touch 540 480", "wait 6", "show ContentMainShip" }
-                .Concat(summaries).Concat(new[] { "show Canvas" }).ToArray());
+                .Concat(summaries).Concat(new[] { "show Canvas", "show tr_shipContain" }).ToArray());
             Assert.DoesNotContain("\nError: ", output);
             string ships = HostRun.After(output, "show ContentMainShip");
             Assert.Contains("scene leveltrial1", ships);
@@ -129,6 +129,8 @@ public class ModeTests
             Assert.DoesNotContain("MainShip0", ships);
             Assert.Matches("\n    (won|lost)\n", output);
             Assert.Contains("scene Home", HostRun.After(output, "show Canvas"));
+            // The main ship screen opens on the ship tried, to buy it.
+            Assert.Contains("tr_shipContain\n  child2\n", HostRun.After(output, "show tr_shipContain"));
             JObject prefs = JObject.Parse(run.Prefs);
             Assert.Null(prefs["StatusUpgradeMainShip2"]);
             Assert.Equal(0, (int?)prefs["SelectedMainShip"] ?? 0);

@@ -95,6 +95,33 @@ public class OnlineTests
     }
 
     [Fact]
+    public void AQuickLoginFromTheProfileSavesANewPlayerOnTheServerAndGoesOnline()
+    {
+        using (Servers servers = new Servers())
+        using (HostSession host = new HostSession("{\"OnboardingComplete\": 1}", servers.Environment))
+        {
+            host.Send("wait 3");
+            host.Send("call ProfileManager.ShowProfile");
+            // Google's sign-in answers cancelled: the login panel stays, no player is saved.
+            host.Send("call LoginManager/loginPanel/bt_googleLogin:Button.onClick");
+            host.Send("show LoginManager");
+            Assert.Contains("Google sign-in: Canceled", host.Output);
+            Assert.Contains("bt_quickLogin", host.After("show LoginManager"));
+            Assert.Null(JObject.Parse(host.Prefs)["key_prefs_device_id"]);
+            host.Send("call LoginManager/loginPanel/bt_quickLogin:Button.onClick");
+            host.Until("Login status 0", 20);
+            host.Send("show LoginManager");
+            host.Send("show PopupProfile");
+
+            Assert.DoesNotContain("loginPanel", host.After("show LoginManager"));
+            Assert.Contains("VELDANIA_Player", host.After("show PopupProfile"));
+            JObject prefs = JObject.Parse(host.Prefs);
+            Assert.Equal(0, (int)prefs["LoginType"]);
+            Assert.Equal("VELDANIA Player", (string)servers.Player((string)prefs["key_prefs_device_id"])["player"]["player_name"]);
+        }
+    }
+
+    [Fact]
     public void TwoPlayersMeetInAPvPMatchAndTheWinnerTakesTheStake()
     {
         using (Servers servers = new Servers())

@@ -120,6 +120,14 @@ public class SelectedLevelManager : MonoBehaviour, IDevice
 		else
 			 showHandShop = false;
 
+		CheckTotalItem();
+		// Restart and Next Level on the end screen come back here to start the selected level.
+		if(StaticVariable.restartCurrentLevel || StaticVariable.playNextLevel)
+		{
+			StaticVariable.restartCurrentLevel = false;
+			StaticVariable.playNextLevel = false;
+			StartBattle();
+		}
 	}
 
 
@@ -413,6 +421,8 @@ public class SelectedLevelManager : MonoBehaviour, IDevice
 
 	public void StartBattle()
 	{
+		if(!ClickEvents._instance.ENDLESS.activeSelf && CheckLevelRequireStar())
+			return;
 		// Item flags must be set before the scene changes, since the next scene reads them from
 		// StaticVariable.
 		CheckItemBought();		

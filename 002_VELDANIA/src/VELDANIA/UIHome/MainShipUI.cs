@@ -21,9 +21,19 @@ namespace VELDANIA.UIHome
             maxShip = DataXMl.MainShipData.dataloaded.Length;
             key_pref_upgrade = "StatusUpgradeMainShip";
             key_pref_select_ship = "SelectedMainShip";
-            // Back from a trial, the flown ship is the selected one again.
+            // Back from a trial, the flown ship is the selected one again, and the ship screen
+            // opens on the ship tried, to buy or upgrade it.
+            int shipTried = StaticVariable.TestMainShip;
             StaticVariable.TestMainShip = -1;
             LoadUIData();
+            if (StaticVariable.showUpgradeHome && shipTried >= 0)
+                SelectShipClickEvent(shipTried);
+        }
+
+        private void Start()
+        {
+            // Read by both ship screens in Awake.
+            StaticVariable.showUpgradeHome = false;
         }
 
         protected override void LoadShipData(int indexShip)

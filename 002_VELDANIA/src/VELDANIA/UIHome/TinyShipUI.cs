@@ -18,9 +18,13 @@ namespace VELDANIA.UIHome
             maxShip = DataXMl.TinyShipData.dataloaded.Length;
             key_pref_upgrade = "StatusUpgradeTiniShip";
             key_pref_select_ship = "SelectedTinyShip";
-            // Back from a trial, the flown ship is the selected one again.
+            // Back from a trial, the flown ship is the selected one again, and the ship screen
+            // opens on the ship tried, to buy or upgrade it.
+            int shipTried = StaticVariable.TestTinyShip;
             StaticVariable.TestTinyShip = -1;
             LoadUIData();
+            if (StaticVariable.showUpgradeHome && shipTried >= 0)
+                SelectShipClickEvent(shipTried);
         }
 
         protected override void LoadShipData(int indexShip)
