@@ -43,6 +43,10 @@ public class LevelTests
             XmlDocument levels = LevelProgress(prefs);
             Assert.Equal("1", levels.SelectSingleNode("/AllLevel/level[1]/Normal/Star1").InnerText);
             Assert.Equal("1", levels.SelectSingleNode("/AllLevel/level[2]/unlock").InnerText);
+            // A campaign play counts toward "Play games".
+            XmlDocument achievements = new XmlDocument();
+            achievements.LoadXml((string)prefs["achievementxml"]);
+            Assert.Equal("1", achievements.SelectSingleNode("//Conquest[@t_key='achievement_totalplayedtimes']/progress").InnerText);
         }
     }
 

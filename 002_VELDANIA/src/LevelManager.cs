@@ -423,7 +423,7 @@ public class LevelManager : MonoBehaviour
     }
     void SetQuest()
     {
-        if (StaticVariable.playmode != PlayMode.TRIAL || StaticVariable.playmode == PlayMode.ONBOARDING)
+        if (StaticVariable.playmode == PlayMode.TRIAL || StaticVariable.playmode == PlayMode.ONBOARDING)
             return;
         DailyQuestInGame.instance.SetConquest(DailyQuestKey.TotalPlayed3Times, 1);
         DailyQuestInGame.instance.SetConquest(DailyQuestKey.TotalPlayed5Times, 1);

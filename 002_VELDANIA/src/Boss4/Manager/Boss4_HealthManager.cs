@@ -53,13 +53,11 @@ public class Boss4_HealthManager : HealthManager {
 		_health = BossUtil.adjustHealthGun(_health,StaticVariable.Selected_Level,StaticVariable.Choose_difficultly);
 		switch(StaticVariable.Choose_difficultly){
 			case 1:{
-				// This scales the BaseHealth field, not _health; Awake then overwrites BaseHealth
-				// with the returned value.
-				this.BaseHealth  = (int)(this.BaseHealth*1.5f);
+				_health  = (int)(_health*1.5f);
 				break;
 			}	
 			case 2:{
-				this.BaseHealth  = (int)(this.BaseHealth*2.5f);
+				_health  = (int)(_health*2.5f);
 				break;
 
 			}	

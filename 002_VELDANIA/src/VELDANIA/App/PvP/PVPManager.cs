@@ -239,12 +239,7 @@ namespace VELDANIA.App.PvP
 
         public void FindMatchOnClick()
         {
-            // GotInvite is set before the balance checks, so it stays true when a check below
-            // returns early.
-            VELDANIAPlayer.PlayerData.GotInvite = true;
-
             AudioManager.instance.ClickEffect();
-            StaticFuntion._instance.BlackPanelGameMode.SetActive(true);
 
             VELDANIAPlayer.Reset(VELDANIAPlayer.PlayerData);
             VELDANIAPlayer.Reset(VELDANIAPlayer.Opponent);
@@ -282,6 +277,10 @@ namespace VELDANIA.App.PvP
                     return;
                 }
             }
+
+            // Set only once the stake is affordable: while it is set, invitations are ignored.
+            VELDANIAPlayer.PlayerData.GotInvite = true;
+            StaticFuntion._instance.BlackPanelGameMode.SetActive(true);
 
             //Create battle with other player.
             VELDANIAPlayer.PlayerData.Battle.level = rand.Next(5, 53);
