@@ -14,7 +14,7 @@ public static partial class Scenes
     /// </summary>
     static bool BuildOnboarding()
     {
-        LevelManager levels = BuildLevelScene(3, false);
+        LevelManager levels = BuildLevelScene(3);
         Put(levels, "BOSSGameobject", OnboardingBoss(LayerMask.NameToLayer("enemy")));
         Transform ui = UnityEngine.Object.FindObjectOfType<GraphicRaycaster>().transform;
 

@@ -44,7 +44,17 @@ public static class Program
             switch (words[0])
             {
                 case "call":
-                    Call(words[1], words.Skip(2).ToArray());
+                    // A path may hold spaces ("Panel (1)"): it runs up to the colon.
+                    string target = words[1];
+                    string[] args = words.Skip(2).ToArray();
+                    int colon = line.IndexOf(':');
+                    if (colon >= 0)
+                    {
+                        string[] member = line.Substring(colon + 1).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                        target = line.Substring(5, colon - 5).Trim() + ":" + member[0];
+                        args = member.Skip(1).ToArray();
+                    }
+                    Call(target, args);
                     Wait(FrameTime);
                     break;
                 case "touch":
@@ -58,6 +68,10 @@ public static class Program
                 case "wait":
                     Wait(Number(words[1]));
                     break;
+                case "type":
+                    TypeInto(words[1], string.Join(" ", words.Skip(2)));
+                    Wait(FrameTime);
+                    break;
                 case "show":
                     Show(words.Length > 1 ? words[1] : null);
                     break;
@@ -69,7 +83,7 @@ public static class Program
                 case "quit":
                     return false;
                 default:
-                    Console.WriteLine("unknown command: " + words[0] + " (call, touch, release, wait, show, prefs, quit)");
+                    Console.WriteLine("unknown command: " + words[0] + " (call, type, touch, release, wait, show, prefs, quit)");
                     break;
             }
         }
@@ -115,7 +129,10 @@ public static class Program
         object member = property != null ? property.GetValue(component) : component.GetType().GetField(memberName)?.GetValue(component);
         if (member is UnityEngine.Events.UnityEvent unityEvent)
         {
-            unityEvent.Invoke();
+            // A finger reaches only a control that is shown and enabled.
+            if (component is Selectable control && !(control.gameObject.activeInHierarchy && control.interactable))
+                Console.WriteLine("tap refused: " + PathOf(control.transform) + (control.gameObject.activeInHierarchy ? " is disabled" : " is hidden"));
+            else unityEvent.Invoke();
             return;
         }
         MethodInfo method = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
@@ -123,6 +140,22 @@ public static class Program
         if (method == null) throw new ArgumentException(typeName + " has no public " + memberName + " taking " + args.Length + " argument(s)");
         object[] values = method.GetParameters().Select((p, i) => i < args.Length ? Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture) : p.DefaultValue).ToArray();
         method.Invoke(component, values);
+    }
+
+    /// <summary>
+    /// Types into the shown InputField whose path ends so, as a keyboard would: the field is
+    /// cleared, then each character goes in, the field checking and reporting each change.
+    /// </summary>
+    static void TypeInto(string path, string text)
+    {
+        InputField field = UnityEngine.Object.FindObjectsOfType<InputField>().FirstOrDefault(f => ("/" + PathOf(f.transform)).EndsWith("/" + path));
+        if (field == null || !field.interactable)
+        {
+            Console.WriteLine("typing refused: no shown, enabled field " + path);
+            return;
+        }
+        field.text = "";
+        foreach (char c in text) field.text += c;
     }
 
     static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
@@ -140,7 +173,7 @@ public static class Program
             bool match = shown || t.name == name;
             if (match)
             {
-                Text text = t.GetComponent<Text>();
+                Text text = t.GetComponents<Text>().FirstOrDefault();
                 string label = text != null && !string.IsNullOrEmpty(text.text) ? "  \"" + text.text + "\"" : "";
                 Console.WriteLine(new string(' ', depth * 2) + t.name + label);
             }

@@ -104,6 +104,7 @@ public static partial class Scenes
     {
         if (c is SpriteRenderer renderer && renderer.sprite == null) renderer.sprite = Blank();
         if (c is Image image && image.sprite == null) image.sprite = Blank();
+        if (c is InputField input && input.placeholder == null) input.placeholder = Label(c.transform, "Placeholder");
         if (c.GetType().Assembly != Game) return;
         for (Type t = c.GetType(); t != null && t.Assembly == Game; t = t.BaseType)
         {
@@ -137,7 +138,6 @@ public static partial class Scenes
         loading.GetComponent<Loading>().tips_sprite = new List<Sprite>(Sprites("tip", 7));
         PreloadPrefabs preload = Make<PreloadPrefabs>("PreloadPrefabs");
         typeof(PreloadPrefabs).GetField("DontDestroyPrefabs", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(preload, new[] { Managers() });
-        if (name != "Loading") Wallet();
     }
 
     /// <summary>The wallet labels (StaticFuntion) and the guide tour its Start begins (GuideLine).</summary>
@@ -207,19 +207,32 @@ public static partial class Scenes
         Make<Notify>("Notify");
         Wallet();
         Make<ClickEvents>("ClickEvents");
-        // Two decorations, then a planet per level of the map.
-        Rows(Make<SelectedLevelManager>("SelectedLevelManager").ContentAllLevel, 2 + DataXMl.XMLManager.GetInstance().LoadDataLevelMap(DataXMl.XMLManager.GetLevelData().text, "leveldata").levels.Length);
-        Make<ProfileManager>("ProfileManager");
+        LevelMap(Make<SelectedLevelManager>("SelectedLevelManager").ContentAllLevel, DataXMl.XMLManager.GetInstance().LoadDataLevelMap(DataXMl.XMLManager.GetLevelData().text, "leveldata").levels.Length);
+        ProfileManager profile = Make<ProfileManager>("ProfileManager");
+        // The craft button and the name popup's OK, at the places ProfileManager reads them.
+        profile.PopupCraftShip.transform.GetChild(1).GetChild(8).GetComponent<Button>().onClick.AddListener(profile.CraftShip);
+        profile.PopupUpdateInfo.transform.GetChild(1).GetChild(1).GetComponent<Button>().onClick.AddListener(profile.UpdateInfo_ProfileName);
         Make<VELDANIA.UIHome.MainShipUI>("MainShipUI");
         Make<VELDANIA.UIHome.TinyShipUI>("TinyShipUI");
         Make<VELDANIA.Ship.CardShipManager>("CardShipManager");
         Make<MainShipManager>("MainShipManager");
         DailyQuestManager quests = Make<DailyQuestManager>("DailyQuestManager");
         quests.m_textAsset = Data("Achievement/daily_quests");
-        Rows(Get<Transform>(quests, "_containPanels"), 5);
+        // A panel per quest and achievement, each with its claim button where the code reads it.
+        Transform questPanels = Rows(Get<Transform>(quests, "_containPanels"), 5);
+        for (int i = 0; i < 5; i++)
+        {
+            int quest = i;
+            questPanels.GetChild(i).GetChild(3).GetComponent<Button>().onClick.AddListener(() => quests.Claim(quest));
+        }
         AchievementManager achievements = Make<AchievementManager>("AchievementManager");
         achievements.textAsset = Data("Achievement/achievements");
-        Rows(Get<Transform>(achievements, "_containPanels"), 7);
+        Transform achievementPanels = Rows(Get<Transform>(achievements, "_containPanels"), 7);
+        for (int i = 0; i < 7; i++)
+        {
+            int achievement = i;
+            achievementPanels.GetChild(i).GetChild(5).GetComponent<Button>().onClick.AddListener(() => achievements.Claim(achievement));
+        }
         EventBossFighting.EvBossData bossEvent = Make<EventBossFighting.EvBossData>("EvBossData");
         // The event's summary art: a ship ticket per reward type, a rating icon per prize.
         bossEvent.spriteShipTickets = Sprites("shipticket", 3);
@@ -228,12 +241,24 @@ public static partial class Scenes
         // popup, its test button and the boss previews wait hidden for a tap.
         Put(bossEvent, "txtWait4EventCountdown", Label(Panel(bossEvent.transform, "Wait4Event").transform, "txtWait4EventCountdown"));
         foreach (GameObject hidden in new[] { bossEvent.PopUpBossEvent, bossEvent.btnTestBoss, bossEvent.BossOfEvent_Weekdays, bossEvent.BossOfEvent_Weekend }) hidden.SetActive(false);
+        // Home's event button opens the popup, which holds the fight page with its fight button
+        // and the summary page with its claim button.
+        bossEvent.btnBossFight.onClick.AddListener(bossEvent.ShowPopUp);
+        bossEvent.PopUpBossFight.transform.SetParent(bossEvent.PopUpBossEvent.transform, false);
+        bossEvent.PopUpSummaryBossFight.transform.SetParent(bossEvent.PopUpBossEvent.transform, false);
+        bossEvent.btnFight.transform.SetParent(bossEvent.PopUpBossFight.transform, false);
+        bossEvent.btnFight.onClick.AddListener(bossEvent.BeginFightingBoss);
+        Tap(bossEvent.PopUpSummaryBossFight.transform, "btnClaim", bossEvent.ClaimReward);
         BlackFridayEvent blackFriday = Make<BlackFridayEvent>("BlackFridayEvent");
         // The reward dialog of each of its three combos, closed.
         blackFriday.dialog_Reward = new[] { Panel(blackFriday.transform, "dialog_Reward0", false), Panel(blackFriday.transform, "dialog_Reward1", false), Panel(blackFriday.transform, "dialog_Reward2", false) };
         Make<NotificationManager>("NotificationManager");
-        Make<VELDANIA.App.PvP.PVPManager>("PVPManager");
+        VELDANIA.App.PvP.PVPManager pvp = Make<VELDANIA.App.PvP.PVPManager>("PVPManager");
+        pvp.btnFindMatch.onClick.AddListener(pvp.FindMatchOnClick);
         VELDANIA.UIHome.ArenaManager arena = Make<VELDANIA.UIHome.ArenaManager>("ArenaManager");
+        arena.bt_fight.onClick.AddListener(arena.FightArenaClickEvent);
+        arena.bt_find.onClick.AddListener(arena.FindMatch);
+        arena.bt_cancelFind.onClick.AddListener(arena.CancelSearching);
         int arenas = DataXMl.GladiatorData.GetData().arenas.Length;
         Rows(arena.tr_containScrollView, arenas);
         Rows(arena.screenLevelArena.transform, arenas);
@@ -264,6 +289,52 @@ public static partial class Scenes
         Make<VelleRen.UI.TipDisplayer>("TipDisplayer");
         HomeOpensOnCampaign();
         HomeOnlineDialogsClosed();
+        HomeDialogsClosed();
+    }
+
+    /// <summary>
+    /// The campaign map: two decorations, then a planet per level with its children where
+    /// SelectedLevelManager reads them: 0 the level's button with its number (the code wires it,
+    /// and hides it while the level is locked), 1 the lock, 2 a mark, 3 the star groups of normal,
+    /// hard and crazy, each four marks, hidden until the level's progress shows them.
+    /// </summary>
+    static void LevelMap(Transform content, int levels)
+    {
+        content.GetChild(1);
+        for (int i = 0; i < levels; i++)
+        {
+            Transform level = Child(content, "level" + (i + 1), Vector3.zero).AddComponent<RectTransform>();
+            Label(Tap(level, "unlock", null).transform, "txtlevel");
+            Panel(level, "lock", false);
+            Panel(Panel(level, "child2").transform, "child0");
+            Transform stars = Panel(level, "stars").transform;
+            foreach (string difficulty in new[] { "normal", "hard", "crazy" })
+            {
+                Transform group = Panel(stars, difficulty, false).transform;
+                for (int k = 0; k < 4; k++) Panel(group, "star" + k, false);
+            }
+        }
+    }
+
+    /// <summary>Home's dialogs and popups, closed until the game opens one.</summary>
+    static void HomeDialogsClosed()
+    {
+        ClickEvents clicks = UnityEngine.Object.FindObjectOfType<ClickEvents>();
+        SelectedLevelManager map = UnityEngine.Object.FindObjectOfType<SelectedLevelManager>();
+        ProfileManager profile = UnityEngine.Object.FindObjectOfType<ProfileManager>();
+        StaticFuntion wallet = UnityEngine.Object.FindObjectOfType<StaticFuntion>();
+        VELDANIA.UIHome.MainShipUI mainShips = UnityEngine.Object.FindObjectOfType<VELDANIA.UIHome.MainShipUI>();
+        VELDANIA.UIHome.TinyShipUI tinyShips = UnityEngine.Object.FindObjectOfType<VELDANIA.UIHome.TinyShipUI>();
+        foreach (GameObject dialog in new[]
+        {
+            clicks.DialogShop, clicks.DialogRequireStar, map.DialogBuyItem, map.DialogRequireStarUnlock, map.DialogComingSoon,
+            profile.PopupProfile, profile.PopupUpdateInfo, Get<GameObject>(profile, "PopupChangeAvatar"), profile.PopupCraftShip, profile.PopupReward,
+            wallet.BlackPanel, wallet.BlackPanelGameMode, mainShips.tr_DialogBuyShip.gameObject, mainShips.tr_DialogUpRank.gameObject,
+            tinyShips.tr_DialogBuyShip.gameObject, tinyShips.tr_DialogUpRank.gameObject, UnityEngine.Object.FindObjectOfType<BlackFridayEvent>().dialog_BlackFriday,
+            Get<GameObject>(UnityEngine.Object.FindObjectOfType<Notify>(), "DialogNotEnoughPower"),
+            UnityEngine.Object.FindObjectOfType<VELDANIA.Api.LeaderBoard.LeaderBoard>().PopupPlayerInfo,
+        })
+            dialog.SetActive(false);
     }
 }
 

@@ -15,7 +15,7 @@ public class LevelTests
 {
     static string[] Play(int levelIndex, params string[] then)
     {
-        return new[] { "wait 3", "call SelectedLevelManager.LevelNumber " + levelIndex, "call ClickEvents.ChooseDifficultly normal", "call SelectedLevelManager.StartBattle" }.Concat(then).ToArray();
+        return new[] { "wait 3", "call level" + (levelIndex + 1) + "/unlock:Button.onClick", "call ClickEvents.ChooseDifficultly normal", "call SelectedLevelManager.StartBattle" }.Concat(then).ToArray();
     }
 
     static XmlDocument LevelProgress(JObject prefs)
@@ -56,10 +56,10 @@ public class LevelTests
         using (HostRun run = new HostRun("{\"OnboardingComplete\": 1, \"traindone\": 1}"))
         {
             string output = run.Run(Play(0, "touch 540 1248", "wait 25", "show MenuRevive",
-                "call EndGameManager.StartWatchVideoRevive", "wait 1", "call MenuRevive/Panel/bt_cancel:Button.onClick", "wait 2", "show Canvas"));
+                "call bt_reviveVideo:Button.onClick", "wait 1", "call MenuRevive/Panel/bt_cancel:Button.onClick", "wait 2", "show Canvas"));
             Assert.DoesNotContain("\nError: ", output);
             Assert.Contains("bt_reviveGold", HostRun.After(output, "show MenuRevive"));
-            Assert.Contains("no rewarded video", HostRun.After(output, "call EndGameManager.StartWatchVideoRevive"));
+            Assert.Contains("no rewarded video", HostRun.After(output, "call bt_reviveVideo:Button.onClick"));
             string screen = HostRun.After(output, "show Canvas");
             Assert.Contains("DialogEndGame", screen);
             Assert.Contains("ArrowUpgrade", screen);

@@ -78,10 +78,10 @@ public class ModeTests
             using (HostRun run = new HostRun("{\"OnboardingComplete\": 1, \"traindone\": 1, \"key_dev_display_name\": \"Pilot\", \"health_boss_event\": 0.3, \"tag_rewards_days\": \"weekdays\"}"))
             {
                 // The event's test button opens the fight outside the event's hours.
-                string output = run.Run("wait 3", "call EvBossData.ShowPopUpTestBoss", "call EvBossData.BeginFightingBoss",
+                string output = run.Run("wait 3", "call EvBossData.ShowPopUpTestBoss", "call btnFight:Button.onClick",
                     "touch 540 1248", "wait 30", "show MenuRevive", "call MenuRevive/Panel/bt_cancel:Button.onClick", "wait 1",
-                    "show SumaryTrial", "prefs", "wait 5", "call EvBossData.ShowPopUp", "wait 1", "show EvBossData",
-                    "call EvBossData.ClaimReward", "wait 5");
+                    "show SumaryTrial", "prefs", "wait 5", "call btnBossFight:Button.onClick", "wait 1", "show EvBossData",
+                    "call btnClaim:Button.onClick", "wait 5");
                 Assert.DoesNotContain("\nError: ", output);
                 Assert.Contains("scene levelBossEvent", HostRun.After(output, "show MenuRevive"));
                 Assert.Contains("bt_cancel", HostRun.After(output, "show MenuRevive"));

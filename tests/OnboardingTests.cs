@@ -29,7 +29,7 @@ public class OnboardingTests
     {
         using (HostRun run = new HostRun("{\"OnboardingComplete\": 1}"))
         {
-            string output = run.Run("wait 3", "call SelectedLevelManager.LevelNumber 0", "call ClickEvents.ChooseDifficultly normal", "call SelectedLevelManager.StartBattle",
+            string output = run.Run("wait 3", "call level1/unlock:Button.onClick", "call ClickEvents.ChooseDifficultly normal", "call SelectedLevelManager.StartBattle",
                 "touch 540 480", "wait 6", "show LockCanvas", "release", "touch 540 480", "wait 6", "show btn_Shield",
                 "call btn_Shield:Button.onClick", "wait 6", "show btn_Bomb", "call btn_Bomb:Button.onClick", "wait 4", "show Canvas");
             Assert.DoesNotContain("\nError: ", output);

@@ -61,7 +61,7 @@ public class OnlineTests
     {
         host.Send("call ClickEvents.PlayModeClickEvent pvp");
         host.Send("call PVPManager/containButtonNormalBet/child0:Button.onClick");
-        host.Send("call PVPManager.FindMatchOnClick");
+        host.Send("call PVPManager/btnFindMatch:Button.onClick");
     }
 
     /// <summary>The relay, the REST server and what the starts need to reach them.</summary>
@@ -117,7 +117,18 @@ public class OnlineTests
             Assert.Contains("VELDANIA_Player", host.After("show PopupProfile"));
             JObject prefs = JObject.Parse(host.Prefs);
             Assert.Equal(0, (int)prefs["LoginType"]);
-            Assert.Equal("VELDANIA Player", (string)servers.Player((string)prefs["key_prefs_device_id"])["player"]["player_name"]);
+            string id = (string)prefs["key_prefs_device_id"];
+            Assert.Equal("VELDANIA Player", (string)servers.Player(id)["player"]["player_name"]);
+
+            // A guest may rename: OK is enabled from six characters on.
+            host.Send("call ProfileManager.ChangeName");
+            host.Send("type PopupUpdateInfo/child1/child3 Ace");
+            host.Send("call PopupUpdateInfo/child1/child1:Button.onClick");
+            Assert.Contains("tap refused: ProfileManager/PopupUpdateInfo/child1/child1 is disabled", host.Output);
+            host.Send("type PopupUpdateInfo/child1/child3 Pilot 7");
+            host.Send("call PopupUpdateInfo/child1/child1:Button.onClick");
+            for (int i = 0; i < 50 && (string)servers.Player(id)["player"]["player_name"] != "Pilot 7"; i++) host.Run(0.5f);
+            Assert.Equal("Pilot 7", (string)servers.Player(id)["player"]["player_name"]);
         }
     }
 
@@ -189,7 +200,7 @@ public class OnlineTests
     {
         host.Send("call ClickEvents.PlayModeClickEvent arena");
         host.Send("call screenLevelArena/child0/ContainLevel/child0/icon:Button.onClick");
-        host.Send("call ArenaManager.FindMatch");
+        host.Send("call bt_find:Button.onClick");
     }
 
     [Fact]

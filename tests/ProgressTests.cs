@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Xml;
 using System.Xml.Linq;
 using GameMissions;
 using Newtonsoft.Json.Linq;
@@ -24,6 +25,30 @@ public class ProgressTests
         }
     }
 
+    [Fact]
+    public void TheMapRefusesALockedLevelCrazyBeforeTheHardStarAndALevelWithoutItsStars()
+    {
+        // Levels 1 to 11 open, 3 stars: level 11 asks for 15.
+        XmlDocument map = new XmlDocument();
+        map.LoadXml(((TextAsset)Resources.Load("AllLevel/LevelMap", typeof(TextAsset))).text);
+        foreach (XmlNode level in map.SelectNodes("/AllLevel/level[position() <= 11]")) level.SelectSingleNode("unlock").InnerText = "1";
+        JObject save = new JObject { ["OnboardingComplete"] = 1, ["traindone"] = 1, ["star"] = 3, ["leveldata"] = map.OuterXml };
+        using (HostRun run = new HostRun(save.ToString()))
+        {
+            string output = run.Run("wait 3", "call level12/unlock:Button.onClick", "call level11/unlock:Button.onClick",
+                "call ClickEvents.ChooseDifficultly crazy", "call SelectedLevelManager.StartBattle", "wait 3", "show DialogRequireStarUnlock");
+            Assert.Contains("tap refused: SelectedLevelManager/ContentAllLevel/level12/unlock is hidden", output);
+            string dialog = HostRun.After(output, "show DialogRequireStarUnlock");
+            Assert.Contains("scene Home", dialog);
+            Assert.Contains("child2  \"3\"", dialog);
+            Assert.Contains("child4  \"15\"", dialog);
+            XmlDocument levels = new XmlDocument();
+            levels.LoadXml((string)JObject.Parse(run.Prefs)["leveldata"]);
+            // Crazy was not taken for level 11.
+            Assert.Equal("0", levels.SelectSingleNode("/AllLevel/level[11]/LastDifficultly").InnerText);
+        }
+    }
+
     [Theory]
     [InlineData(4, false)]
     [InlineData(5, true)]
@@ -33,7 +58,8 @@ public class ProgressTests
         {
             string upgrade = "call TinyShipUI/tr_shipContain/child0/UpgradeContain/bt_upgradeUsingGold:Button.onClick";
             run.Run(new[] { "wait 3" }.Concat(Enumerable.Repeat(upgrade, upgrades)).ToArray());
-            run.Run("wait 3", "call AchievementManager.Claim 5");
+            // A claimable achievement's panel moves to the top, its claim button shown.
+            run.Run("wait 3", "call AchievementManager/_containPanels/Panel (1)/child5:Button.onClick");
 
             XElement conquest = XDocument.Parse((string)JObject.Parse(run.Prefs)["achievementxml"]).Descendants("Conquest")
                 .Single(c => (string)c.Attribute("t_key") == "achievement_upgradetinyship");

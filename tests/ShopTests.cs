@@ -21,6 +21,21 @@ public class ShopTests
         }
     }
 
+    // Main ship 3 is crafted from 45 cards.
+    [Theory]
+    [InlineData(44, 44, 0)]
+    [InlineData(50, 5, 1)]
+    public void AShipIsCraftedOnlyFromEnoughCardsWhichItTakes(int cards, int cardsAfter, int shipStatus)
+    {
+        using (HostRun run = new HostRun("{\"OnboardingComplete\": 1, \"changeKeyCardMainship\": 1, \"cardmainship3\": " + cards + "}"))
+        {
+            run.Run("wait 3", "call ProfileManager.ShowPopupCraftShip 3", "call PopupCraftShip/child1/child8:Button.onClick");
+            JObject prefs = JObject.Parse(run.Prefs);
+            Assert.Equal(cardsAfter, (int)prefs["cardmainship3"]);
+            Assert.Equal(shipStatus, (int?)prefs["StatusUpgradeMainShip3"] ?? 0);
+        }
+    }
+
     [Fact]
     public void AShipPurchaseTheStoreAnswersUnpaidLeavesWalletAndShipsAsTheyWere()
     {
