@@ -214,6 +214,7 @@ public static partial class Scenes
         profile.PopupUpdateInfo.transform.GetChild(1).GetChild(1).GetComponent<Button>().onClick.AddListener(profile.UpdateInfo_ProfileName);
         Make<VELDANIA.UIHome.MainShipUI>("MainShipUI");
         Make<VELDANIA.UIHome.TinyShipUI>("TinyShipUI");
+        TinyShipTab();
         Make<VELDANIA.Ship.CardShipManager>("CardShipManager");
         Make<MainShipManager>("MainShipManager");
         DailyQuestManager quests = Make<DailyQuestManager>("DailyQuestManager");
@@ -313,6 +314,31 @@ public static partial class Scenes
                 Transform group = Panel(stars, difficulty, false).transform;
                 for (int k = 0; k < 4; k++) Panel(group, "star" + k, false);
             }
+        }
+    }
+
+    /// <summary>
+    /// The tiny ship tab (TiniShipManager): a card per tiny ship with its children where the code
+    /// reads them: the star bar (a star per tier of ten levels) and the lock, the upgrade bar (the
+    /// level-0 cell holding the name, ten cells, the damage) and the buttons to upgrade by gold or
+    /// gem and to try the ship. The lock and the trial button show only for a locked ship.
+    /// </summary>
+    static void TinyShipTab()
+    {
+        TiniShipManager tab = Make<TiniShipManager>("TiniShipManager");
+        for (int i = 0; i < tab.ListTiniShip.Length; i++)
+        {
+            int ship = i;
+            Transform card = tab.ContentAllTiniShip.GetChild(i);
+            Rows(card.GetChild(0).GetChild(2), 4);
+            card.GetChild(0).GetChild(3).gameObject.SetActive(false);
+            Transform panel = card.GetChild(1);
+            Rows(panel.GetChild(0), 12);
+            panel.GetChild(1).GetChild(1).GetComponent<Button>().onClick.AddListener(() => tab.UpgradeUsingGold(ship));
+            panel.GetChild(1).GetChild(2).GetComponent<Button>().onClick.AddListener(() => tab.UpgradeUsingGem(ship));
+            Button trial = panel.GetChild(1).GetChild(3).GetComponent<Button>();
+            trial.onClick.AddListener(() => tab.StartTinyShip(ship));
+            trial.gameObject.SetActive(false);
         }
     }
 

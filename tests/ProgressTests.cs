@@ -56,7 +56,7 @@ public class ProgressTests
     {
         using (HostRun run = new HostRun(Home))
         {
-            string upgrade = "call TinyShipUI/tr_shipContain/child0/UpgradeContain/bt_upgradeUsingGold:Button.onClick";
+            string upgrade = "call ContentAllTiniShip/child0/child1/child1/child1:Button.onClick";
             run.Run(new[] { "wait 3" }.Concat(Enumerable.Repeat(upgrade, upgrades)).ToArray());
             // A claimable achievement's panel moves to the top, its claim button shown.
             run.Run("wait 3", "call AchievementManager/_containPanels/Panel (1)/child5:Button.onClick");

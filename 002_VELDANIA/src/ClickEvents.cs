@@ -19,8 +19,6 @@ public class ClickEvents : MonoBehaviour
 	public GameObject DialogShop;
 	public GameObject DialogRequireStar;
 	public Text txt_requireStar;
-	// Every other dialog of the Home screen, closed with the ones above.
-	public GameObject[] AllDialog = new GameObject[0];
 
 	void Awake()
 	{
@@ -51,10 +49,6 @@ public class ClickEvents : MonoBehaviour
 
 	public void HideAllDialog()
 	{
-		for (int i = 0; i < AllDialog.Length; i++)
-		{
-			AllDialog[i].SetActive(false);
-		}
 		DialogShop.SetActive(false);
 		DialogRequireStar.SetActive(false);
 		StaticFuntion._instance.BlackPanel.SetActive(false);

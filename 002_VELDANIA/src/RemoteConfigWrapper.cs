@@ -6,9 +6,8 @@ using Firebase.RemoteConfig;
 using UnityEngine;
 
 /// <summary>
-/// Remote config of the game: every key the game reads, with its default value. Values are kept
-/// as text, the way Firebase Remote Config keeps them, and read back through ConfigValue.
-/// There is no Firebase server here, so the defaults are the values.
+/// Remote config of the game: the default of every key the game reads, handed to Firebase Remote
+/// Config, which answers each key with the value the project's console serves or its default.
 /// </summary>
 public class RemoteConfigWrapper
 {
@@ -37,14 +36,11 @@ public class RemoteConfigWrapper
         }
     }
 
-    private Dictionary<string, string> values = new Dictionary<string, string>();
+    private Dictionary<string, object> values = new Dictionary<string, object>();
 
     private RemoteConfigWrapper()
     {
-        // The REST server's base URL comes from the VELDANIA_API_URL setting.
-        string domain = Environment.GetEnvironmentVariable("VELDANIA_API_URL");
-        SetDefault(KEY_DOMAIN_VELDANIA, string.IsNullOrEmpty(domain) ? "http://127.0.0.1:5080" : domain);
-
+        // The REST server's base URL (KEY_DOMAIN_VELDANIA) has no default: the console serves it.
         SetDefault(KEY_SHOW_GUIDE_LINE, true);
         SetDefault(KEY_OPEN_BLACK_FRIDAY, false);
 
@@ -74,21 +70,22 @@ public class RemoteConfigWrapper
             }
             SetDefault(string.Format("decrease_health_percent_boss_{0}_def", difficulties[i]), 0);
         }
+        FirebaseRemoteConfig.DefaultInstance.SetDefaultsAsync(values);
     }
 
     void SetDefault(string key, object value)
     {
-        values[key] = Convert.ToString(value, CultureInfo.InvariantCulture);
+        values[key] = value;
     }
 
     public void fetchGameConfig()
     {
-        Debug.Log("RemoteConfigWrapper: no config server, " + values.Count + " default values are active");
+        Debug.Log("RemoteConfigWrapper: " + values.Count + " defaults set, the served values are active");
     }
 
     public ConfigValue GetValue(string key)
     {
-        return new ConfigValue(values[key]);
+        return FirebaseRemoteConfig.DefaultInstance.GetValue(key);
     }
 
     public static string getDomainVeldania()

@@ -120,12 +120,8 @@ namespace VELDANIA.UIHome
             PlayerPrefs.SetInt(key_pref_upgrade + index.ToString(), level + 1);
             ResetUIComponentShip(index);
             AudioManager.instance.PlaySound(AudioConfig.UpgradeEffect);
-            // The quest screen counts the upgrade only if it has woken.
-            if (DailyQuestManager.instance != null)
-            {
-                DailyQuestManager.instance.SetConquest(DailyQuestKey.UpgradeMainShip3, 1);
-                DailyQuestManager.instance.SetConquest(DailyQuestKey.UpgradeMainShip5, 1);
-            }
+            DailyQuestManager.instance.SetConquest(DailyQuestKey.UpgradeMainShip3, 1);
+            DailyQuestManager.instance.SetConquest(DailyQuestKey.UpgradeMainShip5, 1);
         }
 
         /// <summary>
@@ -144,7 +140,7 @@ namespace VELDANIA.UIHome
             dialogUpRank.txt_priceGem.SetString(GetPriceUpgrade(indexship, level, false).ToString());
             dialogUpRank.txt_card.SetString(string.Format("{0}/{1}", cards, require.requireCards));
             dialogUpRank.tr_cardProcess.localScale = new Vector3(Mathf.Clamp01((float)cards / require.requireCards), 1f, 1f);
-            dialogUpRank.txt_warning.SetString(string.Format("Need {0} cards and {1} level {2}", require.requireCards,
+            dialogUpRank.txt_warning.SetString(string.Format(LocalizeString.GetLocalizeStringByKey("home_uprank_require", "Need {0} cards and {1} level {2}"), require.requireCards,
                 DataXMl.GladiatorData.GetData().arenas[require.arena_index].name, require.levelArena_index + 1));
             dialogUpRank.txt_warning.gameObject.SetActive(!CanUpRank(indexship, require));
             tr_DialogUpRank.gameObject.SetActive(true);
