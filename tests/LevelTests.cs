@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Xml;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -36,12 +37,15 @@ public class LevelTests
             Assert.Contains("scene level1", summary);
             Assert.Contains("btnNextLevel", summary);
             Assert.Contains("scene Home", HostRun.After(output, "show Canvas"));
+            // Every enemy shot down and no hit taken: all three stars, which pay 200, 300 and 400
+            // gold on top of the coins picked up.
+            Assert.Contains("txtSumaryDestroyEnemies  \"100%\"", summary);
+            int coins = int.Parse(Regex.Match(summary, "txtSumaryGold  \"(\\d+)\"").Groups[1].Value);
             JObject prefs = JObject.Parse(run.Prefs);
-            Assert.InRange((int)prefs["star"], 1, 3);
-            // The first star pays 200 gold, on top of the coins picked up.
-            Assert.True((int)prefs["gold"] >= 20200);
+            Assert.Equal(3, (int)prefs["star"]);
+            Assert.Equal(20000 + coins + 900, (int)prefs["gold"]);
             XmlDocument levels = LevelProgress(prefs);
-            Assert.Equal("1", levels.SelectSingleNode("/AllLevel/level[1]/Normal/Star1").InnerText);
+            Assert.Equal("1", levels.SelectSingleNode("/AllLevel/level[1]/Normal/Star3").InnerText);
             Assert.Equal("1", levels.SelectSingleNode("/AllLevel/level[2]/unlock").InnerText);
             // A campaign play counts toward "Play games".
             XmlDocument achievements = new XmlDocument();

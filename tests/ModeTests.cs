@@ -24,8 +24,13 @@ public class ModeTests
     public void EndlessPlaysItsShuffledSegmentsAndKeepsTheKillsForTheMissionsAndTheScoreForTheWeek()
     {
         // A returning player (no starter pack) whose first ship is at level 40, strong enough to
-        // kill endless enemies and weak enough to die in their way.
-        using (HostRun run = new HostRun("{\"OnboardingComplete\": 1, \"traindone\": 1, \"First_play\": 1, \"StatusUpgradeMainShip0\": 40}"))
+        // kill endless enemies and weak enough to die in their way; an earlier run left 7 kills
+        // on both kill missions.
+        XmlDocument earlier = new XmlDocument();
+        earlier.LoadXml(((UnityEngine.TextAsset)UnityEngine.Resources.Load("Achievement/endless_missions", typeof(UnityEngine.TextAsset))).text);
+        foreach (XmlNode conquest in earlier.SelectNodes("//Conquest[@id='0' or @id='2']/progress")) conquest.InnerText = "7";
+        JObject save = new JObject { ["OnboardingComplete"] = 1, ["traindone"] = 1, ["First_play"] = 1, ["StatusUpgradeMainShip0"] = 40, ["endless_missions_xml"] = earlier.OuterXml };
+        using (HostRun run = new HostRun(save.ToString()))
         {
             string output = run.Run("wait 3", "call ClickEvents.PlayModeClickEvent endless", "call SelectedLevelManager.StartBattle",
                 "touch 540 480", "wait 6", "touch 540 1248", "wait 20", "show MenuRevive",
@@ -43,15 +48,15 @@ public class ModeTests
             int kills = Label(summary, "txtSumaryDestroyEnemies");
             int score = Label(summary, "txtSumaryScore");
             Assert.True(kills > 0);
-            Assert.Contains("\"" + kills + " / 200\"", summary);
+            Assert.Contains("\"" + (7 + kills) + " / 200\"", summary);
 
             JObject prefs = JObject.Parse(run.Prefs);
             Assert.Equal(score, (int)prefs["SCORE_ENDLESS"]);
             XmlDocument missions = new XmlDocument();
             missions.LoadXml((string)prefs["endless_missions_xml"]);
             int[] progress = missions.SelectNodes("//Conquest/progress").Cast<XmlNode>().Select(n => int.Parse(n.InnerText)).ToArray();
-            // Destroy enemies, destroy bosses, destroy more enemies.
-            Assert.Equal(new[] { kills, 0, kills }, progress);
+            // Destroy enemies, destroy bosses, destroy more enemies: this run's kills on the earlier ones.
+            Assert.Equal(new[] { 7 + kills, 0, 7 + kills }, progress);
         }
     }
 

@@ -76,8 +76,11 @@ public class OnlineTests
         {
             Relay.Start(0);
             Environment["VELDANIA_PHOTON"] = "127.0.0.1:" + Relay.Port;
+            // The REST server on a free loopback port, which the starts' remote config serves.
+            int port = TestSetup.FreePort();
+            Environment["VELDANIA_API_URL"] = "http://127.0.0.1:" + port;
             Rest = new RestServer.TopPlayerServer(Path.Combine(Data, "players.json"));
-            Rest.Start(new Uri(System.Environment.GetEnvironmentVariable("VELDANIA_API_URL")).Port);
+            Rest.Start(port);
         }
 
         /// <summary>A player's record as the REST server saved it.</summary>

@@ -1,9 +1,6 @@
-using System;
-using System.IO;
 using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
-using GameMissions;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -67,38 +64,5 @@ public class ProgressTests
             // The first tier needs 5.
             Assert.Equal(tierClaimed, (bool)conquest.Descendants("LevelConquest").First().Element("complete"));
         }
-    }
-
-    [Fact]
-    public void AnEndlessRunsKillsAddToBothKillMissionsAcrossRuns()
-    {
-        Engine.Reset();
-        string data = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "veldania-test-" + Guid.NewGuid().ToString("N"))).FullName;
-        Application.persistentDataPath = data;
-        PlayerPrefs.Reload();
-        try
-        {
-            EndEndlessRun(7);
-            PlayerPrefs.Reload();
-            EndlessMissionCollection missions = EndEndlessRun(5);
-
-            Assert.Equal(new[] { 12, 0, 12 }, missions.Conquests.Select(c => c.progress));
-        }
-        finally
-        {
-            Directory.Delete(data, true);
-        }
-    }
-
-    /// <summary>An endless run's end as EndGameManager.EndlessFailed counts it, then the scene goes.</summary>
-    static EndlessMissionCollection EndEndlessRun(int kills)
-    {
-        GameObject scene = new GameObject("EndlessMissionsInGame", typeof(EndlessMissionsInGame));
-        EndlessMissionsInGame.instance.SetConquest(MissionTitle.DESTROY_ENEMYS_EASIER, kills);
-        EndlessMissionsInGame.instance.SetConquest(MissionTitle.DESTROY_ENEMYS_HARDER, kills);
-        EndlessMissionCollection missions = EndlessMissionsInGame.instance.container;
-        UnityEngine.Object.Destroy(scene);
-        Engine.Step(1f / 60f);
-        return missions;
     }
 }

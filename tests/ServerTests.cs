@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -18,11 +16,7 @@ public class ServerTests
     [ModuleInitializer]
     internal static void PointTheGameAtAFreePort()
     {
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        Environment.SetEnvironmentVariable("VELDANIA_API_URL", "http://127.0.0.1:" + port);
+        Environment.SetEnvironmentVariable("VELDANIA_API_URL", "http://127.0.0.1:" + TestSetup.FreePort());
     }
 
     [Fact]

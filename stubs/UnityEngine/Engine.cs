@@ -22,7 +22,6 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, float>> s_DestroyQueue = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<string, GameObject> s_BlankPrefabs = new Dictionary<string, GameObject>();
         internal static string s_SceneName;
-        internal static float s_LevelLoadTime;
         static string s_PendingScene;
         static AsyncOperation s_PendingOp;
         static bool s_Loading;
@@ -155,7 +154,6 @@ namespace UnityEngine
             foreach (GameObject root in s_Roots.ToArray())
                 if (!root.m_DontDestroy && !root.m_IsAsset && !root.m_Destroyed) DestroyNow(root);
             s_SceneName = name;
-            s_LevelLoadTime = Time.time;
             int before = s_All.Count;
             s_Loading = true;
             try

@@ -44,8 +44,6 @@ namespace UnityEngine
             return -1;
         }
 
-        public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? s_Names[layer] ?? "" : ""; }
-
         public static int GetMask(params string[] layerNames)
         {
             int mask = 0;
@@ -112,13 +110,9 @@ namespace UnityEngine
 
         public float angularVelocity { get; set; }
         public float drag { get; set; }
-        public float angularDrag { get; set; }
         public float mass { get; set; } = 1f;
-        public float gravityScale { get; set; }
         public bool simulated { get; set; } = true;
-        public bool isKinematic { get; set; }
         public RigidbodyType2D bodyType { get; set; }
-        public bool freezeRotation { get; set; }
 
         public Vector2 position
         {
@@ -134,8 +128,6 @@ namespace UnityEngine
         }
 
         public void WakeUp() { m_Sleeping = false; }
-        public bool IsSleeping() { return m_Sleeping; }
-        public bool IsAwake() { return !m_Sleeping; }
 
         public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
 
@@ -153,15 +145,13 @@ namespace UnityEngine
             m_Sleeping = false;
         }
 
-        public void MovePosition(Vector2 p) { position = p; }
-
         internal void Integrate(float dt)
         {
             if (m_Sleeping || !simulated || bodyType == RigidbodyType2D.Static) return;
             if (drag > 0f) m_Velocity *= 1f / (1f + drag * dt);
             if (m_Velocity.x != 0f || m_Velocity.y != 0f)
                 transform.position += new Vector3(m_Velocity.x * dt, m_Velocity.y * dt, 0f);
-            if (angularVelocity != 0f && !freezeRotation)
+            if (angularVelocity != 0f)
                 transform.rotation = transform.rotation * Quaternion.Euler(0f, 0f, angularVelocity * dt);
         }
     }
@@ -174,7 +164,6 @@ namespace UnityEngine
         public float distance { get; set; }
         public float fraction { get; set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 
         public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }

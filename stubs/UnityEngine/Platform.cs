@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's platform services and assets: PlayerPrefs (a JSON file under
 // Application.persistentDataPath), Application, Screen, Resources (text files from
-// 002_VELDANIA/Resources, objects the host registers, blank placeholders for the rest), TextAsset,
+// 002_VELDANIA/Resources, blank placeholders for the rest), TextAsset,
 // Sprite, Texture/Texture2D, Material, Input (driven by the host), JsonUtility (on Newtonsoft.Json,
 // fields only, as Unity's serializer), the inspector attributes, the platform enums, and the
 // Android bridge (AndroidJavaClass/Object/Proxy: the device is not here, calls are logged).
@@ -440,8 +440,7 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Assets by path. Objects the host registers come first; text files come from
-    /// 002_VELDANIA/Resources (any extension); a missing Sprite, AudioClip, Texture or Material is
+    /// Assets by path: text files come from 002_VELDANIA/Resources (any extension); a missing Sprite, AudioClip, Texture or Material is
     /// a blank placeholder named after the path, a missing prefab is Engine.BlankPrefab(path), and
     /// a missing text asset is null.
     /// </summary>
@@ -570,7 +569,6 @@ namespace UnityEngine
     {
         internal int m_FingerId;
         internal Vector2 m_Position;
-        internal Vector2 m_PositionDelta;
         internal TouchPhase m_Phase;
 
         public int fingerId { get { return m_FingerId; } set { m_FingerId = value; } }
@@ -579,7 +577,7 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// One pointer (mouse button 0 and touch 0 at once) and keys, fed by the host between frames:
+    /// One pointer (mouse button 0 and touch 0 at once), fed by the host between frames:
     /// SetPointer/ReleasePointer queue what happens, and NextFrame, which the engine calls
     /// at the start of each frame, applies at most one press or release per frame. So a press is
     /// "down" (GetMouseButtonDown, TouchPhase.Began) in exactly one frame, held in the frames after
@@ -595,8 +593,6 @@ namespace UnityEngine
 
         static readonly object s_Lock = new object();
         static readonly Queue<PointerEvent> s_Events = new Queue<PointerEvent>();
-        static readonly List<KeyCode> s_QueuedKeys = new List<KeyCode>();
-        static readonly HashSet<KeyCode> s_KeysDown = new HashSet<KeyCode>();
         static Vector2 s_PendingPosition;
         static bool s_LogicalHeld;     // held once every queued event has been applied
 
@@ -641,10 +637,6 @@ namespace UnityEngine
         {
             lock (s_Lock)
             {
-                s_KeysDown.Clear();
-                foreach (KeyCode k in s_QueuedKeys) s_KeysDown.Add(k);
-                s_QueuedKeys.Clear();
-
                 s_DownThisFrame = false;
                 s_UpThisFrame = false;
                 Vector2 previous = s_Position;
@@ -681,7 +673,8 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) { lock (s_Lock) return button == 0 && s_Held; }
         public static bool GetMouseButtonUp(int button) { lock (s_Lock) return button == 0 && s_UpThisFrame; }
 
-        public static bool GetKeyDown(KeyCode key) { lock (s_Lock) return s_KeysDown.Contains(key); }
+        /// <summary>A phone has no keys.</summary>
+        public static bool GetKeyDown(KeyCode key) { return false; }
 
         /// <summary>The touch at index; as in Unity, an index past touchCount throws.</summary>
         public static Touch GetTouch(int index)
@@ -692,7 +685,6 @@ namespace UnityEngine
                 Touch t = new Touch();
                 t.m_FingerId = 0;
                 t.m_Position = s_Position;
-                t.m_PositionDelta = s_Delta;
                 if (s_DownThisFrame) t.m_Phase = TouchPhase.Began;
                 else if (s_UpThisFrame) t.m_Phase = TouchPhase.Ended;
                 else t.m_Phase = s_Delta.x != 0f || s_Delta.y != 0f ? TouchPhase.Moved : TouchPhase.Stationary;

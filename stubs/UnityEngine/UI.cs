@@ -141,20 +141,8 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        [SerializeField] float m_MinValue;
         [SerializeField] float m_MaxValue = 1f;
         [SerializeField] float m_Value;
-
-        public float minValue
-        {
-            get { return m_MinValue; }
-            set
-            {
-                if (m_MinValue == value) return;
-                m_MinValue = value;
-                Set(m_Value);
-            }
-        }
 
         public float maxValue
         {
@@ -167,7 +155,7 @@ namespace UnityEngine.UI
             }
         }
 
-        // Kept within [minValue, maxValue], also when the range changes.
+        // Kept within [0, maxValue], also when the range changes.
         public virtual float value
         {
             get { return m_Value; }
@@ -177,7 +165,7 @@ namespace UnityEngine.UI
         void Set(float input)
         {
             float v = input;
-            if (v < m_MinValue) v = m_MinValue;
+            if (v < 0f) v = 0f;
             else if (v > m_MaxValue) v = m_MaxValue;
             m_Value = v;
         }
