@@ -350,13 +350,12 @@ public static partial class Scenes
         ProfileManager profile = UnityEngine.Object.FindObjectOfType<ProfileManager>();
         StaticFuntion wallet = UnityEngine.Object.FindObjectOfType<StaticFuntion>();
         VELDANIA.UIHome.MainShipUI mainShips = UnityEngine.Object.FindObjectOfType<VELDANIA.UIHome.MainShipUI>();
-        VELDANIA.UIHome.TinyShipUI tinyShips = UnityEngine.Object.FindObjectOfType<VELDANIA.UIHome.TinyShipUI>();
         foreach (GameObject dialog in new[]
         {
             clicks.DialogShop, clicks.DialogRequireStar, map.DialogBuyItem, map.DialogRequireStarUnlock, map.DialogComingSoon,
             profile.PopupProfile, profile.PopupUpdateInfo, Get<GameObject>(profile, "PopupChangeAvatar"), profile.PopupCraftShip, profile.PopupReward,
             wallet.BlackPanel, wallet.BlackPanelGameMode, mainShips.tr_DialogBuyShip.gameObject, mainShips.tr_DialogUpRank.gameObject,
-            tinyShips.tr_DialogBuyShip.gameObject, tinyShips.tr_DialogUpRank.gameObject, UnityEngine.Object.FindObjectOfType<BlackFridayEvent>().dialog_BlackFriday,
+            UnityEngine.Object.FindObjectOfType<BlackFridayEvent>().dialog_BlackFriday,
             Get<GameObject>(UnityEngine.Object.FindObjectOfType<Notify>(), "DialogNotEnoughPower"),
             UnityEngine.Object.FindObjectOfType<VELDANIA.Api.LeaderBoard.LeaderBoard>().PopupPlayerInfo,
         })

@@ -28,11 +28,6 @@ namespace VELDANIA.UIHome
             LoadUIData();
             if (StaticVariable.showUpgradeHome && shipTried >= 0)
                 SelectShipClickEvent(shipTried);
-        }
-
-        private void Start()
-        {
-            // Read by both ship screens in Awake.
             StaticVariable.showUpgradeHome = false;
         }
 
