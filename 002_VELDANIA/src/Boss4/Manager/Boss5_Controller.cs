@@ -188,12 +188,12 @@ namespace Boss4.Manager
 				return;
 			}
 			// Between the milestone counts, guns stopped by ChangeStateBoss resume. The right wing
-			// cannon only fires again below count 6.
+			// cannon only fires again below count 6, and not when it is the weapon just lost.
 			if (stateBoss > 3)
 			{
 				mainCannon.OnFire();
 			}
-			if (stateBoss < 6)
+			if (stateBoss < 6 && wingCannon[1].GetComponent<Boss5_HealthManager>().health > 0)
 			{
 				wingCannon[1].OnFire();
 			}
