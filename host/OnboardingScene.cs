@@ -73,36 +73,20 @@ public static partial class Scenes
         health.healthbar.gameObject.SetActive(false);
         BOSS_Onboarding_Controller controller = boss.AddComponent<BOSS_Onboarding_Controller>();
 
-        GameObject bullet = EnemyBullet("Bullet_boss5_small", 0.12f);
-        Bullet_boss5_small small = bullet.AddComponent<Bullet_boss5_small>();
-        small.forcePower = 5f;
-        small.linearDrag = 1f;
-        small.lifeTime = 1.5f;
+        GameObject bullet = SmallShot("Bullet_boss5_small");
         controller.SmallGunLeft = SmallGun(body, "SmallGunLeft", -0.6f, bullet);
         controller.SmallGunRight = SmallGun(body, "SmallGunRight", 0.6f, bullet);
 
-        GameObject missile = BossShot("Missile_boss5");
-        Missile_boss5 flight = missile.AddComponent<Missile_boss5>();
-        Put(flight, "_rigid", missile.GetComponent<Rigidbody2D>());
-        Put(flight, "_collider", missile.GetComponent<Collider2D>());
-        flight.speed = 3f;
         BOSS_Onboarding_MainCannon cannon = Child(body, "MainCannon", new Vector3(0f, -0.9f, 0f)).AddComponent<BOSS_Onboarding_MainCannon>();
-        Put(cannon, "prefab_missile", missile);
+        Put(cannon, "prefab_missile", MissileShot("Missile_boss5", 3f));
         // The laser: a beam down the screen under the cannon. (Its animator's exit clip would end in
         // BOSS_LaserDamageable.DisableParrent; nothing waits on it, and the ship is down by then.)
-        GameObject laser = Child(cannon.transform, "laserLine", Vector3.zero);
-        laser.SetActive(false);
-        GameObject beam = Child(laser.transform, "beam", Vector3.zero);
-        BoxCollider2D hit = beam.AddComponent<BoxCollider2D>();
-        hit.size = new Vector2(0.8f, 14f);
-        hit.offset = new Vector2(0f, -7f);
-        beam.AddComponent<BOSS_LaserDamageable>();
+        GameObject laser = CannonLaser(cannon.transform, false);
         Put(cannon, "laserLine", laser);
-        Put(cannon, "LaserAnimator", beam.AddComponent<Animator>());
+        Put(cannon, "LaserAnimator", laser.transform.GetChild(0).GetComponent<Animator>());
         controller.MainCannon = cannon;
 
-        GameObject shell = BossShot("Bullet_boss5_CannonWing");
-        shell.AddComponent<Bullet_boss5_CannonWing>();
+        GameObject shell = WingShot("Bullet_boss5_CannonWing");
         controller.CannonAirms = new BOSS_Onboarding_CannonAirm[2];
         for (int i = 0; i < 2; i++)
         {

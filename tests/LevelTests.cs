@@ -71,7 +71,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void TheFifthLevelEndsWithItsBoss()
+    public void TheFifthLevelEndsWithTheFirstBossFoughtToVictory()
     {
         // A save with levels 1 to 4 passed on normal, so level 5 is open.
         XmlDocument map = new XmlDocument();
@@ -85,17 +85,22 @@ public class LevelTests
         JObject save = new JObject { ["OnboardingComplete"] = 1, ["traindone"] = 1, ["leveldata"] = map.OuterXml };
         using (HostRun run = new HostRun(save.ToString()))
         {
-            string output = run.Run(Play(4, "touch 540 480", "wait 8", "show BOSS_Boss4", "wait 25", "show BOSS_Boss4"));
+            string output = run.Run(Play(4, "touch 540 480", "wait 8", "show BOSS_Boss1", "wait 25", "show BOSS_Boss1", "wait 90", "show DialogEndGame"));
             Assert.DoesNotContain("\nError: ", output);
-            // Hidden during the waves, then shown with its guns, missile pods and laser arms.
-            string waves = HostRun.After(output, "show BOSS_Boss4");
+            // Hidden during the waves, then shown with its guns and head gun.
+            string waves = HostRun.After(output, "show BOSS_Boss1");
             Assert.Contains("scene level5", waves);
-            Assert.DoesNotContain("\nBOSS_Boss4", waves);
-            string boss = output.Substring(output.LastIndexOf("> show BOSS_Boss4", StringComparison.Ordinal));
-            Assert.Contains("\nBOSS_Boss4", boss);
-            Assert.Contains("Gun_1_center", boss);
-            Assert.Contains("TomahawkLeft", boss);
-            Assert.Contains("LaserHandRight", boss);
+            Assert.DoesNotContain("\nBOSS_Boss1", waves);
+            string boss = output.Substring(output.LastIndexOf("> show BOSS_Boss1", StringComparison.Ordinal));
+            Assert.Contains("\nBOSS_Boss1", boss);
+            Assert.Contains("MiniGun1", boss);
+            Assert.Contains("WingGun2", boss);
+            Assert.Contains("GunHead", boss);
+            // Its guns, arms and hull broken, the level is won and the next one opens.
+            Assert.Contains("btnNextLevel", HostRun.After(output, "show DialogEndGame"));
+            XmlDocument progress = LevelProgress(JObject.Parse(run.Prefs));
+            Assert.Equal("1", progress.SelectSingleNode("/AllLevel/level[5]/Normal/Star1").InnerText);
+            Assert.Equal("1", progress.SelectSingleNode("/AllLevel/level[6]/unlock").InnerText);
         }
     }
 }
