@@ -6,7 +6,7 @@
 using System;
 using Boss;
 using Boss.BossCentipede;
-using Boss.SmallRobot;
+using Boss.Bullet;
 using Boss4.Manager;
 using DG.Tweening;
 using UnityEngine;
@@ -17,20 +17,20 @@ public static partial class Scenes
     /// The boss of each boss level (BossLevels order), built with the level's enemy health: Boss1
     /// to Boss6, then the multi-boss stage.
     /// </summary>
-    static readonly Func<int, int, GameObject>[] CampaignBosses = { Boss1, Boss2, Boss3, Boss4, Boss5, Boss4, Boss4 };
+    static readonly Func<int, int, GameObject>[] CampaignBosses = { Boss1, Boss2, Boss3, Boss4, Boss5, Boss6, MultiBoss };
 
     /// <summary>
     /// GeneralData.BossPrefabs by LevelManager's boss type: the eight bosses whose code has an
     /// endless health and reports its death to BossEndLessDied (0-3 shuffled on maps 0-3, 4 on
     /// map 4, 5-7 on the event maps 5 and 6).
     /// </summary>
-    static readonly Func<int, int, GameObject>[] EndlessBosses = { Boss1, Boss4, Boss4, Boss4, Boss4, Boss4, Boss4, Boss4 };
+    static readonly Func<int, int, GameObject>[] EndlessBosses = { Boss1, Boss2, Boss3, Boss4, Boss5, Boss6, Owl, Centipede };
 
     /// <summary>
     /// RealTimePVPManager.bossArenaPrefabs by Arena.xml's BossID (ArenaConfig.maxBossPrefabsArena):
     /// the four bosses whose code has an arena health, weakest first.
     /// </summary>
-    static readonly Func<int, int, GameObject>[] ArenaBossBuilders = { Boss4, Boss4, Boss4, Boss4 };
+    static readonly Func<int, int, GameObject>[] ArenaBossBuilders = { Boss4, Boss5, Centipede, Owl };
 
     /// <summary>A boss as a spawned prefab holds it: hidden as child 0, for the spawn to turn on.</summary>
     static GameObject BossPrefab(string name, GameObject boss)
@@ -77,9 +77,7 @@ public static partial class Scenes
     /// <summary>A shot of the given class, moved by its own script, fired along a fire point's axis.</summary>
     static T Shot<T>(string name, float radius = 0.15f) where T : Component
     {
-        GameObject go = EnemyBullet(name, radius);
-        go.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Dynamic;
-        return go.AddComponent<T>();
+        return BossProjectile(name, radius).AddComponent<T>();
     }
 
     /// <summary>A plain enemy bullet flying along its up axis.</summary>
@@ -566,6 +564,282 @@ public static partial class Scenes
         return laser;
     }
 
+    // ---- Boss6 (level 38) ----
+
+    /// <summary>
+    /// Boss6_Controller with its body's Boss6_HealthManager (hit in its final state), flying four
+    /// legs across the screen nose first: the main cannon and the two hood cannons (three barrels
+    /// on pivots) take hits from the start; when they are down it turns tail down and weaves,
+    /// bringing the main cannon back with the tail cannon and the two side cannons (decoy missiles
+    /// that leave aimed ones behind), while its two small gun rows fire. Each weapon but the small
+    /// guns is a Boss6_HealthManager part.
+    /// </summary>
+    static GameObject Boss6(int baseHealth, int enemyLayer)
+    {
+        GameObject boss = BossRoot("BOSS_Boss6", enemyLayer);
+        Transform tr = boss.transform;
+        boss.AddComponent<SpriteRenderer>();
+        boss.AddComponent<CircleCollider2D>().radius = 0.9f;
+        boss.GetComponent<Collider2D>().enabled = false;
+        Boss6Health(boss, 40 * baseHealth);
+        Boss6_Controller controller = boss.AddComponent<Boss6_Controller>();
+        Put(controller, "WarningBoss", Warning(tr));
+        Put(controller, "ExplosionBoss", Explosion("ExplosionBoss6", 1.5f));
+        Vector3[][] legs =
+        {
+            new[] { new Vector3(-4f, 7f, 0f), new Vector3(-1.5f, 3.5f, 0f), new Vector3(1.5f, 3f, 0f), new Vector3(4f, 6.5f, 0f) },
+            new[] { new Vector3(4f, 7f, 0f), new Vector3(1.5f, 3.5f, 0f), new Vector3(-1.5f, 3f, 0f), new Vector3(-4f, 6.5f, 0f) },
+            new[] { new Vector3(-4.5f, 3f, 0f), new Vector3(0f, 2.5f, 0f), new Vector3(4.5f, 3f, 0f) },
+            new[] { new Vector3(4.5f, 3.5f, 0f), new Vector3(0f, 2.5f, 0f), new Vector3(-4.5f, 3f, 0f) },
+        };
+        controller.pathsMove = new DOTweenPath[legs.Length];
+        for (int i = 0; i < legs.Length; i++)
+        {
+            controller.pathsMove[i] = Child(tr, "path" + i, Vector3.zero).AddComponent<DOTweenPath>();
+            Path(controller.pathsMove[i], 1f, legs[i]);
+        }
+
+        GameObject bullet = Boss4Shot("Boss6_Bullet", 4f, 4f);
+        GameObject main = Boss6Part(tr, "MainCannon", new Vector3(0f, -0.9f, 0f), 15 * baseHealth, enemyLayer, true);
+        Boss6_MainCannon cannon = main.AddComponent<Boss6_MainCannon>();
+        cannon.FirePoints = new[] { Child(main.transform, "firePoint0", new Vector3(-0.12f, -0.3f, 0f)).transform, Child(main.transform, "firePoint1", new Vector3(0.12f, -0.3f, 0f)).transform };
+        cannon.Muzzles = new[] { Child(cannon.FirePoints[0], "muzzle", Vector3.zero).AddComponent<ParticleSystem>(), Child(cannon.FirePoints[1], "muzzle", Vector3.zero).AddComponent<ParticleSystem>() };
+        Put(cannon, "prefab_missile_1", Boss4Shot("Boss6_Missile", 5f, 3f));
+        Put(cannon, "prefab_bullet_2", bullet);
+        cannon.objOrientWarningLine.SetActive(false);
+        controller.mainCannon = cannon;
+
+        controller.hoodCannonAbove = HoodCannon(tr, "HoodCannonAbove", new Vector3(0f, -0.3f, 0f), 12 * baseHealth, enemyLayer, bullet);
+        controller.hoodCannonBelow = HoodCannon(tr, "HoodCannonBelow", new Vector3(0f, 0.4f, 0f), 12 * baseHealth, enemyLayer, bullet);
+
+        GameObject tail = Boss6Part(tr, "TailCannon", new Vector3(0f, 1.1f, 0f), 15 * baseHealth, enemyLayer, false);
+        Boss6_TailCannon tailCannon = tail.AddComponent<Boss6_TailCannon>();
+        tailCannon.FirePoints = new[] { Child(tail.transform, "firePoint0", new Vector3(-0.1f, -0.3f, 0f)).transform, Child(tail.transform, "firePoint1", new Vector3(0.1f, -0.3f, 0f)).transform };
+        tailCannon.Muzzles = new[] { Child(tailCannon.FirePoints[0], "muzzle", Vector3.zero).AddComponent<ParticleSystem>(), Child(tailCannon.FirePoints[1], "muzzle", Vector3.zero).AddComponent<ParticleSystem>() };
+        Put(tailCannon, "prefab_bullet", bullet);
+        controller.tailCannon = tailCannon;
+
+        // The side cannons' decoys swerve, then leave a marker at the screen's edge that fires an aimed missile.
+        Boss6_OrientLine marker = Prefab("Boss6_OrientLine").AddComponent<Boss6_OrientLine>();
+        Put(marker, "prafab_missile", Boss4Shot("Boss6_AimedMissile", 4f, 4f));
+        Boss6_RepresentMissile decoy = Projectile("Boss6_RepresentMissile", Tags.bullet_enemy, 0.1f).AddComponent<Boss6_RepresentMissile>();
+        decoy.decay = 0.3f;
+        Put(decoy, "orientLine", marker.gameObject);
+        foreach (bool left in new[] { true, false })
+        {
+            GameObject side = Boss6Part(tr, left ? "LeftCannon" : "RightCannon", new Vector3(left ? -0.7f : 0.7f, 0.3f, 0f), 12 * baseHealth, enemyLayer, false);
+            Boss6_SideCannon sideCannon = side.AddComponent<Boss6_SideCannon>();
+            Put(sideCannon, "prefab_represent_missile", decoy.gameObject);
+            if (left) controller.leftCannon = sideCannon;
+            else controller.rightCannon = sideCannon;
+
+            Boss6_SmallGuns guns = Child(tr, left ? "SmallGunLeft" : "SmallGunRight", new Vector3(left ? -0.4f : 0.4f, 0.6f, 0f)).AddComponent<Boss6_SmallGuns>();
+            guns.FirePoints = new Transform[4];
+            // They fire out of the tail, toward the ship once the boss turns tail down.
+            for (int k = 0; k < 4; k++) guns.FirePoints[k] = Muzzle(guns.transform, "firePoint" + k, new Vector3((k - 1.5f) * 0.1f, 0.2f, 0f));
+            Put(guns, "prefab_bullet_1", bullet);
+            Put(guns, "prefab_bullet_2", bullet);
+            if (left) controller.smallGunLeft = guns;
+            else controller.smallGunRight = guns;
+        }
+        return boss;
+    }
+
+    /// <summary>A part of the sixth boss: a hittable trigger with its Boss6_HealthManager.</summary>
+    static GameObject Boss6Part(Transform boss, string name, Vector3 at, int health, int enemyLayer, bool hittable)
+    {
+        GameObject part = Hittable(boss, name, at, 0.35f, enemyLayer, hittable);
+        part.AddComponent<AudioSource>();
+        Boss6Health(part, health);
+        return part;
+    }
+
+    static void Boss6Health(GameObject part, int health)
+    {
+        Boss6_HealthManager manager = part.AddComponent<Boss6_HealthManager>();
+        manager.BaseHealth = health;
+        manager._renderer = new[] { part.GetComponent<SpriteRenderer>() };
+        manager.InColor = new Color(1f, 0.4f, 0.4f);
+        manager.OutColor = Color.white;
+        manager.healthbar.gameObject.SetActive(false);
+        manager._burnEffect.SetActive(false);
+    }
+
+    /// <summary>A hood cannon: three barrels, each on its own pivot that turns toward the ship, with its muzzle flash.</summary>
+    static Boss6_HoodCannon HoodCannon(Transform boss, string name, Vector3 at, int health, int enemyLayer, GameObject bullet)
+    {
+        GameObject hood = Boss6Part(boss, name, at, health, enemyLayer, true);
+        Boss6_HoodCannon cannon = hood.AddComponent<Boss6_HoodCannon>();
+        cannon.FirePoints = new Transform[3];
+        cannon.MuzzleFlashs = new ParticleSystem[3];
+        for (int i = 0; i < 3; i++)
+        {
+            Transform pivot = Child(hood.transform, "pivot" + i, new Vector3((i - 1) * 0.15f, 0f, 0f)).transform;
+            cannon.FirePoints[i] = Child(pivot, "firePoint", new Vector3(0f, -0.3f, 0f)).transform;
+            cannon.MuzzleFlashs[i] = Child(cannon.FirePoints[i], "muzzle", Vector3.zero).AddComponent<ParticleSystem>();
+        }
+        Put(cannon, "prefab_bullet", bullet);
+        return cannon;
+    }
+
+    // ---- the multi-boss stage (level 52): the centipede, then the owl ----
+
+    /// <summary>
+    /// MultilBossManager with its bosses: the centipede, and the owl waiting hidden until the
+    /// centipede has nine body guns left; each reports its death and the last one ends the level.
+    /// </summary>
+    static GameObject MultiBoss(int baseHealth, int enemyLayer)
+    {
+        GameObject stage = new GameObject("BOSS_MultiBoss");
+        stage.SetActive(false);
+        GameObject centipede = Centipede(baseHealth, enemyLayer);
+        GameObject owl = Owl(baseHealth, enemyLayer);
+        foreach (GameObject boss in new[] { centipede, owl }) boss.transform.SetParent(stage.transform, true);
+        centipede.SetActive(true);
+        stage.AddComponent<MultilBossManager>().AllBoss = new[] { centipede, owl };
+        return stage;
+    }
+
+    /// <summary>
+    /// BossOwl: a body with its health, entering along its path, its two hands (throwing suns,
+    /// then sweeping their guns from a muzzle on the second bone), the body's big sun, and two eye
+    /// lasers. The suns (BulletBigSun) fly to their target and burst into small ones.
+    /// </summary>
+    static GameObject Owl(int baseHealth, int enemyLayer)
+    {
+        GameObject boss = BossRoot("BossOwl", enemyLayer);
+        Transform tr = boss.transform;
+        boss.AddComponent<SpriteRenderer>();
+        boss.AddComponent<CircleCollider2D>().radius = 1f;
+        BossOwl owl = boss.AddComponent<BossOwl>();
+        owl.baseHealth = 40 * baseHealth;
+        owl.healthbar.gameObject.SetActive(false);
+        Put(owl, "WarningBoss", Warning(tr));
+        Put(owl, "explosionBoss", Explosion("ExplosionBossOwl", 1.5f));
+        Path(owl.orbitAppear, 2f, new Vector3(0f, 5f, 0f), new Vector3(0f, 2.5f, 0f));
+        owl.orbitAppear.isSpeedBased = true;
+
+        GameObject smallSun = BulletDirectShot("BossOwl_SmallSun", 0.15f);
+        owl.firepointBody.localPosition = new Vector3(0f, -0.6f, 0f);
+        owl.firepointBody.localRotation = Quaternion.Euler(0f, 0f, 180f);
+        Put(owl, "bulletBigSunPrefab", Sun("BossOwl_BigSun", smallSun, 8));
+        Put(owl, "bulletSunPrefab", Sun("BossOwl_Sun", smallSun, 4));
+        Put(owl, "bulletGunHandPrefab", BulletDirectShot("BossOwl_BulletGunHand", 4f));
+        foreach (bool left in new[] { true, false })
+        {
+            string side = left ? "Left" : "Right";
+            Transform hand = Child(tr, "Hand" + side, new Vector3(left ? -1.2f : 1.2f, -0.3f, 0f)).transform;
+            Put(owl, "firePointHand" + side, Child(hand, "firePoint", new Vector3(0f, -0.4f, 0f), 180f).transform);
+            Transform bone = Child(hand, "bone2", new Vector3(0f, -0.2f, 0f)).transform;
+            Child(bone, "muzzle", new Vector3(0f, -0.3f, 0f)).AddComponent<ParticleSystem>();
+            Put(owl, "bone2_Hand" + side, bone);
+            Put(owl, "firePointGunHand" + side, Muzzle(bone, "firePoint", new Vector3(0f, -0.3f, 0f)));
+            LaserEnemy eye = BossLaser(Child(tr, "Eye" + side, new Vector3(left ? -0.3f : 0.3f, 0.3f, 0f)).transform, 3);
+            eye.gameObject.SetActive(false);
+            Put(owl, "trEye" + side, eye.transform);
+            Put(owl, "animatorEye" + side, eye.GetComponent<Animator>());
+        }
+        return boss;
+    }
+
+    /// <summary>A sun: it flies to its target (3 units along its axis) and bursts into small suns from its fire points.</summary>
+    static GameObject Sun(string name, GameObject smallSun, int burst)
+    {
+        GameObject go = Prefab(name);
+        BulletBigSun sun = go.AddComponent<BulletBigSun>();
+        Put(sun, "smallSunPrefab", smallSun);
+        sun.targetPoint.localPosition = new Vector3(0f, 3f, 0f);
+        sun.speedMove = 2f;
+        sun.curveMove = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+        sun.maxSpawnSmallBullet = burst;
+        sun.firePointDirect = new Transform[4];
+        for (int k = 0; k < 4; k++) sun.firePointDirect[k] = Fan(go.transform, "direct" + (k + 1), k + 1);
+        Put(sun, "firepoints", Fan(go.transform, "firepoints", 8));
+        return go;
+    }
+
+    /// <summary>A ring of fire points, evenly turned.</summary>
+    static Transform Fan(Transform parent, string name, int count)
+    {
+        Transform fan = Child(parent, name, Vector3.zero).transform;
+        for (int i = 0; i < count; i++) Child(fan, "point" + i, Vector3.zero, 360f * i / count);
+        return fan;
+    }
+
+    static GameObject BulletDirectShot(string name, float speed)
+    {
+        BulletDirect bullet = Shot<BulletDirect>(name, 0.15f);
+        bullet.speed = speed;
+        bullet.lifeTime = 5f;
+        bullet.Damage_Normal = 40;
+        bullet.Damage_Hard = 60;
+        bullet.Damage_Crazy = 80;
+        return bullet.gameObject;
+    }
+
+    /// <summary>
+    /// BossCentipede: a head (its gun hit once every body gun is down, its four flames), ten body
+    /// segments each with a GunChildBossCentipede on either side (bullets, and a laser on its
+    /// animator), and a tail, all following one of its paths across the screen; a gun takes hits
+    /// only while inside the screen.
+    /// </summary>
+    static GameObject Centipede(int baseHealth, int enemyLayer)
+    {
+        GameObject boss = BossRoot("BossCentipede", enemyLayer);
+        Transform tr = boss.transform;
+        GameObject head = Hittable(tr, "Head", Vector3.zero, 0.45f, enemyLayer, false);
+        Transform flames = Child(head.transform, "flames", Vector3.zero).transform;
+        Transform body = Child(tr, "Body", Vector3.zero).transform;
+        GameObject bullet = BulletDirectShot("BossCentipede_Bullet", 3f);
+        for (int i = 0; i < 10; i++)
+        {
+            Transform segment = Child(body, "segment" + i, new Vector3(0f, 0.6f * (i + 1), 0f)).transform;
+            segment.gameObject.AddComponent<SpriteRenderer>();
+            foreach (bool left in new[] { true, false }) CentipedeGun(Hittable(segment, left ? "gunLeft" : "gunRight", new Vector3(left ? -0.35f : 0.35f, 0f, 0f), 0.25f, enemyLayer), left ? 90f : -90f, 0.03f);
+        }
+        Child(tr, "Tail", new Vector3(0f, 6.6f, 0f)).AddComponent<SpriteRenderer>();
+        BossCentipede centipede = boss.AddComponent<BossCentipede>();
+        Put(centipede, "tr_head", head.transform);
+        Put(centipede, "tr_body", body);
+        Put(centipede, "tr_tail", tr.Find("Tail"));
+        CentipedeGun(head, 0f, 0.2f);
+        centipede.fireHead = new ParticleSystem[4];
+        for (int i = 0; i < 4; i++) centipede.fireHead[i] = Child(flames, "fire" + i, Vector3.zero, 135f + 30f * i).AddComponent<ParticleSystem>();
+        centipede.baseHealthBoss = 40 * baseHealth;
+        Put(centipede, "bulletBodyPrefab", bullet);
+        Put(centipede, "warningBoss", Warning(tr));
+        Vector3[][] paths =
+        {
+            new[] { new Vector3(-4f, 7f, 0f), new Vector3(-1f, 3.5f, 0f), new Vector3(2f, 2f, 0f), new Vector3(-2f, 0.5f, 0f), new Vector3(-5f, 3f, 0f) },
+            new[] { new Vector3(4f, 7f, 0f), new Vector3(1f, 3.5f, 0f), new Vector3(-2f, 2f, 0f), new Vector3(2f, 0.5f, 0f), new Vector3(5f, 3f, 0f) },
+            new[] { new Vector3(-5f, 4f, 0f), new Vector3(0f, 1.5f, 0f), new Vector3(5f, 4f, 0f) },
+        };
+        centipede.orbit = new DOTweenPath[paths.Length];
+        for (int i = 0; i < paths.Length; i++)
+        {
+            centipede.orbit[i] = Child(tr, "orbit" + i, Vector3.zero).AddComponent<DOTweenPath>();
+            Path(centipede.orbit[i], 2.7f, paths[i]);
+        }
+        return boss;
+    }
+
+    /// <summary>
+    /// A GunChildBossCentipede: its share of the boss's health, a fire point turned outward, and
+    /// its laser (child 0) shown while its animator plays the laser's states.
+    /// </summary>
+    static void CentipedeGun(GameObject part, float outward, float share)
+    {
+        LaserEnemy laser = BossLaser(part.transform, 3);
+        laser.transform.localRotation = Quaternion.Euler(0f, 0f, -outward);
+        laser.gameObject.SetActive(false);
+        GunChildBossCentipede gun = part.AddComponent<GunChildBossCentipede>();
+        gun.percentBaseHealth = share;
+        gun.firePoint.localRotation = Quaternion.Euler(0f, 0f, outward);
+        gun.laserGunAnimator = laser.GetComponent<Animator>();
+        gun.effectBreakGun.SetActive(false);
+        gun.healthbar.gameObject.SetActive(false);
+    }
+
     /// <summary>A gun of the first two bosses: sprite (child 0), muzzle (child 1), fire point (child 2), with its animator.</summary>
     static GameObject Gun1(Transform boss, string name, Vector3 at, int enemyLayer, bool hittable)
     {
@@ -589,8 +863,8 @@ public static partial class Scenes
 }
 
 /// <summary>
-/// Stands in for a laser clip's curve: while the animator plays the named state, the beam's hit box
-/// is on, as the clip would turn it on.
+/// Stands in for a clip's curve that turns a hit box on: while the animator plays the named state
+/// (a laser's active state), the hit box is on, as the clip would turn it on.
 /// </summary>
 public class AnimationStateShows : MonoBehaviour
 {
