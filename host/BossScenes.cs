@@ -7,6 +7,7 @@ using System;
 using Boss;
 using Boss.BossCentipede;
 using Boss.Bullet;
+using Boss.SmallRobot;
 using Boss4.Manager;
 using DG.Tweening;
 using UnityEngine;
@@ -840,6 +841,170 @@ public static partial class Scenes
         gun.healthbar.gameObject.SetActive(false);
     }
 
+    // ---- the trial's robot and the event's scorpion ----
+
+    /// <summary>
+    /// BossSmallRobot, the trial's boss (it ends its level with DoneLevel, keeps no level, endless
+    /// or arena health, and comes out of a door in a scrolling map): the map (a BackGroundLoop
+    /// layer that scrolls down and that the robot stops, with its door's animator), the robot's
+    /// body (child 0, shown as it leaves the door) turning its three guns, its wave gun and its
+    /// flames toward the ship.
+    /// </summary>
+    static GameObject SmallRobot(int baseHealth, int enemyLayer)
+    {
+        BackGroundLoop map = Make<BackGroundLoop>("BackGround");
+        map.DefaultScale = 1f;
+        map.DefaultAspectRatio = UnityEngine.Camera.main.aspect;
+        Transform layer = Child(map.transform, "MapLevel", new Vector3(0f, 12f, 0f)).transform;
+        DOTweenPath scroll = layer.gameObject.AddComponent<DOTweenPath>();
+        Path(scroll, 1f, new Vector3(0f, -12f, 0f));
+        map.ListLayer.Add(new BackGroundLoop.LayerMapData { layerTransform = layer, layerOrbit = scroll });
+        Animator door = Child(layer, "Door", new Vector3(0f, 3f, 0f)).AddComponent<Animator>();
+
+        GameObject boss = BossRoot("BOSS_SmallRobot", enemyLayer);
+        boss.transform.position = new Vector3(0f, 1f, 0f);
+        Child(boss.transform, "sprite", Vector3.zero).SetActive(false);
+        boss.AddComponent<UnityEngine.Rendering.SortingGroup>();
+        boss.AddComponent<CircleCollider2D>().radius = 0.6f;
+        boss.GetComponent<Collider2D>().enabled = false;
+        BossSmallRobot robot = boss.AddComponent<BossSmallRobot>();
+        robot.baseHealth = 60 * baseHealth;
+        robot.healthbar.gameObject.SetActive(false);
+        robot.engineEffect.SetActive(false);
+        foreach (string curve in new[] { "_curveFly", "_curveFlyOut", "_curveFlyLand", "_curveRotateAttack", "_curveStopMap" }) Put(robot, curve, AnimationCurve.Linear(0f, 0f, 1f, 1f));
+        Put(robot, "mapLevel", layer);
+        Put(robot, "doorAnimator", door);
+        robot.posYSlowMap = 0f;
+        robot.posYStopMap = -2f;
+        robot.speedMap = 1f;
+        Path(robot.orbitApear, 2f, new Vector3(0f, 2f, 0f), new Vector3(0f, 3f, 0f));
+        Put(robot, "warningBoss", Warning(boss.transform));
+        Put(robot, "explosionBoss", Explosion("ExplosionSmallRobot", 1.5f));
+        Transform body = robot.bodyTransform;
+        Put(robot, "tr_body", body);
+        robot.firePointGun1 = new Transform[3];
+        robot.muzzleGun1 = new ParticleSystem[3];
+        for (int i = 0; i < 3; i++)
+        {
+            robot.firePointGun1[i] = Child(body, "gun1_" + i, new Vector3((i - 1) * 0.25f, -0.4f, 0f)).transform;
+            robot.muzzleGun1[i] = Child(robot.firePointGun1[i], "muzzle", Vector3.zero).AddComponent<ParticleSystem>();
+        }
+        Put(robot, "firePointGun2", Muzzle(body, "gun2", new Vector3(0f, -0.5f, 0f)));
+        Put(robot, "bulletGun1Prefab", Boss4Shot("SmallRobot_BulletGun1", 4f, 4f));
+
+        // The wave gun's shot: it flies out, and while its clip plays, its wave hurts.
+        GameObject wave = BossProjectile("SmallRobot_BulletGun2", 0.4f);
+        wave.AddComponent<AudioSource>();
+        bulletGun2Robot1 shot = wave.AddComponent<bulletGun2Robot1>();
+        shot.effects = new[] { Child(wave.transform, "effect", Vector3.zero).transform };
+        Put(shot, "sprite", Child(wave.transform, "wave", Vector3.zero).transform);
+        shot._curveMove = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+        shot.Damage_Normal = 5;
+        shot.Damage_Hard = 8;
+        shot.Damage_Crazy = 10;
+        AnimationStateShows clip = wave.AddComponent<AnimationStateShows>();
+        clip.animator = shot._animator;
+        clip.hitBox = wave.GetComponent<Collider2D>();
+        wave.AddComponent<AutoDespawn>().lifeTime = 6f;
+        Put(robot, "bulletGun2Prefab", wave);
+        return boss;
+    }
+
+    /// <summary>
+    /// BossScorpion, the boss event's other boss (it reads the event's health and ends the fight
+    /// with the event's summary): its body (child 0) with six legs, the laser tail (Tail_1) and the
+    /// poison tail (Tail_2), the main gun, two claw guns firing split shots, two big claws, and
+    /// the seven paths it walks; its health bar shows five bars.
+    /// </summary>
+    static void Scorpion(int enemyLayer)
+    {
+        GameObject boss = BossRoot("BOSS_Scorpion", enemyLayer);
+        Transform body = Child(boss.transform, "Body", Vector3.zero).transform;
+        boss.AddComponent<SpriteRenderer>();
+        boss.AddComponent<CircleCollider2D>().radius = 1.2f;
+        Transform legs = Child(body, "AllLeg", Vector3.zero).transform;
+        for (int i = 0; i < 6; i++) Child(legs, "leg" + i, new Vector3(i % 2 == 0 ? -0.8f : 0.8f, 0.4f * (i / 2) - 0.4f, 0f)).AddComponent<Animator>();
+        Transform laserTail = ScorpionLimb(body, "Tail_1", new Vector3(-0.3f, 1f, 0f));
+        Transform charge = Child(laserTail, "charge", Vector3.zero).transform;
+        charge.gameObject.SetActive(false);
+        for (int i = 0; i < 3; i++) Child(charge, "particle" + i, Vector3.zero).AddComponent<ParticleSystem>();
+        LaserEnemy laser = BossLaser(laserTail, 3);
+        laser.transform.SetSiblingIndex(1);
+        laser.GetComponent<Collider2D>().enabled = true;
+        UnityEngine.Object.DestroyImmediate(laser.GetComponent<AnimationStateShows>());
+        laser.gameObject.SetActive(false);
+        // Its end clip's last Animation Event turns it off.
+        laser.gameObject.AddComponent<AutoDisable>();
+        AnimationEventAtEnd ended = laser.gameObject.AddComponent<AnimationEventAtEnd>();
+        ended.animator = laser.GetComponent<Animator>();
+        ended.state = "LaserEnd";
+        ended.message = "autoDisable";
+        ended.length = 0.4f;
+        Transform poisonTail = ScorpionLimb(body, "Tail_2", new Vector3(0.3f, 1f, 0f));
+        Child(poisonTail, "sprite", Vector3.zero);
+        Muzzle(poisonTail, "firePoint", new Vector3(0f, -0.3f, 0f));
+        Transform gun1 = Child(body, "Gun1", new Vector3(0f, -0.9f, 0f)).transform;
+        gun1.gameObject.AddComponent<Animator>();
+        Muzzle(gun1, "firePoint", new Vector3(0f, -0.2f, 0f));
+        BossScorpion scorpion = boss.AddComponent<BossScorpion>();
+        Put(scorpion, "AllLeg", legs);
+        Put(scorpion, "Tail_1", laserTail.parent.parent);
+        Put(scorpion, "Tail_2", poisonTail.parent.parent);
+        Put(scorpion, "Gun1", gun1);
+        for (int i = 0; i < 2; i++)
+        {
+            float side = i == 0 ? -1f : 1f;
+            Transform claw = ScorpionLimb(body, "Gun2_" + i, new Vector3(0.6f * side, -0.6f, 0f));
+            Muzzle(claw, "firePoint", new Vector3(0f, -0.3f, 0f));
+            scorpion.Gun2[i] = claw.parent.parent;
+            scorpion.BigClaw[i] = Child(body, "BigClaw" + i, new Vector3(1f * side, -0.8f, 0f)).transform;
+            scorpion.BigClaw[i].gameObject.AddComponent<Animator>();
+        }
+        scorpion.healthbar.gameObject.SetActive(false);
+        Put(scorpion, "ExplosionBossDie", Explosion("ExplosionScorpion", 1.5f));
+        Path(scorpion.path_InTop, 3f, new Vector3(0f, 8f, 0f), new Vector3(0f, 3f, 0f));
+        Path(scorpion.path_TurnLeft, 3f, new Vector3(-1.5f, 3.5f, 0f), new Vector3(-4f, 5f, 0f), new Vector3(-6f, 5.5f, 0f));
+        Path(scorpion.path_TurnRight, 3f, new Vector3(1.5f, 3.5f, 0f), new Vector3(4f, 5f, 0f), new Vector3(6f, 5.5f, 0f));
+        Path(scorpion.path_InLeft, 3f, new Vector3(-6f, 3f, 0f), new Vector3(-2f, 3f, 0f), new Vector3(0f, 3f, 0f));
+        Path(scorpion.path_InRight, 3f, new Vector3(6f, 3f, 0f), new Vector3(2f, 3f, 0f), new Vector3(0f, 3f, 0f));
+        Path(scorpion.path_OutLeft, 3f, new Vector3(0f, 3f, 0f), new Vector3(-6f, 3f, 0f));
+        Path(scorpion.path_OutRight, 3f, new Vector3(0f, 3f, 0f), new Vector3(6f, 3f, 0f));
+
+        Put(scorpion, "BulletGun1Prefab", BulletDirectShot("Scorpion_BulletGun1", 4f));
+        GameObject clawShot = BulletDirectShot("Scorpion_BulletGun2", 5f);
+        Put(scorpion, "BulletGun2Prefab", clawShot);
+        BulletSplit split = Prefab("Scorpion_BulletSplit").AddComponent<BulletSplit>();
+        Put(split, "BulletSplitPrefab", clawShot);
+        split.timeSplit = 0.4f;
+        split.totalSplit = 2;
+        Put(scorpion, "BulletSplitPrefab", split.gameObject);
+        GameObject poison = Projectile("Scorpion_BulletPoison", Tags.bullet_enemy, 0.3f);
+        poison.AddComponent<Animator>();
+        Transform drop = Child(poison.transform, "Bullet_Poison", Vector3.zero).transform;
+        Child(drop, "sprite", Vector3.zero).AddComponent<SpriteRenderer>();
+        GameObject puddle = Child(poison.transform, "Solution_Poison", Vector3.zero);
+        puddle.AddComponent<SpriteRenderer>();
+        BulletPoison acid = poison.AddComponent<BulletPoison>();
+        acid.speed = 6f;
+        acid.DamagePoison = 2;
+        acid.timeActicePoison = 3f;
+        Put(acid, "Bullet_Poison", drop);
+        Put(acid, "Solution_Poison", puddle.transform);
+        Put(acid, "bubblePrefabs", Prefab("Scorpion_Bubble"));
+        Put(scorpion, "BulletPoisonPrefabs", poison);
+        boss.SetActive(true);
+    }
+
+    /// <summary>A limb of two bones under its root, its last bone animated; returns the last bone.</summary>
+    static Transform ScorpionLimb(Transform body, string name, Vector3 at)
+    {
+        Transform root = Child(body, name, at).transform;
+        root.gameObject.AddComponent<Animator>();
+        Transform bone = Child(Child(root, "bone1", Vector3.zero).transform, "bone2", new Vector3(0f, -0.3f, 0f)).transform;
+        bone.gameObject.AddComponent<Animator>();
+        return bone;
+    }
+
     /// <summary>A gun of the first two bosses: sprite (child 0), muzzle (child 1), fire point (child 2), with its animator.</summary>
     static GameObject Gun1(Transform boss, string name, Vector3 at, int enemyLayer, bool hittable)
     {
@@ -874,7 +1039,8 @@ public class AnimationStateShows : MonoBehaviour
 
     void Update()
     {
-        hitBox.enabled = animator.GetCurrentAnimatorStateInfo(0).IsName(state);
+        // With no state named, the clip is the one the animator plays while it is on.
+        hitBox.enabled = state == null ? animator.enabled : animator.GetCurrentAnimatorStateInfo(0).IsName(state);
     }
 }
 

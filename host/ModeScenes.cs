@@ -13,9 +13,6 @@ public static partial class Scenes
     /// <summary>The map types of the endless segments: 0-4, and 5 and 6 for the event bosses' maps.</summary>
     const int EndlessMapTypes = 7;
 
-    /// <summary>The boss types the endless segments draw: 0-3 shuffled, 4 on map 4, 5-7 on the event maps.</summary>
-    const int EndlessBossTypes = 8;
-
     /// <summary>
     /// levelEndless (Home's play button on the endless tab): LevelManager shuffles LevelEndless's
     /// waves into segments, each on the background of its map type and ending with a boss from
@@ -31,11 +28,10 @@ public static partial class Scenes
         // The cloud that covers a change of background and the bonus shown when a boss dies wait hidden.
         levels.CloudChangeBackground.SetActive(false);
         levels.bonustarAnimator.SetActive(false);
-        // Every boss type is the boss the host builds (Boss4), as child 0 of its prefab for the spawn
+        // Each boss type is one of the bosses (BossScenes.cs), as child 0 of its prefab for the spawn
         // to turn on; in endless it takes its health from the time played, not from a level.
-        GameObject boss = Prefab("BossEndless");
-        Boss4(0, LayerMask.NameToLayer("enemy")).transform.SetParent(boss.transform, true);
-        UnityEngine.Object.FindObjectOfType<GeneralData>().BossPrefabs = Enumerable.Repeat(boss, EndlessBossTypes).ToList();
+        int enemyLayer = LayerMask.NameToLayer("enemy");
+        UnityEngine.Object.FindObjectOfType<GeneralData>().BossPrefabs = EndlessBosses.Select((boss, i) => BossPrefab("BossEndless" + i, boss(0, enemyLayer))).ToList();
 
         Make<GameMissions.EndlessMissionsInGame>("EndlessMissionsInGame");
         EndGameManager endGame = UnityEngine.Object.FindObjectOfType<EndGameManager>();
@@ -47,21 +43,27 @@ public static partial class Scenes
 
     /// <summary>
     /// levelBossEvent (EvBossData.BeginFightingBoss): no waves (LevelManager starts none in this
-    /// mode), only the event's boss, Boss_Fighting_1.
+    /// mode), only the event's boss: Boss_Fighting_1, or BossScorpion when the event popup's boss
+    /// choice (EvBossData.SetBossTest 2, the weekend's) picked it.
     /// </summary>
     static bool BuildBossEvent()
     {
         BuildLevelScene(0);
         TrialResults();
-        BossFighting(LayerMask.NameToLayer("enemy"));
+        if (EventBossFighting.EvBossData.boss_value == 2) Scorpion(LayerMask.NameToLayer("enemy"));
+        else BossFighting(LayerMask.NameToLayer("enemy"));
         return true;
     }
 
-    /// <summary>leveltrial1 (a ship's trial button): AllLevel/Leveltrial1's waves, no boss.</summary>
+    /// <summary>The enemy health the trial's boss is built with (level 10's).</summary>
+    const int TrialBossBaseHealth = 200;
+
+    /// <summary>leveltrial1 (a ship's trial button): AllLevel/Leveltrial1's waves, then its boss, BossSmallRobot.</summary>
     static bool BuildTrial()
     {
-        BuildLevelScene(WaveCount);
+        LevelManager levels = BuildLevelScene(WaveCount);
         TrialResults();
+        Put(levels, "BOSSGameobject", SmallRobot(TrialBossBaseHealth, LayerMask.NameToLayer("enemy")));
         return true;
     }
 

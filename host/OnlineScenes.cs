@@ -69,14 +69,12 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// The arena bosses by the ids Arena.xml's arenas list (BossID): each is the boss the host
-    /// builds (Boss4), hidden as child 0 of its prefab for LevelManager to show after the last wave
-    /// of a round that drew one.
+    /// The arena bosses by the ids Arena.xml's arenas list (BossID, below
+    /// ArenaConfig.maxBossPrefabsArena): each one of the bosses (BossScenes.cs), hidden as child 0
+    /// of its prefab for LevelManager to show after the last wave of a round that drew one.
     /// </summary>
     static GameObject[] ArenaBosses(int enemyLayer)
     {
-        GameObject boss = Prefab("BossArena");
-        Boss4(ArenaBossBaseHealth, enemyLayer).transform.SetParent(boss.transform, true);
-        return Enumerable.Repeat(boss, DataXMl.GladiatorData.GetData().arenas.SelectMany(a => a.bossIDs).Max() + 1).ToArray();
+        return ArenaBossBuilders.Select((boss, i) => BossPrefab("BossArena" + i, boss(ArenaBossBaseHealth, enemyLayer))).ToArray();
     }
 }
