@@ -29,9 +29,10 @@ public static partial class Scenes
         levels.CloudChangeBackground.SetActive(false);
         levels.bonustarAnimator.SetActive(false);
         // Each boss type is one of the bosses (BossScenes.cs), as child 0 of its prefab for the spawn
-        // to turn on; in endless it takes its health from the time played, not from a level.
+        // to turn on; in endless it takes its health from the time played, not from a level (the
+        // first two keep the ratios between their parts' healths, built here with level 1's).
         int enemyLayer = LayerMask.NameToLayer("enemy");
-        UnityEngine.Object.FindObjectOfType<GeneralData>().BossPrefabs = EndlessBosses.Select((boss, i) => BossPrefab("BossEndless" + i, boss(0, enemyLayer))).ToList();
+        UnityEngine.Object.FindObjectOfType<GeneralData>().BossPrefabs = EndlessBosses.Select((boss, i) => BossPrefab("BossEndless" + i, boss(LevelBaseHealth(1), enemyLayer))).ToList();
 
         Make<GameMissions.EndlessMissionsInGame>("EndlessMissionsInGame");
         EndGameManager endGame = UnityEngine.Object.FindObjectOfType<EndGameManager>();
