@@ -44,14 +44,17 @@ public static partial class Scenes
 
     /// <summary>
     /// levelBossEvent (EvBossData.BeginFightingBoss): no waves (LevelManager starts none in this
-    /// mode), only the event's boss: Boss_Fighting_1, or BossScorpion when the event popup's boss
-    /// choice (EvBossData.SetBossTest 2, the weekend's) picked it.
+    /// mode), only the event's boss: the weekend's, BossScorpion, on a Saturday or Sunday (the
+    /// days the event popup shows BossOfEvent_Weekend) or when the popup's boss choice is the
+    /// weekend's (EvBossData.SetBossTest 2); else the weekdays', Boss_Fighting_1.
     /// </summary>
     static bool BuildBossEvent()
     {
         BuildLevelScene(0);
         TrialResults();
-        if (EventBossFighting.EvBossData.boss_value == 2) Scorpion(LayerMask.NameToLayer("enemy"));
+        int choice = EventBossFighting.EvBossData.boss_value;
+        bool weekend = DateTime.Now.DayOfWeek == DayOfWeek.Saturday || DateTime.Now.DayOfWeek == DayOfWeek.Sunday;
+        if (choice == 2 || (choice == 0 && weekend)) Scorpion(LayerMask.NameToLayer("enemy"));
         else BossFighting(LayerMask.NameToLayer("enemy"));
         return true;
     }

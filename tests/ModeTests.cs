@@ -82,8 +82,8 @@ public class ModeTests
         {
             using (HostRun run = new HostRun("{\"OnboardingComplete\": 1, \"traindone\": 1, \"key_dev_display_name\": \"Pilot\", \"health_boss_event\": 0.3, \"tag_rewards_days\": \"weekdays\"}"))
             {
-                // The event's test button opens the fight outside the event's hours.
-                string output = run.Run("wait 3", "call EvBossData.ShowPopUpTestBoss", "call btnFight:Button.onClick",
+                // The event's test button opens the fight outside the event's hours, on the weekdays' boss.
+                string output = run.Run("wait 3", "call EvBossData.ShowPopUpTestBoss", "call EvBossData.SetBossTest 1", "call btnFight:Button.onClick",
                     "touch 540 1248", "wait 30", "show MenuRevive", "call MenuRevive/Panel/bt_cancel:Button.onClick", "wait 1",
                     "show SumaryTrial", "prefs", "wait 5", "call btnBossFight:Button.onClick", "wait 1", "show EvBossData",
                     "call btnClaim:Button.onClick", "wait 5");

@@ -130,8 +130,10 @@ public class OnlineTests
             Assert.Contains("tap refused: ProfileManager/PopupUpdateInfo/child1/child1 is disabled", host.Output);
             host.Send("type PopupUpdateInfo/child1/child3 Pilot 7");
             host.Send("call PopupUpdateInfo/child1/child1:Button.onClick");
-            for (int i = 0; i < 50 && (string)servers.Player(id)["player"]["player_name"] != "Pilot 7"; i++) host.Run(0.5f);
-            Assert.Equal("Pilot 7", (string)servers.Player(id)["player"]["player_name"]);
+            // The server's file may be read while it writes it.
+            Func<string> name = () => { try { return (string)servers.Player(id)["player"]["player_name"]; } catch (Newtonsoft.Json.JsonException) { return null; } };
+            for (int i = 0; i < 50 && name() != "Pilot 7"; i++) host.Run(0.5f);
+            Assert.Equal("Pilot 7", name());
         }
     }
 
