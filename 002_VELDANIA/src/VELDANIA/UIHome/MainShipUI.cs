@@ -85,13 +85,8 @@ namespace VELDANIA.UIHome
             int level = PlayerPrefs.GetInt(key_pref_upgrade + indexship.ToString());
             if (!CanUpgrade(level))
                 return;
-            int price = GetPriceUpgrade(indexship, level, true);
-            if (StaticFuntion.GetGold() < price)
-            {
-                ClickEvents._instance.ShowDialogGotoTabGold();
+            if (!Pay(GetPriceUpgrade(indexship, level, true), true))
                 return;
-            }
-            StaticFuntion.SetGold(-price);
             UpgradeShip(indexship, level);
         }
 
@@ -100,14 +95,26 @@ namespace VELDANIA.UIHome
             int level = PlayerPrefs.GetInt(key_pref_upgrade + indexship.ToString());
             if (!CanUpgrade(level))
                 return;
-            int price = GetPriceUpgrade(indexship, level, false);
-            if (StaticFuntion.GetGem() < price)
-            {
-                ClickEvents._instance.ShowDialogGotoTabGem();
+            if (!Pay(GetPriceUpgrade(indexship, level, false), false))
                 return;
-            }
-            StaticFuntion.SetGem(-price);
             UpgradeShip(indexship, level);
+        }
+
+        /// <summary>
+        /// Spends the price in gold or gems; short of it, nothing is spent and the shop opens on
+        /// that tab.
+        /// </summary>
+        bool Pay(int price, bool gold)
+        {
+            if ((gold ? StaticFuntion.GetGold() : StaticFuntion.GetGem()) < price)
+            {
+                if (gold) ClickEvents._instance.ShowDialogGotoTabGold();
+                else ClickEvents._instance.ShowDialogGotoTabGem();
+                return false;
+            }
+            if (gold) StaticFuntion.SetGold(-price);
+            else StaticFuntion.SetGem(-price);
+            return true;
         }
 
         void UpgradeShip(int index, int level)
@@ -155,13 +162,8 @@ namespace VELDANIA.UIHome
                 dialogUpRank.txt_warning.gameObject.SetActive(true);
                 return;
             }
-            int price = GetPriceUpgrade(selectedShip, level, true);
-            if (StaticFuntion.GetGold() < price)
-            {
-                ClickEvents._instance.ShowDialogGotoTabGold();
+            if (!Pay(GetPriceUpgrade(selectedShip, level, true), true))
                 return;
-            }
-            StaticFuntion.SetGold(-price);
             UpRankShip(selectedShip, level, require);
         }
 
@@ -176,13 +178,8 @@ namespace VELDANIA.UIHome
                 dialogUpRank.txt_warning.gameObject.SetActive(true);
                 return;
             }
-            int price = GetPriceUpgrade(selectedShip, level, false);
-            if (StaticFuntion.GetGem() < price)
-            {
-                ClickEvents._instance.ShowDialogGotoTabGem();
+            if (!Pay(GetPriceUpgrade(selectedShip, level, false), false))
                 return;
-            }
-            StaticFuntion.SetGem(-price);
             UpRankShip(selectedShip, level, require);
         }
 
