@@ -120,10 +120,10 @@ public class ModeTests
     [Fact]
     public void ATrialFliesTheLockedShipAndReturnsHomeWithoutUnlockingIt()
     {
+        // The trial ends won or lost, its summary shown for three seconds, then Home.
+        string[] summaries = Enumerable.Range(0, 25).SelectMany(i => new[] { "wait 2", "show SumaryTrial" }).ToArray();
         using (HostRun run = new HostRun("{\"OnboardingComplete\": 1, \"traindone\": 1}"))
         {
-            // The trial ends won or lost, its summary shown for three seconds, then Home.
-            string[] summaries = Enumerable.Range(0, 25).SelectMany(i => new[] { "wait 2", "show SumaryTrial" }).ToArray();
             string output = run.Run(new[] { "wait 3", "call MainShipUI.SelectShipClickEvent 2",
                 "call MainShipUI/tr_shipContain/child2/LockShipContain/bt_trial:Button.onClick", "touch 540 480", "wait 6", "show ContentMainShip" }
                 .Concat(summaries).Concat(new[] { "show Canvas", "show tr_shipContain" }).ToArray());
@@ -139,6 +139,13 @@ public class ModeTests
             JObject prefs = JObject.Parse(run.Prefs);
             Assert.Null(prefs["StatusUpgradeMainShip2"]);
             Assert.Equal(0, (int?)prefs["SelectedMainShip"] ?? 0);
+        }
+        // A tiny ship's trial is the same trial, with its summary.
+        using (HostRun run = new HostRun("{\"OnboardingComplete\": 1, \"traindone\": 1}"))
+        {
+            string output = run.Run(new[] { "wait 3", "call ContentAllTiniShip/child2/child1/child1/child3:Button.onClick", "touch 540 480" }
+                .Concat(summaries).ToArray());
+            Assert.Matches("\n    (won|lost)\n", output);
         }
     }
 }

@@ -393,7 +393,7 @@ public class TiniShipManager : MonoBehaviour
         StaticVariable.TestTinyShip = tinyship_index; // Change Ship 
         StaticVariable.Choose_difficultly = 0;
         StaticFuntion.LoadSceneName("leveltrial1");
-        StaticVariable.trialTinyShip = true;
+        StaticVariable.playmode = PlayMode.TRIAL;
     }
 
     public void ShowDescription(int index)
