@@ -895,7 +895,7 @@ namespace VELDANIA.App.PvP
                 m_img_rank_asset.sprite = StaticFuntion._instance.sprite_iconGem;
 
             }
-            // A state of 2 shows the revenge button, 1 shows the offline label and 0 shows the
+            // A state of 2 shows the revenge button, 0 shows the offline label and 1 shows the
             // busy label. Other values leave the row as it was.
             if (current_player.state == 2)
             {
@@ -903,13 +903,13 @@ namespace VELDANIA.App.PvP
                 m_textOffline.SetActive(false);
                 m_textPlaying.SetActive(false);
             }
-            else if (current_player.state == 1)
+            else if (current_player.state == 0)
             {
                 m_objButtonRevenge.SetActive(false);
                 m_textOffline.SetActive(true);
                 m_textPlaying.SetActive(false);
             }
-            else if (current_player.state == 0)
+            else if (current_player.state == 1)
             {
 
                 m_objButtonRevenge.SetActive(false);
@@ -1014,17 +1014,17 @@ namespace VELDANIA.App.PvP
             {
                 for (int i = j; i < friendList.Count; i++)
                 {
-                    // Sets the state from the presence data: 2 when online, 1 when in a room, and
+                    // Sets the state from the presence data: 1 when in a room, 2 when online, and
                     // 0 otherwise.
                     if (item.player_id.Equals(friendList[i].UserId))
                     {
-                        if (friendList[i].IsOnline)
-                        {
-                            item.state = 2;
-                        }
-                        else if (friendList[i].IsInRoom)
+                        if (friendList[i].IsInRoom)
                         {
                             item.state = 1;
+                        }
+                        else if (friendList[i].IsOnline)
+                        {
+                            item.state = 2;
                         }
                         else
                         {
