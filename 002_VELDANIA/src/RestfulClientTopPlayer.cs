@@ -54,7 +54,7 @@ public class RestfulClientTopPlayer : MonoBehaviour
             else if (www.responseCode == 200)//completed succesfully
             {
                 ListTopPlayerModel test = new ListTopPlayerModel();
-                test = JsonUtility.FromJson<ListTopPlayerModel>("{ \"listTopPlayer\": " + www.downloadHandler.text + " }");
+                test = JsonUtility.FromJson<ListTopPlayerModel>("{ \"top_ten\": " + www.downloadHandler.text + " }");
 
                 Callback.Invoke(test);
             }
