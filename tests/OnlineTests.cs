@@ -103,6 +103,8 @@ public class OnlineTests
         using (Servers servers = new Servers())
         using (HostSession host = new HostSession("{\"OnboardingComplete\": 1}", servers.Environment))
         {
+            System.Collections.Concurrent.ConcurrentQueue<string> relayLog = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            servers.Relay.Log = relayLog.Enqueue;
             host.Send("wait 3");
             host.Send("call ProfileManager.ShowProfile");
             // Google's sign-in answers cancelled: the login panel stays, no player is saved.
@@ -122,6 +124,10 @@ public class OnlineTests
             Assert.Equal(0, (int)prefs["LoginType"]);
             string id = (string)prefs["key_prefs_device_id"];
             Assert.Equal("VELDANIA Player", (string)servers.Player(id)["player"]["player_name"]);
+            // Home went online before the login; the relay then knows the player by the saved id.
+            Func<bool> known = () => relayLog.Any(l => l.Contains(" connected: " + id + " "));
+            for (int i = 0; i < 40 && !known(); i++) host.Run(0.5f);
+            Assert.True(known(), string.Join("\n", relayLog));
 
             // A guest may rename: OK is enabled from six characters on.
             host.Send("call ProfileManager.ChangeName");

@@ -73,10 +73,20 @@ public class LoginManager : MonoBehaviour
     {
         Debug.Log("Login status " + status);
         loginPanel.SetActive(false);
-        // PVPManager connects only for a logged-in player, which it checks when Home opens.
-        VELDANIA.App.PvP.PVPManager.Instance.SetInfo_2_ConnectServer();
+        // Home went online before the login, under the id saved then (none for a new player): the
+        // client goes offline and PVPManager connects it again under the saved id.
+        Photon.Pun.PhotonNetwork.NetworkingClient.UserId = PlayerPrefs.GetString(DeviceModel.KEY_DEVICE);
+        Photon.Pun.PhotonNetwork.Disconnect();
+        StartCoroutine(ConnectWhenOffline());
         if (isTryOpen == "profiles")
             ProfileManager.instance.ShowProfile();
         isTryOpen = null;
+    }
+
+    IEnumerator ConnectWhenOffline()
+    {
+        while (FenriVex.Realtime.Client.PhotonClient.IsConnected)
+            yield return null;
+        VELDANIA.App.PvP.PVPManager.Instance.SetInfo_2_ConnectServer();
     }
 }
