@@ -45,14 +45,15 @@ public static partial class Scenes
     /// <summary>
     /// levelBossEvent (EvBossData.BeginFightingBoss): no waves (LevelManager starts none in this
     /// mode), only the event's boss: the weekend's, BossScorpion, on a Saturday or Sunday (the
-    /// days the event popup shows BossOfEvent_Weekend) or when the popup's boss choice is the
-    /// weekend's (EvBossData.SetBossTest 2); else the weekdays', Boss_Fighting_1.
+    /// days the event popup shows BossOfEvent_Weekend) or when the test popup's boss choice is the
+    /// weekend's (EvBossData.SetBossTest 2, read while isTest is set); else the weekdays',
+    /// Boss_Fighting_1.
     /// </summary>
     static bool BuildBossEvent()
     {
         BuildLevelScene(0);
         TrialResults();
-        int choice = EventBossFighting.EvBossData.boss_value;
+        int choice = EventBossFighting.EvBossData.isTest ? EventBossFighting.EvBossData.boss_value : 0;
         bool weekend = DateTime.Now.DayOfWeek == DayOfWeek.Saturday || DateTime.Now.DayOfWeek == DayOfWeek.Sunday;
         if (choice == 2 || (choice == 0 && weekend)) Scorpion(LayerMask.NameToLayer("enemy"));
         else BossFighting(LayerMask.NameToLayer("enemy"));

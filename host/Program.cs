@@ -99,7 +99,13 @@ public static class Program
     static void Wait(float seconds)
     {
         int frames = Math.Max(1, (int)Math.Round(seconds / FrameTime));
-        for (int i = 0; i < frames; i++) Engine.Step(FrameTime);
+        for (int i = 0; i < frames; i++)
+        {
+            // A request on its way holds a frame up to the frame's own length in real time: the
+            // network takes real time, as on a phone.
+            UnityEngine.Networking.UnityWebRequest.WaitForPending((int)(FrameTime * 1000));
+            Engine.Step(FrameTime);
+        }
     }
 
     /// <summary>

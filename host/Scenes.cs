@@ -207,12 +207,14 @@ public static partial class Scenes
         Make<Notify>("Notify");
         Wallet();
         Make<ClickEvents>("ClickEvents");
-        LevelMap(Make<SelectedLevelManager>("SelectedLevelManager").ContentAllLevel, DataXMl.XMLManager.GetInstance().LoadDataLevelMap(DataXMl.XMLManager.GetLevelData().text, "leveldata").levels.Length);
+        LevelMap(Make<SelectedLevelManager>("SelectedLevelManager").ContentAllLevel, GameConfig.TotalLevelUnlock);
         ProfileManager profile = Make<ProfileManager>("ProfileManager");
         // The craft button and the name popup's OK, at the places ProfileManager reads them.
         profile.PopupCraftShip.transform.GetChild(1).GetChild(8).GetComponent<Button>().onClick.AddListener(profile.CraftShip);
         profile.PopupUpdateInfo.transform.GetChild(1).GetChild(1).GetComponent<Button>().onClick.AddListener(profile.UpdateInfo_ProfileName);
-        Make<VELDANIA.UIHome.MainShipUI>("MainShipUI");
+        VELDANIA.UIHome.MainShipUI mainShips = Make<VELDANIA.UIHome.MainShipUI>("MainShipUI");
+        // The ship buy dialog's close button, which BaseShipUI looks up and leaves to the scene.
+        mainShips.tr_DialogBuyShip.Find("bt_close").GetComponent<Button>().onClick.AddListener(() => mainShips.tr_DialogBuyShip.gameObject.SetActive(false));
         Make<VELDANIA.UIHome.TinyShipUI>("TinyShipUI");
         TinyShipTab();
         Make<VELDANIA.Ship.CardShipManager>("CardShipManager");
