@@ -60,6 +60,12 @@ public static partial class Scenes
         GameObject part = Child(parent, name, at);
         part.tag = Tags.enemy;
         part.layer = enemyLayer;
+        return HitBox(part, radius, hittable);
+    }
+
+    /// <summary>Gives an object a sprite and a trigger of the given radius, taking hits or not yet.</summary>
+    static GameObject HitBox(GameObject part, float radius, bool hittable = true)
+    {
         part.AddComponent<SpriteRenderer>();
         part.AddComponent<CircleCollider2D>().radius = radius;
         part.GetComponent<Collider2D>().enabled = hittable;
@@ -435,9 +441,7 @@ public static partial class Scenes
     static GameObject Boss5(int baseHealth, int enemyLayer)
     {
         GameObject boss = BossRoot("BOSS_Boss5", enemyLayer);
-        boss.AddComponent<SpriteRenderer>();
-        boss.AddComponent<CircleCollider2D>().radius = 0.9f;
-        boss.GetComponent<Collider2D>().enabled = false;
+        HitBox(boss, 0.9f, false);
         Boss5_HealthManager body = Boss5Health(boss, boss.transform, 40 * baseHealth);
         // Hidden in the inspector but saved with the prefab: the body takes hits once its collider
         // turns on (the weapons turn theirs on as they fire).
@@ -579,9 +583,7 @@ public static partial class Scenes
     {
         GameObject boss = BossRoot("BOSS_Boss6", enemyLayer);
         Transform tr = boss.transform;
-        boss.AddComponent<SpriteRenderer>();
-        boss.AddComponent<CircleCollider2D>().radius = 0.9f;
-        boss.GetComponent<Collider2D>().enabled = false;
+        HitBox(boss, 0.9f, false);
         Boss6Health(boss, 40 * baseHealth);
         Boss6_Controller controller = boss.AddComponent<Boss6_Controller>();
         Put(controller, "WarningBoss", Warning(tr));
@@ -710,8 +712,7 @@ public static partial class Scenes
     {
         GameObject boss = BossRoot("BossOwl", enemyLayer);
         Transform tr = boss.transform;
-        boss.AddComponent<SpriteRenderer>();
-        boss.AddComponent<CircleCollider2D>().radius = 1f;
+        HitBox(boss, 1f);
         BossOwl owl = boss.AddComponent<BossOwl>();
         owl.baseHealth = 40 * baseHealth;
         owl.healthbar.gameObject.SetActive(false);
@@ -865,8 +866,7 @@ public static partial class Scenes
         boss.transform.position = new Vector3(0f, 1f, 0f);
         Child(boss.transform, "sprite", Vector3.zero).SetActive(false);
         boss.AddComponent<UnityEngine.Rendering.SortingGroup>();
-        boss.AddComponent<CircleCollider2D>().radius = 0.6f;
-        boss.GetComponent<Collider2D>().enabled = false;
+        HitBox(boss, 0.6f, false);
         BossSmallRobot robot = boss.AddComponent<BossSmallRobot>();
         robot.baseHealth = 60 * baseHealth;
         robot.healthbar.gameObject.SetActive(false);
@@ -920,8 +920,7 @@ public static partial class Scenes
     {
         GameObject boss = BossRoot("BOSS_Scorpion", enemyLayer);
         Transform body = Child(boss.transform, "Body", Vector3.zero).transform;
-        boss.AddComponent<SpriteRenderer>();
-        boss.AddComponent<CircleCollider2D>().radius = 1.2f;
+        HitBox(boss, 1.2f);
         Transform legs = Child(body, "AllLeg", Vector3.zero).transform;
         for (int i = 0; i < 6; i++) Child(legs, "leg" + i, new Vector3(i % 2 == 0 ? -0.8f : 0.8f, 0.4f * (i / 2) - 0.4f, 0f)).AddComponent<Animator>();
         Transform laserTail = ScorpionLimb(body, "Tail_1", new Vector3(-0.3f, 1f, 0f));

@@ -60,15 +60,15 @@ public static partial class Scenes
         return true;
     }
 
-    /// <summary>The enemy health the trial's boss is built with (level 10's).</summary>
-    const int TrialBossBaseHealth = 200;
-
-    /// <summary>leveltrial1 (a ship's trial button): AllLevel/Leveltrial1's waves, then its boss, BossSmallRobot.</summary>
+    /// <summary>
+    /// leveltrial1 (a ship's trial button): AllLevel/Leveltrial1's waves, then its boss,
+    /// BossSmallRobot, built with level 10's enemy health.
+    /// </summary>
     static bool BuildTrial()
     {
         LevelManager levels = BuildLevelScene(WaveCount);
         TrialResults();
-        Put(levels, "BOSSGameobject", SmallRobot(TrialBossBaseHealth, LayerMask.NameToLayer("enemy")));
+        Put(levels, "BOSSGameobject", SmallRobot(LevelBaseHealth(10), LayerMask.NameToLayer("enemy")));
         return true;
     }
 

@@ -303,6 +303,7 @@ public static partial class Scenes
     /// </summary>
     static void LevelMap(Transform content, int levels)
     {
+        // Asking the blank placeholder for child 1 makes the two decorations, children 0 and 1.
         content.GetChild(1);
         for (int i = 0; i < levels; i++)
         {

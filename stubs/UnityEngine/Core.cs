@@ -254,13 +254,6 @@ namespace UnityEngine
                 if (go.m_Tag == tag && go.activeInHierarchy) list.Add(go);
             return list.ToArray();
         }
-
-        public static GameObject Find(string name)
-        {
-            foreach (GameObject go in Engine.AllGameObjects())
-                if (go.activeInHierarchy && go.m_Name == name) return go;
-            return null;
-        }
     }
 
     public class Component : Object

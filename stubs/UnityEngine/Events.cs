@@ -24,12 +24,6 @@ namespace UnityEngine.Events
             m_Calls.Add(call);
         }
 
-        internal void RemoveCall(Delegate call)
-        {
-            if (call == null || m_Calls == null) return;
-            m_Calls.RemoveAll(c => c.Equals(call));
-        }
-
         // A snapshot, so a listener may add or remove listeners while the event is invoked; the
         // change applies from the next Invoke on.
         internal Delegate[] PrepareInvoke()
@@ -48,8 +42,6 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction call) { AddCall(call); }
 
-        public void RemoveListener(UnityAction call) { RemoveCall(call); }
-
         public void Invoke()
         {
             foreach (Delegate call in PrepareInvoke()) ((UnityAction)call)();
@@ -60,8 +52,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { AddCall(call); }
-
-        public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
 
         public void Invoke(T0 arg0)
         {

@@ -75,7 +75,6 @@ namespace UnityEngine
             }
         }
 
-        public bool OverlapPoint(Vector2 point) { return Physics2D.Overlaps(Physics2D.ShapeOf(this), point, 0f); }
     }
 
     public class CircleCollider2D : Collider2D
@@ -171,7 +170,6 @@ namespace UnityEngine
     public static class Physics2D
     {
         public static bool queriesHitTriggers { get; set; } = true;
-        public static Vector2 gravity { get; set; }
 
         internal struct Shape
         {
