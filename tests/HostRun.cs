@@ -17,17 +17,22 @@ public sealed class HostRun : IDisposable
         if (prefsJson != null) File.WriteAllText(Path.Combine(DataFolder, "PlayerPrefs.json"), prefsJson);
     }
 
-    public string Run(params string[] lines)
+    /// <summary>The start on a data folder, its input and output redirected.</summary>
+    public static ProcessStartInfo Start(string dataFolder)
     {
         string host = Path.Combine(AppContext.BaseDirectory, "Host.dll");
-        ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + host + "\" --data \"" + DataFolder + "\"")
+        return new ProcessStartInfo("dotnet", "\"" + host + "\" --data \"" + dataFolder + "\"")
         {
             RedirectStandardInput = true,
             RedirectStandardOutput = true,
             RedirectStandardError = true,
             UseShellExecute = false,
         };
-        using (Process process = Process.Start(start))
+    }
+
+    public string Run(params string[] lines)
+    {
+        using (Process process = Process.Start(Start(DataFolder)))
         {
             process.StandardInput.Write(string.Join("\n", lines) + "\nquit\n");
             process.StandardInput.Close();

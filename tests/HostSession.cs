@@ -35,14 +35,7 @@ public sealed class HostSession : IDisposable
     {
         Directory.CreateDirectory(DataFolder);
         File.WriteAllText(Path.Combine(DataFolder, "PlayerPrefs.json"), prefsJson);
-        string host = Path.Combine(AppContext.BaseDirectory, "Host.dll");
-        ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + host + "\" --data \"" + DataFolder + "\"")
-        {
-            RedirectStandardInput = true,
-            RedirectStandardOutput = true,
-            RedirectStandardError = true,
-            UseShellExecute = false,
-        };
+        ProcessStartInfo start = HostRun.Start(DataFolder);
         foreach (KeyValuePair<string, string> e in environment) start.Environment[e.Key] = e.Value;
         process = new Process { StartInfo = start };
         process.OutputDataReceived += (sender, e) => Append(e.Data);
