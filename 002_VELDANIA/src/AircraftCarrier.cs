@@ -40,6 +40,9 @@ public class AircraftCarrier : MonoBehaviour
     }
     private void OnEnable()
     {
+        listChildEnemy1.Clear();
+        listChildEnemy2.Clear();
+        listChildEnemy3.Clear();
         StartCoroutine(setAircraftToPoint());
     }
 
@@ -132,7 +135,7 @@ public class AircraftCarrier : MonoBehaviour
                 break;
         }
 
-        // This reverses the stored list itself, so a second run on re-enable reverses it back.
+        // This reverses the stored list itself. The lists are rebuilt on each enable.
         listAircrafts.Reverse();
 
 
