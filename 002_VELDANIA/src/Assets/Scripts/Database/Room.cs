@@ -113,7 +113,7 @@ namespace Assets.Scripts.Database
 
             roomRef.Child(roomId).SetRawJsonValueAsync(json).ContinueWith(task =>
             {
-                if (task.IsCompleted)
+                if (task.IsCompleted && !task.IsFaulted && !task.IsCanceled)
                 {
                     // Joining only starts after the room record write finishes, so the players
                     // node lives under an existing room.
@@ -152,7 +152,7 @@ namespace Assets.Scripts.Database
             {
                 // Only the host reports creation; a joiner learns its outcome from the status the
                 // host writes back.
-                if (task.IsCompleted && isHost && listener != null)
+                if (task.IsCompleted && !task.IsFaulted && !task.IsCanceled && isHost && listener != null)
                 {
                     Debug.LogFormat("create new room successfully: {0}", roomId);
                     listener.onCreatedRoom(this);
@@ -210,9 +210,13 @@ namespace Assets.Scripts.Database
                     // not host, It is my player object
                     if (tmpPlayer.player_status == 2 && roomListener != null)
                     {
+                        bool alreadyJoined = player.player_status == 2;
                         player = updatePlayerDictionary(key, tmpPlayer);
                         // just joined room successfully, 
-                        roomListener.onJoinedRoom(this);
+                        if (!alreadyJoined)
+                        {
+                            roomListener.onJoinedRoom(this);
+                        }
                     }
                     else if (tmpPlayer.player_status == 3 && roomListener != null)
                     {
@@ -240,6 +244,10 @@ namespace Assets.Scripts.Database
         {
             joiner.player_status = status;
             string jsonTmp = JsonUtility.ToJson(joiner);
+            if (status == 2)
+            {
+                updatePlayerDictionary(key, joiner);
+            }
             roomPlayerRef.Child(joiner.player_id).SetRawJsonValueAsync(jsonTmp).ContinueWith(task =>
             {
                 if (task.IsCompleted)
