@@ -82,12 +82,14 @@ public class BattleShip1 : MonoBehaviour
         
         for (int ii = 0; ii < gunType1s.Count; ii++)
         {
-            // This runs on every enable, so a pooled ship adds another handler to each gun each
-            // time it is reused.
+            // This runs on every enable, so the handler is removed first to keep a single one on
+            // each gun when a pooled ship is reused.
+            gunType1s[ii].delegateGunBreak -= StopGunType1Attack;
             gunType1s[ii].delegateGunBreak += StopGunType1Attack;
             co_Gun1Rotate[ii] = StartCoroutine(ie_GunRotate(trGunType1[ii], 3f));
             totalgun++;
         }
+        gunType2.delegateGunBreak -= StopGunType2Attack;
         gunType2.delegateGunBreak += StopGunType2Attack;
         totalgun++;
         // The type-2 turret turns at 1 against 3 for type-1 guns, so it tracks the player more
