@@ -51,6 +51,7 @@ public class BattleShip2 : MonoBehaviour
 
         for (int ii = 0; ii < gunType1s.Count; ii++)
         {
+            gunType1s[ii].delegateGunBreak -= StopGunType1Attack;
             gunType1s[ii].delegateGunBreak += StopGunType1Attack;
             totalgun++;
             // The rotation coroutines start on enable, so turrets track the player before the ship
