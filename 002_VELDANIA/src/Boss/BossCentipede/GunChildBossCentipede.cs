@@ -80,19 +80,22 @@ namespace Boss.BossCentipede
                 // The bar width is the fraction of health left. For example, 300 out of 1200 gives
                 // a scale of 0.25.
                 healthBar_tranform.localScale = new Vector3(health / StartHealth, 1, 1);
-                // isBreak ensures the break is reported only once, even if more hits arrive below
-                // zero.
-                if (health <= 0 && !isBreak)
+            }
+            // isBreak ensures the break is reported only once, even if more hits arrive below
+            // zero.
+            if (health <= 0 && !isBreak)
+            {
+                isBreak = true;
+                if (!HideHealthBar)
                 {
-                    isBreak = true;
                     healthbar.gameObject.SetActive(false);
-                    delegateGunBreak(this);
                 }
-                
-                if (!healthbar.gameObject.activeSelf && !isBreak)
-                {
-                    healthbar.gameObject.SetActive(true);
-                }
+                delegateGunBreak(this);
+            }
+
+            if (!HideHealthBar && !healthbar.gameObject.activeSelf && !isBreak)
+            {
+                healthbar.gameObject.SetActive(true);
             }
         }
         #endregion
