@@ -353,9 +353,10 @@ namespace Boss
 					isDied = true;
 					StopAllCoroutines ();
 					StartCoroutine (delayDestroy ());
+					return;
 				}
-				// Still runs on the killing hit, after delayDestroy has started. If a threshold is
-				// crossed, IncreaseDifficultly's StopAllCoroutines would stop delayDestroy.
+				// Skipped on the killing hit, so IncreaseDifficultly's StopAllCoroutines cannot
+				// stop delayDestroy.
 				checkMarkHealth ();
 			} 
 			else if (health <= 0) 
