@@ -524,8 +524,10 @@ namespace Boss.SmallRobot
                     healthbar.gameObject.SetActive(false);
                     isDied = true;
                     // This ends every attack and move coroutine before the death sequence starts.
-                    // Running DOTween tweens are not coroutines and are not stopped here.
+                    // Running DOTween tweens on the boss and its body are killed here as well.
                     StopAllCoroutines();             
+                    transform.DOKill();
+                    bodyTransform.DOKill();
                     StartCoroutine(delayDestroy());
                 }
                 checkMarkHealth();
