@@ -450,7 +450,7 @@ public class Boss2Manager : MonoBehaviour
             return;
         }
         // Spins the gun totalCircle full turns over MiniGunTimeRotateType2 seconds.
-        ListMiniGun[index].DOLocalRotate(new Vector3(0, 0, -360 * totalCircle), MiniGunTimeRotateType2, RotateMode.Fast).SetEase(Ease.Linear);
+        ListMiniGun[index].DOLocalRotate(new Vector3(0, 0, -360 * totalCircle), MiniGunTimeRotateType2, RotateMode.FastBeyond360).SetEase(Ease.Linear);
         // The delay assumes totalCircle * maxMiniBulletInCircle shots, but only (totalCircle - 1)
         // circles are fired, so firing stops one turn before the spin ends. Example: normal
         // difficulty gives 15 * 3 = 45 shots at 4 / 60 ≈ 0.067 s, about 3 s of a 4 s spin.
