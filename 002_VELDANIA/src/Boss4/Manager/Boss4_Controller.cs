@@ -205,9 +205,9 @@ namespace Boss4.Manager
                     for (int i = 0; i < Mathf.RoundToInt(maxTime - delta);i++) {
                         GeneralData.instance.SpawnGolds(transform.position);
                     }
-                    // This leaves maxTime equal to delta, so every gold is counted once even
-                    // though the loop checks every 0.2 s.
-                    maxTime -= maxTime - delta;
+                    // This lowers maxTime by the number of golds spawned, so every gold is counted
+                    // once even though the loop checks every 0.2 s.
+                    maxTime -= Mathf.RoundToInt(maxTime - delta);
                 }
                 yield return new WaitForSeconds(0.2f);
             }
