@@ -61,8 +61,8 @@ public class Boss4_LaserHand : MonoBehaviour, IBoss4 {
     }
 	public void OnFire(){
 		if(!m_collider.enabled) m_collider.enabled = true;
-		// Called on every OnFire, so repeated calls can add the same transform to the list again.
-		LevelManager.instance.listEnemy.Add(transform);
+		// Called on every OnFire; the transform is added to the list only once.
+		LevelManager.instance.listEnemy.AdditionItem(transform);
 		StartCoroutine(coroutineFire());
 	}
 	
