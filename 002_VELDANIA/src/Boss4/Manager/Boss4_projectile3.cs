@@ -70,6 +70,7 @@ public class Boss4_projectile3 : MonoBehaviour {
 	{
 		// Stops the flight timer so touching the player splits the shell at once instead of after
 		// the full second.
+		if(_other.tag != "Player" && _other.tag != "SupportShip") return;
 		StopAllCoroutines();
 		if(_other.tag == "Player")
 		{
