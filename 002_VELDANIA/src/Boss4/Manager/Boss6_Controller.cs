@@ -86,7 +86,7 @@ namespace Boss4.Manager
         /// </summary>
         bool CheckState()
         {
-            if(StateBoss==3)
+            if(StateBoss>=3)
             {
                 OnSecondState();
                 // Kills the path tween so the position jump below does not fight with it.
