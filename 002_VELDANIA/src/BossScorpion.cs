@@ -290,6 +290,7 @@ public class BossScorpion : HealthManager
 			}
 		}
 
+		parentBoss.DORewind();
 		parentBoss.DOKill();
 	}
 

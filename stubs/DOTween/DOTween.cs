@@ -3,7 +3,7 @@
 // positions, SpriteRenderer colours and float getter/setter pairs over scaled time, and follow
 // linear or Catmull-Rom paths (optionally closed, optionally turning the target along the path),
 // with delays, loops (Restart/Yoyo/Incremental), easing by Ease value or AnimationCurve,
-// speed-based durations, OnStart/OnComplete callbacks and Kill. As in the real library, a hidden
+// speed-based durations, OnStart/OnComplete callbacks, Kill and Rewind. As in the real library, a hidden
 // manager MonoBehaviour on a DontDestroyOnLoad GameObject ("[DOTween]", made on first use)
 // advances every tween from its Update by Time.deltaTime.
 using System;
@@ -78,6 +78,7 @@ namespace DG.Tweening
 
         internal bool active = true;      // false once killed or completed
         internal bool started;            // startup done (after the delay)
+        internal bool paused;             // rewound: holds its start values until killed
         private float delayElapsed;
         private float position;           // time inside the current loop
         private int completedLoops;
@@ -99,7 +100,7 @@ namespace DG.Tweening
         /// <summary>Advances by dt seconds. Callbacks may start or kill tweens.</summary>
         internal void Step(float dt)
         {
-            if (!active) return;
+            if (!active || paused) return;
             if (TargetDestroyed()) { active = false; return; }
             if (!started)
             {
@@ -177,6 +178,14 @@ namespace DG.Tweening
                 if (!active) return;
             }
             Finish();
+        }
+
+        /// <summary>Rewind: back to the start values of the first loop, and paused.</summary>
+        internal void Rewind()
+        {
+            if (!active) return;
+            if (started) Apply(Evaluate(0f), 0);
+            paused = true;
         }
 
         internal float Evaluate(float t)
@@ -342,6 +351,12 @@ namespace DG.Tweening
         public static int DOKill(this Component target, bool complete = false)
         {
             return TweenManager.KillByTarget(target, complete);
+        }
+
+        /// <summary>Rewinds and pauses the tweens whose target is this component; returns how many.</summary>
+        public static int DORewind(this Component target)
+        {
+            return TweenManager.RewindByTarget(target);
         }
 
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
@@ -659,6 +674,18 @@ namespace DG.Tweening.Core
                 t.active = false;
             }
             if (!updating) tweens.RemoveAll(x => !x.active);
+            return count;
+        }
+
+        internal static int RewindByTarget(object target)
+        {
+            int count = 0;
+            foreach (Tween t in tweens.ToArray())
+            {
+                if (!t.active || !ReferenceEquals(t.target, target)) continue;
+                count++;
+                t.Rewind();
+            }
             return count;
         }
     }
