@@ -130,6 +130,9 @@ public class Boss_Fighting_1 : HealthManager
         // every hit.
         float param = (float)Math.Round((float)((float)health / BaseHealth), 1);
         SimulateAllParam(param);
+        // Drop thresholds already passed by the stored health count as done.
+        int startPercent = Mathf.RoundToInt(param * 100);
+        MaskSpawnItem = (startPercent < 80 ? 1 : 0) + (startPercent < 60 ? 1 : 0) + (startPercent < 50 ? 1 : 0) + (startPercent < 40 ? 1 : 0) + (startPercent < 20 ? 1 : 0);
     }
 
     void Start()
