@@ -46,6 +46,7 @@ public class BulletCannon2Boss3 : DamageBulletEnemy
         m_rigid.AddForce(transform.up * speed,ForceMode2D.Impulse);
 
         if(!ElectricEffect.activeSelf) ElectricEffect.SetActive(true);
+        if(m_explosion.activeSelf) m_explosion.SetActive(false);
 
         StartCoroutine(LifeTime());
     }
