@@ -17,6 +17,7 @@ public class Bullet_boss5_CannonWing : MonoBehaviour
 
     private void OnEnable()
     {
+        iCheck = false;
         rigid.velocity = m_transform.up * -3f;
         StartCoroutine(OnReflect());
     }
@@ -25,10 +26,9 @@ public class Bullet_boss5_CannonWing : MonoBehaviour
     {
         while (true)
         {
-            // The lower and left edges always reflect, but the upper and right edges only reflect
-            // when not locked; the 0.1 s lock keeps a bullet still past an edge from flipping back
-            // every frame.
-            if(m_transform.position.y <= -5f || (m_transform.position.y >= 5f && !iCheck))
+            // Every edge reflects only when not locked; the 0.1 s lock keeps a bullet still past an
+            // edge from flipping back every frame.
+            if((m_transform.position.y <= -5f || m_transform.position.y >= 5f) && !iCheck)
             {
                 iCheck = true;
                 StartCoroutine(DelayReturnReflectState());
@@ -41,7 +41,7 @@ public class Bullet_boss5_CannonWing : MonoBehaviour
                 rigid.velocity = m_transform.up * -3f;
             }
 
-            else if (m_transform.position.x <= -2.5f ||( m_transform.position.x >= 2.5f && !iCheck))
+            else if ((m_transform.position.x <= -2.5f || m_transform.position.x >= 2.5f) && !iCheck)
             {
                 iCheck = true;
                 StartCoroutine(DelayReturnReflectState());
