@@ -11,6 +11,7 @@ public class DailyQuestInGame : MonoBehaviour
 
     public static DailyQuestInGame instance = null;
     public DailyQuestCollection container;
+    [SerializeField]
     private TextAsset m_textAsset;
 
     void Awake()
