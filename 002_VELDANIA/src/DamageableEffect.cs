@@ -100,16 +100,17 @@ public class DamageableEffect : MonoBehaviour
         while (enemyScripts.health > 0)
         {
             // delta is the number of steps still left; the steps lost since the last check each
-            // spawn one coin call, and maxTime is then lowered to delta.
+            // spawn one coin call, and maxTime is then lowered by the steps spawned.
             var delta = enemyScripts.health / amplitude;
             if (delta < maxTime)
             {
-                for (int i = 0; i < Mathf.RoundToInt(maxTime - delta); i++)
+                int steps = Mathf.RoundToInt(maxTime - delta);
+                for (int i = 0; i < steps; i++)
                 {
                     GeneralData.instance.SpawnGolds(transform.position, 0, 1, 3);
                 }
 
-                maxTime -= maxTime - delta;
+                maxTime -= steps;
             }
 
             yield return delayCheck;
