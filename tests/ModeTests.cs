@@ -118,6 +118,27 @@ public class ModeTests
     }
 
     [Fact]
+    public void LeavingTheBossEventFightFromThePauseMenuSavesTheBossHealth()
+    {
+        string zone = Environment.GetEnvironmentVariable("TZ");
+        Environment.SetEnvironmentVariable("TZ", ZoneAtThreeInTheMorning());
+        try
+        {
+            using (HostRun run = new HostRun("{\"OnboardingComplete\": 1, \"traindone\": 1, \"key_dev_display_name\": \"Pilot\", \"health_boss_event\": 0.3}"))
+            {
+                string output = run.Run("wait 3", "call EvBossData.ShowPopUpTestBoss", "call EvBossData.SetBossTest 1", "call btnFight:Button.onClick",
+                    "touch 540 1248", "wait 12", "call bt_pause:Button.onClick", "wait 1", "call MenuPause/bt_home:Button.onClick", "wait 3");
+                Assert.DoesNotContain("\nError: ", output);
+                Assert.InRange((double)JObject.Parse(run.Prefs)["health_boss_event"], 0.2, 0.2999);
+            }
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("TZ", zone);
+        }
+    }
+
+    [Fact]
     public void ATrialFliesTheLockedShipAndReturnsHomeWithoutUnlockingIt()
     {
         // The trial ends won or lost, its summary shown for three seconds, then Home.

@@ -761,6 +761,7 @@ public class EndGameManager : MonoBehaviour, Admob.IAdmobInterface, IDevice
     public void EndGameClickEvent(string action_name)
     {
         Admob.ShowInterstitial(); //Show interstitial ad
+        if (action_name == "home") SaveHealthBossEvent();
         // The play mode is reset before leaving, so the Home scene never starts in the mode of the
         // round just played.
         StaticVariable.playmode = PlayMode.CAMPAIGN_NORMAL;
@@ -774,7 +775,6 @@ public class EndGameManager : MonoBehaviour, Admob.IAdmobInterface, IDevice
             AudioManager.instance.UnPauseSound(AudioConfig.bglevel21_28);
             if (levelTrial) StaticVariable.showUpgradeHome = true;
             else StaticVariable.showUpgradeHome = false;
-            SaveHealthBossEvent();
             StaticFuntion.LoadSceneName("Home");
         }
         else if (action_name == "restart")
