@@ -107,14 +107,17 @@ namespace FenriVex.Realtime.Client
 
             _dequeueThreadRunning = true;
             EventDataDequeueThread = new Thread(DoEventDataDequeueThread);
+            EventDataDequeueThread.IsBackground = true;
             EventDataDequeueThread.Start();
 
             _eventMessageThreadRunning = true;
             EventMessageDequeueThread = new Thread(DoEventMessageDequeueThread);
+            EventMessageDequeueThread.IsBackground = true;
             EventMessageDequeueThread.Start();
 
             _connectionRunning = true;
             ConnectionThreadChecker = new Thread(DoConnectionThreadChecker);
+            ConnectionThreadChecker.IsBackground = true;
             ConnectionThreadChecker.Start();
         }
 
@@ -299,8 +302,7 @@ namespace FenriVex.Realtime.Client
                     }
                     break;
                 case 131:
-                    _replaySent = false;
-                    PvPCallbackTargets.OnWillStartBattle();
+                    HandleEventPlayerReplayConfirmation(eventData);
                     break;
                 case 192:
                     HandleGameBroadCastEvent(eventData);
