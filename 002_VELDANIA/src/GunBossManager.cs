@@ -53,8 +53,8 @@ public class GunBossManager : HealthManager
             if(!healthbar.gameObject.activeSelf)
                 healthbar.gameObject.SetActive(true);
 
-            // Death is only detected while the health bar is shown; with HideHealthBar set, health
-            // can drop below zero without PreDisable.
+            // Death is detected here while the health bar is shown; with HideHealthBar set, it is
+            // detected below.
             if (health <= 0)
             {
                 healthbar.gameObject.SetActive(false);
@@ -63,6 +63,10 @@ public class GunBossManager : HealthManager
             }
             // StartHealth must not be zero here, since the bar scale divides by it.
             healthBar_tranform.localScale = new Vector3(health / StartHealth,1,1);
+        }
+        else if (health <= 0)
+        {
+            PreDisable();
         }
 
     }
@@ -112,6 +116,8 @@ public class GunBossManager : HealthManager
         }
         else
         {
+            is_break = true;
+            GetComponent<Collider2D>().enabled = false;
             LevelManager.instance.listEnemy.Remove(transform);
             EndGameManager.instance.AddScore(50);
         }
