@@ -86,18 +86,18 @@ public class GunChildEnemy : HealthManager
             // StartHealth is a float, so the division gives a fraction: 30 of 120 health scales
             // the bar to 0.25.
             healthBar_tranform.localScale = new Vector3(health / StartHealth, 1, 1);
-            // isBreak makes the break fire once, even though later hits still lower health.
-            if (health <= 0 && !isBreak)
-            {
-                isBreak = true;
-                healthbar.gameObject.SetActive(false);
-                delegateGunBreak(this);
-            }
+        }
+        // isBreak makes the break fire once, even though later hits still lower health.
+        if (health <= 0 && !isBreak)
+        {
+            isBreak = true;
+            healthbar.gameObject.SetActive(false);
+            delegateGunBreak(this);
+        }
 
-            if (!healthbar.gameObject.activeSelf && !isBreak)
-            {
-                healthbar.gameObject.SetActive(true);
-            }
+        if (!HideHealthBar && !healthbar.gameObject.activeSelf && !isBreak)
+        {
+            healthbar.gameObject.SetActive(true);
         }
     }
 
