@@ -151,7 +151,7 @@ public class MEnemy15 : MonoBehaviour {
         transform.parent = null;
         // Two full turns over 2.5 s while scaling from def_size up to 1 and drifting one unit up
         // and up to one unit sideways.
-        transform.DORotate(new Vector3(0, 0, -720), duration_flyup, RotateMode.Fast).SetEase(Ease.InOutSine);
+        transform.DORotate(new Vector3(0, 0, -720), duration_flyup, RotateMode.FastBeyond360).SetEase(Ease.InOutSine);
         transform.DOScale(Vector3.one, duration_flyup).SetEase(Ease.Linear);
         transform.DOMove(transform.position + new Vector3(UnityEngine.Random.Range(-1f, 1f), 1, 0), duration_flyup, false).SetEase(Ease.Linear).OnComplete(() =>
         {
