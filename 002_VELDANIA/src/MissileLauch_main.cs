@@ -20,6 +20,7 @@ public class MissileLauch_main : DamageBulletEnemy
     [Range(0, 500)] public int damage;
     [Range(-1, 1)] public float deltaSpeed = 0.05f;
     private float speedMove;
+    private Coroutine m_homing;
     public float lifeTime = 3f;
     public float decay = 1f;
 
@@ -42,7 +43,7 @@ public class MissileLauch_main : DamageBulletEnemy
         BulletDamage = damage;
         speedMove = speed;
         StartCoroutine(LifeTime(lifeTime));
-        StartCoroutine(Homing());
+        m_homing = StartCoroutine(Homing());
     }
 
     /// <summary>
@@ -66,6 +67,8 @@ public class MissileLauch_main : DamageBulletEnemy
     IEnumerator LifeTime(float t)
     {
         yield return new WaitForSeconds(t);
+        if (m_homing != null)
+            StopCoroutine(m_homing);
         yield return disable();
     }
 
