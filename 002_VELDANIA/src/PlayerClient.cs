@@ -91,8 +91,9 @@ public class PlayerClient : HealthManager
         // so the bar still reads full; for example maxHealth 100 at full health gives 200/200.
         if(RemoteConfigWrapper.shouldAssitPlayer(StaticVariable.Selected_Level))
         {
-            int bonus_health = currentHealth * 2;
-            StartHealth = currentHealth = bonus_health;
+            int bonus_health = maxHealth * 2;
+            StartHealth = bonus_health;
+            currentHealth = Mathf.RoundToInt(bonus_health * percentHealth);
         }
     }
 
