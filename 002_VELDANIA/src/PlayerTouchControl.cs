@@ -172,6 +172,8 @@ public class PlayerTouchControl : MonoBehaviour
             }
             else
             {
+                if (Input.touchCount == 0) return;
+
                 Touch finger = Input.GetTouch(0);
 
                 if (!EventSystem.current.IsPointerOverGameObject(finger.fingerId))
@@ -244,6 +246,8 @@ public class PlayerTouchControl : MonoBehaviour
             }
             else
             {
+                if (Input.touchCount == 0) return;
+
                 Touch finger = Input.GetTouch(0);
 
                 if (!EventSystem.current.IsPointerOverGameObject(finger.fingerId))

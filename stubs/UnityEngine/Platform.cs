@@ -676,6 +676,12 @@ namespace UnityEngine
         /// <summary>A phone has no keys.</summary>
         public static bool GetKeyDown(KeyCode key) { return false; }
 
+        /// <summary>One finger while the pointer is held or lifted this frame, else none.</summary>
+        public static int touchCount
+        {
+            get { lock (s_Lock) return s_Held || s_UpThisFrame ? 1 : 0; }
+        }
+
         /// <summary>The touch at index; as in Unity, an index past touchCount throws.</summary>
         public static Touch GetTouch(int index)
         {
