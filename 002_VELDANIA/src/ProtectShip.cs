@@ -45,6 +45,10 @@ public class ProtectShip : HealthManager
         }
         else
         {
+            if (health <= 0)
+            {
+                PreDeSpawnGameobject();
+            }
         }
        
 
