@@ -131,13 +131,13 @@ public class RocketSubmarine : MonoBehaviour
         if (_other.CompareTag("Player"))
         {
             PlayerClient.instance.DecreaHealth(BulletDamage);
-            GeneralData.instance.SpawnExplosion("Explosion_Small", transform.position);
+            GeneralData.instance.SpawnExplosion("Explosion_Small", rocket.position);
             Destroy(gameObject);
         }
         else if (_other.tag == "SupportShip")
         {
             SupportShip.instance.DecreaHealth(BulletDamage);
-            GeneralData.instance.SpawnExplosion("Explosion_Small", transform.position);
+            GeneralData.instance.SpawnExplosion("Explosion_Small", rocket.position);
             Destroy(gameObject);
         }
     }
