@@ -108,6 +108,7 @@ public class Ship2Weapon : MonoBehaviour
             yield return launchSupper();
             yield return delay;
         }
+        StopCoroutine(enumeDamage);
         enumeDamage = StartCoroutine(Damage());
         super_effect.SetActive(false);
     }
