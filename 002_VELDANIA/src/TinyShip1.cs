@@ -57,7 +57,7 @@ public class TinyShip1 : MonoBehaviour
     /// </summary>
     private void rotateback(Transform _tranform, float anglerotate)
     {
-        StartCoroutine(threadShoot());
+        if (_tranform == FirePoints[0]) StartCoroutine(threadShoot());
         _tranform.DOKill();
         _tranform.DOLocalRotate(new Vector3(0f, 0f, anglerotate), 0.9f).OnComplete(delegate ()
         {
