@@ -97,7 +97,7 @@ public class TinyShip3 : MonoBehaviour
             {
                 {
                     Vector3 v = (m_target.position - m_transform.position).normalized;
-                    angle2bullet = new Vector3(0f, 0f, Mathf.Atan2(v.y, v.x) * Mathf.Rad2Deg - 90);
+                    angle2bullet = new Vector3(0f, 0f, Mathf.DeltaAngle(0f, Mathf.Atan2(v.y, v.x) * Mathf.Rad2Deg - 90));
 
                     // Example: a target straight below gives an angle near 180, above the 120
                     // limit, so the laser stops and the loop ends.
