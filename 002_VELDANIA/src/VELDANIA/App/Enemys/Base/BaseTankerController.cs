@@ -151,6 +151,7 @@ namespace VELDANIA.App.Enemys.Base
         public virtual void StopAttack()
         {
             GunChild.insideScreen = false;
+            LevelManager.instance.listEnemy.RemoveItem(GunChild.transform);
 
             OnStopFire();
             StartCoroutine(delayDestroy());
