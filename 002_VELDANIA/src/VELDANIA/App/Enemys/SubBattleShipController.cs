@@ -95,8 +95,9 @@ namespace VELDANIA.App.Enemys
             co_Gun1Attack = new Coroutine[gunType1s.Count];
             for (int i = 0; i < gunType1s.Count; i++)
             {
-                // Adds a handler on every enable. The handler list is never cleared here, so it
-                // grows each time the ship is reused.
+                // Removes any earlier handler before adding one, so the handler list holds a single
+                // entry however often the ship is reused.
+                gunType1s[i].delegateGunBreak -= StopGunType1Attack;
                 gunType1s[i].delegateGunBreak += StopGunType1Attack;
 
                 co_Gun1Rotate[i] = StartCoroutine(ie_GunRotate(trGunType1[i], 3f));
@@ -107,6 +108,7 @@ namespace VELDANIA.App.Enemys
 
         protected virtual void SetDelegateGunType2()
         {
+            gunType2.delegateGunBreak -= StopGunType2Attack;
             gunType2.delegateGunBreak += StopGunType2Attack;
 
             totalgun++;
@@ -335,6 +337,7 @@ namespace VELDANIA.App.Enemys
             co_Gun1Attack = new Coroutine[gunType1s.Count];
             for (int i = 0; i < gunType1s.Count; i++)
             {
+                gunType1s[i].delegateGunBreak -= StopGunType1Attack;
                 gunType1s[i].delegateGunBreak += StopGunType1Attack;
                 totalgun++;
 
