@@ -113,11 +113,11 @@ namespace VELDANIA.Common
                     if (isReadyReloadImage())
                     {
                         // Once the interval has passed the image is downloaded again; if the
-                        // result is empty, nothing is called back and the cached file stays
-                        // untouched.
+                        // result is empty or an error, nothing is called back and the cached file
+                        // stays untouched.
                         WWW mywww = new WWW(imgURL);
                         yield return mywww;
-                        if (!string.IsNullOrEmpty(mywww.text))
+                        if (!string.IsNullOrEmpty(mywww.text) && string.IsNullOrEmpty(mywww.error))
                         {
                             // save image to local
                             sprite_temp = Sprite.Create(mywww.texture, new Rect(0, 0, mywww.texture.width, mywww.texture.height), Vector2.one / 2f);
@@ -145,9 +145,9 @@ namespace VELDANIA.Common
                     // load image from internet
                     WWW mywww = new WWW(imgURL);
                     yield return mywww;
-                    // An empty response ends the coroutine without a callback and without writing
-                    // to the cache.
-                    if (string.IsNullOrEmpty(mywww.text))
+                    // An empty or failed response ends the coroutine without a callback and
+                    // without writing to the cache.
+                    if (string.IsNullOrEmpty(mywww.text) || !string.IsNullOrEmpty(mywww.error))
                     {
                         yield break;
                     }
