@@ -28,9 +28,17 @@ namespace VELDANIA.Event
             .GetReference(TAG_EVENT)
             .GetValueAsync().ContinueWith(task =>
             {
-                // IsCompleted is also true for faulted tasks; reading Result on a faulted task
-                // throws inside the continuation.
-                if (task.IsCompleted)
+                // IsCompleted is also true for faulted tasks, so faulted and cancelled tasks are
+                // handled first and the listener receives an empty list.
+                if (task.IsFaulted || task.IsCanceled)
+                {
+                    Debug.LogError("GetEvents failed: " + task.Exception);
+                    if (listener != null)
+                    {
+                        listener.onEventFetched(new List<Database.Model.EventModel>());
+                    }
+                }
+                else if (task.IsCompleted)
                 {
                     extractEventList(task.Result, listener);
                 }
