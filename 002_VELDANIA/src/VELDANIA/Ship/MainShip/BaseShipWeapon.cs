@@ -85,6 +85,7 @@ namespace VELDANIA.Ship.MainShip
             // Super replaces normal and additional fire, and neither is restarted here.
             if (corouWeaponFire != null) StopCoroutine(corouWeaponFire);
             if (corouWeaponAddition != null) StopCoroutine(corouWeaponAddition);
+            if (corouWeaponSuper != null) StopCoroutine(corouWeaponSuper);
             corouWeaponSuper = StartCoroutine(ieWeaponSuper());
         }
 
