@@ -54,13 +54,14 @@ namespace VELDANIA.Ship.TinyShip
         }
 
         /// <summary>
-        /// Each call fires a burst, turns to the given angle over 0.9 seconds, then calls itself
-        /// again with the angle flipped. This makes an endless sweep between -10 and 10 degrees
+        /// Each call for the first gun fires a burst from both guns; each call turns to the given
+        /// angle over 0.9 seconds, then calls itself again with the angle flipped. This makes an endless sweep between -10 and 10 degrees
         /// with a burst at each turn.
         /// </summary>
         void rotateback(Transform _tranform, float anglerotate)
         {
-            StartCoroutine(threadShoot());
+            if (_tranform == FirePoints[0])
+                StartCoroutine(threadShoot());
             _tranform.DOKill();
             _tranform.DOLocalRotate(new Vector3(0, 0, anglerotate), 0.9f).OnComplete(() =>
             {
