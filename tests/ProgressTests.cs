@@ -46,6 +46,23 @@ public class ProgressTests
         }
     }
 
+    [Fact]
+    public void AnArenaWonToItsLastRoundPaysOneRewardBoxOnce()
+    {
+        // Every round of the first arena won.
+        XmlDocument arenas = new XmlDocument();
+        arenas.LoadXml(((TextAsset)Resources.Load("Arena/Arena", typeof(TextAsset))).text);
+        foreach (XmlNode level in arenas.SelectNodes("/Gladiator/Arena[1]/Level")) level["Process"].InnerText = level["RequireWin"].InnerText;
+        JObject save = new JObject { ["OnboardingComplete"] = 1, ["traindone"] = 1, ["pref_arena_xml"] = arenas.OuterXml };
+        using (HostRun run = new HostRun(save.ToString()))
+        {
+            run.Run("wait 3", "call ClickEvents.PlayModeClickEvent arena", "wait 1", "call screenLevelArena/child0/bt_collect:Button.onClick",
+                "call screenLevelArena/child0/Reward/child1/img_box:Button.onClick", "wait 1", "call screenLevelArena/child0/Reward/child1/img_box:Button.onClick", "wait 1");
+            // The box gives one of ships 5 to 9, and the second tap on it nothing more.
+            Assert.Single(JObject.Parse(run.Prefs).Properties(), p => Enumerable.Range(5, 5).Any(ship => p.Name == "StatusUpgradeMainShip" + ship));
+        }
+    }
+
     [Theory]
     [InlineData(4, false)]
     [InlineData(5, true)]

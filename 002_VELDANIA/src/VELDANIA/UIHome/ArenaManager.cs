@@ -235,13 +235,11 @@ namespace VELDANIA.UIHome
             //Hide button open box;
             for (int i = 0; i < ArenasUI[index_arena].boxreward.Length; i++)
             {
-                // Only the other boxes lose their listeners, so the player cannot open a second
-                // box in the same claim.
-                if (i != index)
-                {
-                    ArenasUI[index_arena].boxreward[i].Find("img_box").GetComponent<Button>().onClick.RemoveAllListeners();
-                }
+                // Every box loses its listener, so the player cannot open a second box, or this
+                // one again, in the same claim.
+                ArenasUI[index_arena].boxreward[i].Find("img_box").GetComponent<Button>().onClick.RemoveAllListeners();
             }
+            ArenasUI[index_arena].boxreward[index].Find("img_box").GetComponent<Button>().onClick.RemoveAllListeners();
             List<int> list_ship = new List<int>();
 
             // Ships 5 to 9 are the reward ships. A ship counts as owned when its
