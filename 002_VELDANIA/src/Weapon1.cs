@@ -14,6 +14,7 @@ public class Weapon1 : MonoBehaviour
     public GameObject missileRight;
     public GameObject missileSupper;
     public GameObject super_effect;
+    private bool superRunning;
  
     private void OnEnable()
     { 
@@ -23,6 +24,12 @@ public class Weapon1 : MonoBehaviour
     private void OnDisable()
     {
         StopAllCoroutines();
+        if (superRunning)
+        {
+            superRunning = false;
+            StaticVariable.Is_Super = false;
+            super_effect.SetActive(false);
+        }
     }
 
     /// <summary>
@@ -82,6 +89,7 @@ public class Weapon1 : MonoBehaviour
         // This class owns the flag: it is set here and cleared at the end. Other weapons only read
         // it.
         StaticVariable.Is_Super = true;
+        superRunning = true;
         super_effect.SetActive(true);
         WaitForSeconds delay = new WaitForSeconds(0.5f);
 
@@ -114,6 +122,7 @@ public class Weapon1 : MonoBehaviour
         // Normal fire restarts at once, without the delayReady wait used on enable.
         StartCoroutine(Damage());
         StaticVariable.Is_Super = false;
+        superRunning = false;
         super_effect.SetActive(false);
     }
 
