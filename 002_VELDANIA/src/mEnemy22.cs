@@ -49,13 +49,13 @@ public class mEnemy22 : MonoBehaviour
         }
         else
         {
-            // Starting inside the range, slices cover from -|x| to +range only. For an enemy on
-            // the left this is the span ahead of it, but on the right it is the mirror of that
-            // span.
+            // Starting inside the range, slices cover only the span ahead of the enemy: from
+            // -|x| to +range on the left, and from -range to +x on the right.
             lengthPart = (rangeFallingBomb + Mathf.Abs(transform.position.x)) / maxFallingBomb;
+            float startFallingBomb = transform.position.x > 0 ? -rangeFallingBomb : -Mathf.Abs(transform.position.x);
             for (int i = 0; i < maxFallingBomb; i++)
             {
-                listPointFallingBomb.Add(Random.Range(-Mathf.Abs(transform.position.x) + lengthPart * i, -Mathf.Abs(transform.position.x) + lengthPart * (i + 1)));
+                listPointFallingBomb.Add(Random.Range(startFallingBomb + lengthPart * i, startFallingBomb + lengthPart * (i + 1)));
             }
             if (transform.position.x > 0)
             {
