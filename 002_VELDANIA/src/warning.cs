@@ -92,18 +92,18 @@ public class warning : MonoBehaviour
 
 		}
 
-		// Checked after the sides, so a valid top or bottom crossing overrides a side crossing. If
-		// neither is valid, the circle stays at the origin.
+		// Checked after the sides; a valid top or bottom crossing replaces a side crossing only when
+		// it is nearer to Point1. If neither is valid, the circle stays at the origin.
 		if (Mathf.Abs(Point1.y - p3.y) < Mathf.Abs(Point1.y - p4.y))
 		{
-			if (Mathf.Abs(p3.x) <= GeneralData.ScreenRangeX)
+			if (Mathf.Abs(p3.x) <= GeneralData.ScreenRangeX && (warningPos == Vector2.zero || Vector2.Distance(Point1, p3) < Vector2.Distance(Point1, warningPos)))
 			{
 				warningPos = p3;
 			}
 		}
 		else
 		{
-			if (Mathf.Abs(p4.x) <= GeneralData.ScreenRangeX)
+			if (Mathf.Abs(p4.x) <= GeneralData.ScreenRangeX && (warningPos == Vector2.zero || Vector2.Distance(Point1, p4) < Vector2.Distance(Point1, warningPos)))
 			{
 				warningPos = p4;
 			}
