@@ -185,7 +185,7 @@ public class BlackHoleManager : MonoBehaviour
         EndGameManager.instance.ContainTinyShip.transform.DOScale(Vector3.one, time).SetEase(Ease.Linear);
         EndGameManager.instance.ContainMainShip.transform.DOScale(Vector3.one, time).SetEase(Ease.Linear);
         EndGameManager.instance.ContainMainShip.transform.DOMove(startPos, time).SetEase(Ease.OutSine);
-        EndGameManager.instance.ContainMainShip.transform.DORotate(new Vector3(0, 0, -360 * 3), time).SetEase(Ease.OutSine).OnComplete(StartNextWave);
+        EndGameManager.instance.ContainMainShip.transform.DORotate(new Vector3(0, 0, -360 * 3), time, RotateMode.FastBeyond360).SetEase(Ease.OutSine).OnComplete(StartNextWave);
 
         if (SupportShip.instance != null && SupportShip.instance.gameObject.activeSelf)
         {
@@ -193,7 +193,7 @@ public class BlackHoleManager : MonoBehaviour
             SupportShip.instance.transform.localScale = Vector3.zero;
             SupportShip.instance.transform.DOScale(Vector3.one, time).SetEase(Ease.Linear);
             SupportShip.instance.transform.DOMove(new Vector3(UnityEngine.Random.Range(-2f, 2f), -1f, 0), time).SetEase(Ease.OutSine);
-            SupportShip.instance.transform.DORotate(new Vector3(0, 0, -360 * 3), time).SetEase(Ease.OutSine);
+            SupportShip.instance.transform.DORotate(new Vector3(0, 0, -360 * 3), time, RotateMode.FastBeyond360).SetEase(Ease.OutSine);
         }
     }
 
