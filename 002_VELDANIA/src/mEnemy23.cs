@@ -159,7 +159,7 @@ public class mEnemy23 : MonoBehaviour
         wing_rotate.SetActive(true);
         wing_idle.SetActive(false);
         // Spins one to three full turns, which ends at the same facing it started from.
-        transform.DORotate(new Vector3(0, 0, -360 * Random.Range(1, 4)), duration_flyup).SetEase(Ease.InOutSine);
+        transform.DORotate(new Vector3(0, 0, -360 * Random.Range(1, 4)), duration_flyup, RotateMode.FastBeyond360).SetEase(Ease.InOutSine);
         transform.DOScale(Vector3.one, duration_flyup).SetEase(Ease.Linear);
         // Moves up one unit with up to one unit of random sideways drift, all over 2.5 seconds.
         transform.DOMove(transform.position + new Vector3(Random.Range(-1.0f, 1.0f), 1, 0), duration_flyup).SetEase(Ease.Linear)
