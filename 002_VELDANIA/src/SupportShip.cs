@@ -72,8 +72,8 @@ public class SupportShip : HealthManager
     }
 
     /// <summary>
-    /// Damage is ignored while the shield is on. Death is checked only inside the health bar
-    /// branch, so when HideHealthBar is set, health can go below zero without a despawn.
+    /// Damage is ignored while the shield is on. Death is checked whether or not the health bar
+    /// is shown.
     /// </summary>
     public override void DecreaHealth(int damageBullet)
     {
@@ -94,6 +94,10 @@ public class SupportShip : HealthManager
                 healthbar.gameObject.SetActive(false);
                 PreDeSpawnGameobject();
             }
+        }
+        else if (health <= 0)
+        {
+            PreDeSpawnGameobject();
         }
     }
 
