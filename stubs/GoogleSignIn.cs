@@ -1,5 +1,5 @@
 // Stand-in for the Google Sign-In for Unity plugin's types that the game's copy of its NativeFuture
-// (002_VELDANIA/src/Google/Impl/InstallGooglePlayGamesBridge.cs) builds on. The plugin's native
+// (src/Google/Impl/InstallGooglePlayGamesBridge.cs) builds on. The plugin's native
 // library is not here and none is loaded: the native table is plain methods that answer as a
 // sign-in the user cancelled (not pending, status Canceled, no user). The plugin's internal types
 // are public here because the game's file lives in another assembly.

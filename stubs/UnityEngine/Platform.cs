@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's platform services and assets: PlayerPrefs (a JSON file under
-// Application.persistentDataPath), Application, Screen, Resources (text files from
-// 002_VELDANIA/Resources, blank placeholders for the rest), TextAsset,
+// Application.persistentDataPath), Application, Screen, Resources (text files from the
+// project's Resources folder, blank placeholders for the rest), TextAsset,
 // Sprite, Texture/Texture2D, Material, Input (driven by the host), JsonUtility (on Newtonsoft.Json,
 // fields only, as Unity's serializer), the inspector attributes, the platform enums, and the
 // Android bridge (AndroidJavaClass/Object/Proxy: the device is not here, calls are logged).
@@ -440,7 +440,7 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Assets by path: text files come from 002_VELDANIA/Resources (any extension); a missing Sprite, AudioClip, Texture or Material is
+    /// Assets by path: text files come from Resources (any extension); a missing Sprite, AudioClip, Texture or Material is
     /// a blank placeholder named after the path, a missing prefab is Engine.BlankPrefab(path), and
     /// a missing text asset is null.
     /// </summary>
@@ -506,7 +506,7 @@ namespace UnityEngine
             return new TextAsset(File.ReadAllBytes(file), Path.GetFileNameWithoutExtension(file));
         }
 
-        /// <summary>The 002_VELDANIA/Resources folder: VELDANIA_RESOURCES, else the first found walking up from the program and the current directory.</summary>
+        /// <summary>The Resources folder: VELDANIA_RESOURCES, else the first found walking up from the program and the current directory.</summary>
         static string Root()
         {
             if (s_Root != null && Directory.Exists(s_Root)) return s_Root;
@@ -516,7 +516,7 @@ namespace UnityEngine
             {
                 for (DirectoryInfo d = string.IsNullOrEmpty(start) ? null : new DirectoryInfo(start); d != null; d = d.Parent)
                 {
-                    string candidate = Path.Combine(d.FullName, "002_VELDANIA", "Resources");
+                    string candidate = Path.Combine(d.FullName, "Resources");
                     if (Directory.Exists(candidate)) return s_Root = candidate;
                 }
             }
