@@ -3,8 +3,8 @@
 // positions, SpriteRenderer colours and float getter/setter pairs over scaled time, and follow
 // linear or Catmull-Rom paths (optionally closed, optionally turning the target along the path),
 // with delays, loops (Restart/Yoyo/Incremental), easing by Ease value or AnimationCurve,
-// speed-based durations, OnStart/OnComplete callbacks, Kill and Rewind. As in the real library, a hidden
-// manager MonoBehaviour on a DontDestroyOnLoad GameObject ("[DOTween]", made on first use)
+// speed-based durations, OnStart/OnComplete callbacks, Kill and Rewind. As in the real library, a
+// hidden manager MonoBehaviour on a DontDestroyOnLoad GameObject ("[DOTween]", made on first use)
 // advances every tween from its Update by Time.deltaTime.
 using System;
 using System.Collections.Generic;
