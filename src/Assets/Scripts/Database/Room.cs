@@ -105,10 +105,6 @@ namespace Assets.Scripts.Database
 
             string roomId = generateRoomId(id);
 
-            // Overrides the generated id, so every created room is written to the same fixed test
-            // key.
-            roomId = TAG_ROOM_ID_TEST;
-
             String json = JsonUtility.ToJson(roomInfo);
 
             roomRef.Child(roomId).SetRawJsonValueAsync(json).ContinueWith(task =>
