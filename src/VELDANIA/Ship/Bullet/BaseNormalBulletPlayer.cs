@@ -87,11 +87,11 @@ namespace VELDANIA.Ship.Bullet
 
         void OnTriggerEnter2D(Collider2D collision)
         {
-            // Only the first trigger contact of each spawn is handled, whatever its tag.
+            // Only the first enemy contact of each spawn is handled.
             if (isImpact == true) return;
-            isImpact = true;
             if (collision.CompareTag("enemy"))
             {
+                isImpact = true;
                 collision.GetComponent<HealthManager>().DecreaHealth(getDamageBullet());
             
                 if (bShakeImpact == true)

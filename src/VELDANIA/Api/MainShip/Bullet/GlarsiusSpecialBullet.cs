@@ -173,12 +173,9 @@ namespace VELDANIA.Api.MainShip.Bullet
                 return;
             }
 
-            // Set before the tag check, so a first contact with anything that is not an enemy also
-            // blocks later hits.
-            isImpact = true;
-
             if (collision.CompareTag("enemy"))
             {
+                isImpact = true;
                 m_explosion.SetActive(true);
                 collision.GetComponent<HealthManager>().DecreaHealth(getDamageBullet());
 

@@ -80,11 +80,9 @@ namespace VELDANIA.Api.MainShip.Bullet
                 return;
             }
 
-            // Set before the tag check, so touching anything that is not an enemy first uses up
-            // the shot's single hit.
-            isImpact = true;
             if (collision.CompareTag("enemy"))
             {
+                isImpact = true;
                 collision.GetComponent<HealthManager>().DecreaHealth(getDamageBullet());
                 CameraShake.instance.Shake(0.3f, 0.3f, 0.06f);
                 StartCoroutine(OnDespawn());
