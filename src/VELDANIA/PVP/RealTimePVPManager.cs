@@ -241,16 +241,16 @@ namespace VELDANIA.PVP
                     is_pause = false;
                     TimeSpan deltaTime = DateTime.Now.Subtract(time_startPause);
                     // A pause longer than maxTimePause (5 s) counts as a defeat. This player's
-                    // final stats are recorded and the finish is sent.
+                    // final stats are recorded, then the result is shown and the finish is sent.
                     if (deltaTime.TotalSeconds > maxTimePause)
                     {
-                        SetEndPvpUI(false, VELDANIAPlayer.PlayerData, VELDANIAPlayer.Opponent);
                         VELDANIAPlayer.PlayerData.isDied = 1;
                         VELDANIAPlayer.PlayerData.PvPInfo.gold = EndGameManager.instance.totalCoinCollected;
                         VELDANIAPlayer.PlayerData.PvPInfo.score = EndGameManager.instance.totalScore;
                         // Example: 7 of 9 enemies killed gives 700 / 9 = 77.7, which is floored to
                         // 77%.
                         VELDANIAPlayer.PlayerData.PvPInfo.destroyEnemyPercent = Mathf.FloorToInt((float)(LevelManager.instance.totalEnemyKilled * 100) / (float)LevelManager.instance.totalEnemyInGame);
+                        SetEndPvpUI(false, VELDANIAPlayer.PlayerData, VELDANIAPlayer.Opponent);
                         PhotonClientApi.SendBattleFinished();
                     }
                 }
